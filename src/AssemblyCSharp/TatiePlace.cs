@@ -1,0 +1,13 @@
+namespace AssemblyCSharp
+{
+	/// <summary>
+	/// Positions for standing portraits, numbered from zero.
+	/// </summary>
+	public enum TatiePlace : int
+    {
+        SUPERLEFT,
+        LEFT,
+        RIGHT,
+        CENTER,
+    }
+}
