@@ -118,7 +118,7 @@ public class CursorScript : MonoBehaviour
         {
             // Null before Start has run; CursorX and CursorY do not check for this.
             if(cursorTransform != null)
-                return cursorTransform.transform.position.GetMas();
+                return CommonFunctions.GetMas(cursorTransform.transform.position);
             return null;
         }
 
@@ -234,21 +234,21 @@ public class CursorScript : MonoBehaviour
         switch (m_exCursorMove)
         {
             case 1:
-                return ((inputKey & JOYPAD_KEY.JOYPAD_KEY_UP) != 0);
+                return ((inputKey & (int)KEY.UP) != 0);
             case 2:
-                return ((inputKey & JOYPAD_KEY.JOYPAD_KEY_DOWN) != 0);
+                return ((inputKey & (int)KEY.DOWN) != 0);
             case 3:
-                return ((inputKey & JOYPAD_KEY.JOYPAD_KEY_RIGHT) != 0);
+                return ((inputKey & (int)KEY.RIGHT) != 0);
             case 4:
-                return ((inputKey & JOYPAD_KEY.JOYPAD_KEY_LEFT) != 0);
+                return ((inputKey & (int)KEY.LEFT) != 0);
             case 5:
-                return ((inputKey & (JOYPAD_KEY.JOYPAD_KEY_UP | JOYPAD_KEY.JOYPAD_KEY_RIGHT)) != 0);
+                return ((inputKey & ((int)KEY.UP | (int)KEY.RIGHT)) != 0);
             case 6:
-                return ((inputKey & (JOYPAD_KEY.JOYPAD_KEY_UP | JOYPAD_KEY.JOYPAD_KEY_LEFT)) != 0);
+                return ((inputKey & ((int)KEY.UP | (int)KEY.LEFT)) != 0);
             case 7:
-                return ((inputKey & (JOYPAD_KEY.JOYPAD_KEY_DOWN | JOYPAD_KEY.JOYPAD_KEY_RIGHT)) != 0);
+                return ((inputKey & ((int)KEY.DOWN | (int)KEY.RIGHT)) != 0);
             case 8:
-                return ((inputKey & (JOYPAD_KEY.JOYPAD_KEY_DOWN | JOYPAD_KEY.JOYPAD_KEY_LEFT)) != 0);
+                return ((inputKey & ((int)KEY.DOWN | (int)KEY.LEFT)) != 0);
             default:
                 return false;
         }
@@ -443,43 +443,43 @@ public class CursorScript : MonoBehaviour
 
         int joypadNum = GameStartScript.GD.FPS / 5;
         //↓→
-        if ((joypadKey & JOYPAD_KEY.JOYPAD_KEY_DOWN) != 0 && (joypadKey & JOYPAD_KEY.JOYPAD_KEY_RIGHT) != 0)
+        if ((joypadKey & (int)KEY.DOWN) != 0 && (joypadKey & (int)KEY.RIGHT) != 0)
         {
             // Each direction is queued only if the cursor is not already on that edge of the map.
             if (CursorY > 0 && tMap.MasMaxX > CursorX) AddCursorMove(7, cursorNum, joypadNum);
         }
         //↓←
-        else if ((joypadKey & JOYPAD_KEY.JOYPAD_KEY_DOWN) != 0 && (joypadKey & JOYPAD_KEY.JOYPAD_KEY_LEFT) != 0)
+        else if ((joypadKey & (int)KEY.DOWN) != 0 && (joypadKey & (int)KEY.LEFT) != 0)
         {
             if (CursorY > 0 && CursorX > 0) AddCursorMove(8, cursorNum, joypadNum);
         }
         //↑→
-        else if ((joypadKey & JOYPAD_KEY.JOYPAD_KEY_UP) != 0 && (joypadKey & JOYPAD_KEY.JOYPAD_KEY_RIGHT) != 0)
+        else if ((joypadKey & (int)KEY.UP) != 0 && (joypadKey & (int)KEY.RIGHT) != 0)
         {
             if (tMap.MasMaxY > CursorY && tMap.MasMaxX > CursorX) AddCursorMove(5, cursorNum, joypadNum);
         }
         //↑←
-        else if ((joypadKey & JOYPAD_KEY.JOYPAD_KEY_UP) != 0 && (joypadKey & JOYPAD_KEY.JOYPAD_KEY_LEFT) != 0)
+        else if ((joypadKey & (int)KEY.UP) != 0 && (joypadKey & (int)KEY.LEFT) != 0)
         {
             if (tMap.MasMaxY > CursorY && CursorX > 0) AddCursorMove(6, cursorNum, joypadNum);
         }
         //↓
-        else if ((joypadKey & JOYPAD_KEY.JOYPAD_KEY_DOWN) != 0)
+        else if ((joypadKey & (int)KEY.DOWN) != 0)
         {
             if (CursorY > 0) AddCursorMove(2, cursorNum, joypadNum);
         }
         //↑
-        else if ((joypadKey & JOYPAD_KEY.JOYPAD_KEY_UP) != 0)
+        else if ((joypadKey & (int)KEY.UP) != 0)
         {
             if (tMap.MasMaxY > CursorY) AddCursorMove(1, cursorNum, joypadNum);
         }
         //→
-        else if ((joypadKey & JOYPAD_KEY.JOYPAD_KEY_RIGHT) != 0)
+        else if ((joypadKey & (int)KEY.RIGHT) != 0)
         {
             if (tMap.MasMaxX > CursorX) AddCursorMove(3, cursorNum, joypadNum);
         }
         //←
-        else if ((joypadKey & JOYPAD_KEY.JOYPAD_KEY_LEFT) != 0)
+        else if ((joypadKey & (int)KEY.LEFT) != 0)
         {
             if (CursorX > 0) AddCursorMove(4, cursorNum, joypadNum);
         }

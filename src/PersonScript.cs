@@ -573,7 +573,7 @@ public class PersonScript : MonoBehaviour
 
 						SetDotTextureOffsetX(offset, dwHokouCnt);
 
-						if(!GameStartScript.GStageScript.IsSakutekiMap && (PersonData.IsMikata2 != 1) && (StageScript.ENormalState == E_NormalState.E_PLAYERTURN))
+						if(!GameStartScript.GStageScript.IsSakutekiMap && (PersonData.IsMikata2 != 1) && (StageScript.ENormalState == E_NormalState.E_NORMAL))
 						{
 							if(HasSkill("潜伏") || HasSkill("無意識"))
 							{
@@ -1107,7 +1107,7 @@ public class PersonScript : MonoBehaviour
 	/// The allowed cost uses TmpIdou after a re-action and OriginalIdou otherwise; the unit's own
 	/// square and gates always count as movable.
 	/// </summary>
-	public bool IsMovableMas(Mas mas, bool canTaiki)
+	public bool IsMovableMas(Mas mas, bool canTaiki = true)
 	{
 		if(IsKemonoReAction)
 		{
@@ -2172,7 +2172,7 @@ public class PersonScript : MonoBehaviour
     /// Without isWarp only the target position is set; isReCalc also resets the saved start square
     /// and recomputes ranges.
     /// </summary>
-    public void SetMasDirectly(Mas mas, bool isWarp, bool isReCalc)
+    public void SetMasDirectly(Mas mas, bool isWarp = true, bool isReCalc = false)
     {
     	Vector3 position = transform.position;
     	CommonFunctions.SetPositon(ref position, mas);
@@ -2310,7 +2310,7 @@ public class PersonScript : MonoBehaviour
     /// Builds a portrait as a base image, an expression layer and extra part layers, each a
     /// separate sprite returned in the list.
     /// </summary>
-    public List<GameObject> DrawTatieImage(string sKey, Rect rect, string sSabun, int layer, bool isReverse, bool isMakepixelPerfect, float dwSizeRate, int dwPanelNum, bool isTmp)
+    public List<GameObject> DrawTatieImage(string sKey, Rect rect, string sSabun, int layer, bool isReverse = false, bool isMakepixelPerfect = false, float dwSizeRate = -1f, int dwPanelNum = 0, bool isTmp = true)
     {
     	if(IsGateKind != 0)
     	{
@@ -2605,7 +2605,7 @@ public class PersonScript : MonoBehaviour
     {
     }
 
-	public void SetTripleOn(PersonScript p, bool isJustDisp, bool isKoutai, int isFixed)
+	public void SetTripleOn(PersonScript p, bool isJustDisp = false, bool isKoutai = false, int isFixed = 1)
 	{
 		personData.SetFixedDouble(isFixed);
 		p.PersonData.SetFixedDouble(isFixed);
@@ -2635,7 +2635,7 @@ public class PersonScript : MonoBehaviour
     {
     	SetDoubleOn(p, isKoutai, false, 0);
     }
-    public void SetDoubleOn(PersonScript p, bool isKoutai, int isFixed)
+    public void SetDoubleOn(PersonScript p, bool isKoutai = false, int isFixed = 1)
     {
     	SetDoubleOn(p, isKoutai, false, isFixed);
     }

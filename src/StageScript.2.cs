@@ -66,7 +66,7 @@ public partial class StageScript : MonoBehaviour {
 	
 	public static bool IsCursorMove{
 		get{
-			return m_eNormalState == E_NormalState.E_CURSOR ||
+			return m_eNormalState == E_NormalState.E_NORMAL ||
 				   m_eNormalState == E_NormalState.E_PERSONSELECTED ||
 				   m_eNormalState == E_NormalState.E_ATTACKCHOICE ||
 				   m_eNormalState == E_NormalState.E_TALKCHOICE ||
@@ -81,7 +81,7 @@ public partial class StageScript : MonoBehaviour {
 	}
 
 	public bool IsEventNormal(){
-		return ENormalState == E_NormalState.E_CURSOR && IsTekiNormal();
+		return ENormalState == E_NormalState.E_NORMAL && IsTekiNormal();
 	}
 
 	protected bool IsTekiNormal(){

@@ -99,7 +99,7 @@ public partial class StageScript : MonoBehaviour
     }
 
 
-    public IEnumerator DrawTekiMassRange(List<PersonScript> updateTeki)
+    public IEnumerator DrawTekiMassRange(List<PersonScript> updateTeki = null)
     {
         // Dark lights are cleared once here, before both the all-enemy and the selected-enemy
         // passes draw, so both sets of squares stay lit together.
@@ -262,7 +262,7 @@ public partial class StageScript : MonoBehaviour
         m_isAllAttackListEnd = false;
     }
 
-    IEnumerator DrawAllTekiMassRange(List<PersonScript> updateTeki)
+    IEnumerator DrawAllTekiMassRange(List<PersonScript> updateTeki = null)
     {
         float alpha = 0.5f;
 

@@ -5,11 +5,6 @@ using AssemblyCSharp;
 
 public partial class StageScript : MonoBehaviour 
 {
-	private PersonScript m_pCursorPerson;
-	private PersonScript m_pSelectedPerson;
-	private CommandBox m_personCommand;
-	private StageData m_stageData;
-
 	private void PersonCommandMove()
 	{
 		// The command list is built once and cached in m_personCommand; conditions that change
@@ -279,7 +274,7 @@ public partial class StageScript : MonoBehaviour
 		}
 	}
 
-	public void PersonStatusMove( PersonScript pPerson, bool isCancel )
+	public void PersonStatusMove( PersonScript pPerson, bool isCancel = false )
 	{
 		// If the stored cursor rect is no longer a key, it snaps to the first entry so the
 		// dictionary lookups below do not throw.
@@ -424,56 +419,56 @@ public partial class StageScript : MonoBehaviour
 		rect4.width = 25f;
 		if(!flag)
 		{
-			this.AddRect(rect3, " 力");
-			this.DrawKoumoku(rect3, " 力", p.PersonData.Chikara3.ToString(), isCenter);
+			AddRect(rect3, " 力");
+			DrawKoumoku(rect3, " 力", p.PersonData.Chikara3.ToString(), isCenter);
 			if(isDoubleDisp)
 			{
 				StageScript.DrawDoubleHosei(rect4, p.PersonData.DoubleChikara);
 			}
 			rect4.y += 31.5f;
 			rect3.y += 31.5f;
-			this.AddRect(rect3, "魔力");
-			this.DrawKoumoku(rect3, "魔力", p.PersonData.Maryoku3.ToString(), isCenter);
+			AddRect(rect3, "魔力");
+			DrawKoumoku(rect3, "魔力", p.PersonData.Maryoku3.ToString(), isCenter);
 			if(isDoubleDisp)
 			{
 				StageScript.DrawDoubleHosei(rect4, p.PersonData.DoubleMaryoku);
 			}
 			rect4.y += 31.5f;
 			rect3.y += 31.5f;
-			this.AddRect(rect3, " 技");
-			this.DrawKoumoku(rect3, " 技", p.PersonData.Waza3.ToString(), isCenter);
+			AddRect(rect3, " 技");
+			DrawKoumoku(rect3, " 技", p.PersonData.Waza3.ToString(), isCenter);
 			if(isDoubleDisp)
 			{
 				StageScript.DrawDoubleHosei(rect4, p.PersonData.DoubleWaza);
 			}
 			rect4.y += 31.5f;
 			rect3.y += 31.5f;
-			this.AddRect(rect3, "速さ");
-			this.DrawKoumoku(rect3, "速さ", p.PersonData.Hayasa3.ToString(), isCenter);
+			AddRect(rect3, "速さ");
+			DrawKoumoku(rect3, "速さ", p.PersonData.Hayasa3.ToString(), isCenter);
 			if(isDoubleDisp)
 			{
 				StageScript.DrawDoubleHosei(rect4, p.PersonData.DoubleHayasa);
 			}
 			rect4.y += 31.5f;
 			rect3.y += 31.5f;
-			this.AddRect(rect3, "幸運");
-			this.DrawKoumoku(rect3, "幸運", p.PersonData.Kouun3.ToString(), isCenter);
+			AddRect(rect3, "幸運");
+			DrawKoumoku(rect3, "幸運", p.PersonData.Kouun3.ToString(), isCenter);
 			if(isDoubleDisp)
 			{
 				StageScript.DrawDoubleHosei(rect4, p.PersonData.DoubleKouun);
 			}
 			rect4.y += 31.5f;
 			rect3.y += 31.5f;
-			this.AddRect(rect3, "守備");
-			this.DrawKoumoku(rect3, "守備", p.PersonData.Shubi3.ToString(), isCenter);
+			AddRect(rect3, "守備");
+			DrawKoumoku(rect3, "守備", p.PersonData.Shubi3.ToString(), isCenter);
 			if(isDoubleDisp)
 			{
 				StageScript.DrawDoubleHosei(rect4, p.PersonData.DoubleShubi);
 			}
 			rect4.y += 31.5f;
 			rect3.y += 31.5f;
-			this.AddRect(rect3, "魔防");
-			this.DrawKoumoku(rect3, "魔防", p.PersonData.Mabou3.ToString(), isCenter);
+			AddRect(rect3, "魔防");
+			DrawKoumoku(rect3, "魔防", p.PersonData.Mabou3.ToString(), isCenter);
 			if(isDoubleDisp)
 			{
 				StageScript.DrawDoubleHosei(rect4, p.PersonData.DoubleMabou);
@@ -496,8 +491,8 @@ public partial class StageScript : MonoBehaviour
 				{
 					key = " " + key;
 				}
-				this.AddRect(rect3, current);
-				this.DrawKoumoku(rect3, key, usableBukiLevel[current], string.Empty, false, false);
+				AddRect(rect3, current);
+				DrawKoumoku(rect3, key, usableBukiLevel[current], string.Empty, false, false);
 				Rect rect5 = new Rect(rect3);
 				rect5.y += rect3.height - 10;
 				rect5.height = 15;
@@ -524,17 +519,17 @@ public partial class StageScript : MonoBehaviour
 		// First throws unless an item's ID_Name equals the whole cursor value, while the detail
 		// test used only the part before ':'.
 		Item item = p.PersonData.ItemList.First((Item it) => it.ID_Name == m_dwStatusCursorRectList[m_rectStatusCursor]);
-		this.DrawKoumoku(rect3, " " + item.ItemKindStr, item.BukiLevel, isCenter);
+		DrawKoumoku(rect3, " " + item.ItemKindStr, item.BukiLevel, isCenter);
 		rect3.y += 31.5f;
-		this.DrawKoumoku(rect3, "撃破数", item.GekihaNum.ToString(), isCenter);
+		DrawKoumoku(rect3, "撃破数", item.GekihaNum.ToString(), isCenter);
 		rect3.y += 31.5f;
-		this.DrawKoumoku(rect3, "威力", item.m_dwIryokuStr, isCenter);
+		DrawKoumoku(rect3, "威力", item.m_dwIryokuStr, isCenter);
 		rect3.y += 31.5f;
-		this.DrawKoumoku(rect3, "命中 ", item.MeichuuStr, isCenter);
+		DrawKoumoku(rect3, "命中 ", item.MeichuuStr, isCenter);
 		rect3.y += 31.5f;
-		this.DrawKoumoku(rect3, "射程 ", item.KyoriStr(p), isCenter);
+		DrawKoumoku(rect3, "射程 ", item.KyoriStr(p), isCenter);
 		rect3.y += 31.5f;
-		this.DrawKoumoku(rect3, "重さ", item.OmosaStr.ToString(), isCenter);
+		DrawKoumoku(rect3, "重さ", item.OmosaStr.ToString(), isCenter);
 		rect3.y += 12.5f;
 		rect3.width -= 20;
 		Rect lineRect8 = CommonFunctions.GetLineRect(rect3);

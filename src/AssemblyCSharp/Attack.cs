@@ -881,7 +881,7 @@ namespace AssemblyCSharp
         }
 
 
-        public void DrawPredicateAttack(bool isChiryou)
+        public void DrawPredicateAttack(bool isChiryou = false)
         {
             //左右描画
             var dwLeft = 25;

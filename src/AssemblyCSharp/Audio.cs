@@ -232,7 +232,7 @@ namespace AssemblyCSharp {
             }
         }
 
-        public void PlayAsSE(string resourceName, bool canRensha) {
+        public void PlayAsSE(string resourceName, bool canRensha = false) {
             PlayAsSE(resourceName, canRensha, true, Vector3.zero, 0f);
         }
 

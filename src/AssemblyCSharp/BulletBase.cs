@@ -340,7 +340,7 @@ namespace AssemblyCSharp
         /// Repeated calls for the same frame merge into one change. The last call wins for the
         /// fields it sets.
         /// </summary>
-        public void AddBulletChange(int dwCnt, float speed, float a, float x, float y, float size, float aSize)
+        public void AddBulletChange(int dwCnt, float speed, float a, float x, float y, float size, float aSize = float.MaxValue)
         {
             BulletDataBase bulletDataBase;
             if (m_vtBulletChange.ContainsKey(dwCnt))
@@ -365,7 +365,7 @@ namespace AssemblyCSharp
         /// Sets only speed and acceleration; a change made by the other overload for this frame
         /// keeps its position and size.
         /// </summary>
-        public void AddBulletChange(int dwCnt, float speed, float a)
+        public void AddBulletChange(int dwCnt, float speed, float a = float.MaxValue)
         {
             BulletDataBase bulletDataBase;
             if (m_vtBulletChange.ContainsKey(dwCnt))

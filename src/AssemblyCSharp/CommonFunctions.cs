@@ -213,11 +213,11 @@ namespace AssemblyCSharp
             }
         }
 
-		public static void PlayAsSE(string sName,bool canRensha)
+		public static void PlayAsSE(string sName,bool canRensha = false)
 		{
 			GameStartScript.GD.AudioSound.PlayAsSE(sName,canRensha);
 		}
-        public static void NumUpLoop(ref int num, int numMax, bool isTate)
+        public static void NumUpLoop(ref int num, int numMax, bool isTate = true)
         {
             if(isTate)
             {
@@ -265,11 +265,11 @@ namespace AssemblyCSharp
                 {
                     dwDark -= 255 / time;
                     dwDark2 = 0;
-					GUI2.SetFadeNum(0,dwDark);
+					NGUI2D.SetFadeNum(0,dwDark);
                 }
                 else
                 {
-					GUI2.SetFadeNum(0,0);
+					NGUI2D.SetFadeNum(0,0);
                     eFadeInOut = FadeInOut.E_NOTHING;
                 }
             }
@@ -278,11 +278,11 @@ namespace AssemblyCSharp
                 if (dwDark2 > 0)
                 {
                     dwDark2 -= 255 / time;
-					GUI2.SetFadeNum(1,dwDark2);
+					NGUI2D.SetFadeNum(1,dwDark2);
                 }
                 else
                 {
-					GUI2.SetFadeNum(1,0);
+					NGUI2D.SetFadeNum(1,0);
                     eFadeInOut = FadeInOut.E_NOTHING;
                 }
             }
@@ -291,7 +291,7 @@ namespace AssemblyCSharp
                 if (dwDark < 255)
                 {
                     dwDark += 255 / time;
-					GUI2.SetFadeNum(0,dwDark); 
+					NGUI2D.SetFadeNum(0,dwDark); 
                 }
                 else
                 {
@@ -299,7 +299,7 @@ namespace AssemblyCSharp
 					// dwDark2 set to 255. The screen therefore comes back from black on its own,
 					// with no further call from the caller.
 					NGUI2D.UpdateDrawOff();
-					GUI2.SetFadeNum(0,255); 
+					NGUI2D.SetFadeNum(0,255); 
                     dwDark2 = 255;
                     eFadeInOut = FadeInOut.E_FADE_IN;
                 }
@@ -309,11 +309,11 @@ namespace AssemblyCSharp
                 if (dwDark2 < 255)
                 {
                     dwDark2 += 255 / time;
-					GUI2.SetFadeNum(1,dwDark2); 
+					NGUI2D.SetFadeNum(1,dwDark2); 
                 }
                 else
                 {
-					GUI2.SetFadeNum(1,255); 
+					NGUI2D.SetFadeNum(1,255); 
                     // This fade ends in E_NOTHING, not a fade-in, so the second layer stays black
                     // until a fade-in is requested.
                     dwDark = 255;
@@ -607,7 +607,7 @@ namespace AssemblyCSharp
 			NumUpF(ref dw ,0,0,1);
             return dw;
         }
-        public static int GetLoopNum(int dwCnt, int dwMax, bool isResetLoop)
+        public static int GetLoopNum(int dwCnt, int dwMax, bool isResetLoop = false)
         {
             if (isResetLoop)
             {

@@ -178,9 +178,9 @@ namespace AssemblyCSharp
 			return item;
 		}
 		
-		public static void SetEffect3D(string sName, Mas mas, float dwSize, Vector3 rotation, float lifeTime, float height, bool isLoop, Color color)
+		public static void SetEffect3D(string sName, Mas mas, float dwSize, Vector3 rotation, float lifeTime = -1f, float height = 0.5f, bool isLoop = false, Color? color = null)
 		{
-			GameObject item = MakeEffect3D(sName, mas, dwSize, rotation, lifeTime, height, isLoop, color);
+			GameObject item = MakeEffect3D(sName, mas, dwSize, rotation, lifeTime, height, isLoop, color ?? Color.white);
 			m_vt3DEffectObjects.Add(item);
 		}
 		

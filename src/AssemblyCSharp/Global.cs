@@ -160,6 +160,8 @@ namespace AssemblyCSharp
 		
 		public static bool SaveSkip = false;
 		
+		public static float UI_HeightNum = 25f; // ステータス画面の行の高さ・文字の大きさ
+		
 		public Setting1 setting1 = new Setting1();
 		
 		[NonSerialized]
@@ -492,7 +494,7 @@ namespace AssemblyCSharp
 		/// <summary>
 		/// 生き残りメンバー
 		/// </summary>
-		public List<PersonScript> AllPeopleLive(bool isIncludeGate) {
+		public List<PersonScript> AllPeopleLive(bool isIncludeGate = false) {
 			return AllPeopleMaster(isIncludeGate).Where( (PersonScript p) => p.PersonData.StageSelectedAll && !p.PersonData.IsDead ).ToList();
 		}
 		
@@ -518,7 +520,7 @@ namespace AssemblyCSharp
 		/// <summary>
 		/// 生き残り敵
 		/// </summary>
-		public List<PersonScript> AllTekiPeople(bool isIncludeGate) {
+		public List<PersonScript> AllTekiPeople(bool isIncludeGate = false) {
 			return AllPeopleMaster(isIncludeGate).Where( (PersonScript p) => p.PersonData.StageSelectedAll && (p.PersonData.IsMikata == 0 || p.PersonData.IsMikata == 3)  && !p.PersonData.IsDead ).ToList();
 		}
 		/// <summary>

@@ -516,7 +516,7 @@ namespace AssemblyCSharp
                     // screen is released only when the fade returns to E_FADE_IN.
                     if (m_tSave.IsCancel || m_tSave.IsEnd)
                     {
-                        if (GameStartScript.FadeInOutState == FadeInOut.E_FADE_NONE)
+                        if (GameStartScript.FadeInOutState == FadeInOut.E_NOTHING)
                         {
                             GameStartScript.FadeInOutState = FadeInOut.E_FADE_OUT;
                         }

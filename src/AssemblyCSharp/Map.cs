@@ -71,7 +71,7 @@ namespace AssemblyCSharp
 			get { return masSize; }
 		}
 
-		public List<PersonScript> GatePeople (bool isIncludeDead)
+		public List<PersonScript> GatePeople (bool isIncludeDead = false)
 		{
 			// Dead gates and rocks are left out unless isIncludeDead is true.
 			return m_vtGatePeople.Where ((PersonScript g) => isIncludeDead || !g.PersonData.IsDead).ToList ();

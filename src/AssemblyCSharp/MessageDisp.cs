@@ -2337,7 +2337,7 @@ namespace AssemblyCSharp
       }
       // The layer number is part of the object name, so each slot and layer pair gets its own
       // drawn object.
-      p.DrawTatieImage(prefix + (object) num3, new Rect((float) num1, (float) num2, (float) MessageDisp.TatieSize, 0f), sSabun, -1f * (float) layer, isReverse, true, 1f, 2 - num3 + 2, true);
+      p.DrawTatieImage(prefix + (object) num3, new Rect((float) num1, (float) num2, (float) MessageDisp.TatieSize, 0f), sSabun, -layer, isReverse, true, 1f, 2 - num3 + 2, true);
       NGUI2D.SetObjLayer(prefix, layer);
       if (!isForcus)
         NGUI2D.SetObjColor(prefix, Color.gray);

@@ -446,7 +446,7 @@ namespace AssemblyCSharp
 			                    pivot, isTmp, 0);
 		}
 		public static GameObject DrawUILabel(string sKey, Rect rect, string sContent,
-		                                     int fontsize, Color fontColor, UIWidget.Pivot pivot)
+		                                     int fontsize, Color fontColor, UIWidget.Pivot pivot = UIWidget.Pivot.Center)
 		{
 			return DrawUILabel (sKey, rect, sContent,
 			                    fontsize, fontColor,
@@ -611,7 +611,7 @@ namespace AssemblyCSharp
 		}
 
 		public static GameObject DrawUITextureAsBackground(string sKey, string sName, bool isErasePerFrame, 
-		                                                   float alpha, int layer, int dwNguiNum)
+		                                                   float alpha, int layer, int dwNguiNum = 0)
 		{
 			return DrawUITex (sKey, new Rect (0, 0, Screen.width, Screen.height), sName, isErasePerFrame, false, alpha, layer, atlasBackgroundList, Vector3.one,
 			                  false, dwNguiNum);
@@ -639,12 +639,12 @@ namespace AssemblyCSharp
 			return DrawUITexture (sKey, rect, sName, isErasePerFrame, false, alpha, -5);
 		}
 
-		public static GameObject DrawUITexture(string sKey, Rect rect, string sName, bool isErasePerFrame)
+		public static GameObject DrawUITexture(string sKey, Rect rect, string sName, bool isErasePerFrame = false)
 		{
 			return DrawUITexture (sKey, rect, sName, isErasePerFrame, false, 1.0f, -5);
 		}
 		public static GameObject DrawUITexture(string sKey, Rect rect, string sName, bool isErasePerFrame, bool isMakePixelPerfect, 
-		                                       float alpha, int layer)
+		                                       float alpha, int layer = -5)
 		{
 			return DrawUITexture (sKey, rect, sName, isErasePerFrame, isMakePixelPerfect, alpha, layer, 0);
 		}
@@ -736,7 +736,7 @@ namespace AssemblyCSharp
 		}
 		
 		public static GameObject DrawUITex(string sKey, Rect rect, string sName, bool isErasePerFrame, bool isMakePixelPerfect, 
-		                                   float alpha, int layer, List<UIAtlas> aList, Vector3 rotation, bool isWidthRate, int cameraNum)
+		                                   float alpha, int layer, List<UIAtlas> aList, Vector3 rotation, bool isWidthRate = false, int cameraNum = 1)
 		{
 			UISprite objTexture;
 			// The atlas and panel are only chosen when the key is first created. A later call with
@@ -946,7 +946,7 @@ namespace AssemblyCSharp
 			}
 		}
 		
-		public static void DrawBrightFlatOutline(string sName, Rect rect, Color color, bool isPerFrame, float alpha, int layer)
+		public static void DrawBrightFlatOutline(string sName, Rect rect, Color color, bool isPerFrame = true, float alpha = 0.8f, int layer = -7)
 		{
 			DrawBrightFlatOutline (sName, rect, color, isPerFrame, alpha, layer, 0);
 		}
@@ -1028,7 +1028,7 @@ namespace AssemblyCSharp
 			return button;
 		}
 
-		public static UISprite AddSprite(string sKey, UIAtlas tAtlas, string sName, int cameraNum)
+		public static UISprite AddSprite(string sKey, UIAtlas tAtlas, string sName, int cameraNum = 1)
 		{
 			UISprite tex = NGUITools.AddSprite (rootPanelList [cameraNum], tAtlas, sName);
 			tex.name = sKey;
@@ -1083,7 +1083,7 @@ namespace AssemblyCSharp
 		}
 
 		public static GameObject SetAnimation(string sKey, GameObject go, string sAnimeName, string sClip, 
-		                                      bool isAutoPlay, bool isPlayDone)
+		                                      bool isAutoPlay = true, bool isPlayDone = true)
 		{
 			// The panel index is derived from the object's layer.
 			int dwCamera = ParticleCameraScript.GetCameraNum(go.layer, 14);

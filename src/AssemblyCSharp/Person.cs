@@ -438,7 +438,7 @@ namespace AssemblyCSharp
 		/// Every parse failure is swallowed by the outer catch. Fields after the failing one are
 		/// left as they were and no error is reported.
 		/// </summary>
-		public void SetInitialData(DataContent pData, string sName, bool isTensei)
+		public void SetInitialData(DataContent pData, string sName, bool isTensei = false)
 		{
 			try
 			{

@@ -9,5 +9,6 @@ namespace AssemblyCSharp
         LEFT,
         RIGHT,
         CENTER,
+        NULL,//位置指定なし
     }
 }

@@ -264,7 +264,7 @@ namespace AssemblyCSharp
 					this.m_vtEngun.Remove(this.m_tEngun);
 					if (this.m_tEngun.IsCommand())
 					{
-						this.m_tMessageScript = new MessageDisp(new MessageDisp.DelegateNotLoop(this.m_tEngun.MakePersonString), false);
+						this.m_tMessageScript = new MessageDisp(this.m_tEngun.MakePersonString, false);
 					}
 					// The camera is moved only when the spawn tile is more than 3 away from the
 					// current target. If there is no target, the distance is taken as 10, so the

@@ -37,7 +37,7 @@ namespace AssemblyCSharp
 
 		Yusoutai	m_tYusoutai;
 
-		E_UNITITEM_STATUS		m_eUItemStatus = E_UNITITEM_STATUS.E_UITEM_NON;
+		E_UNITITEM_STATUS		m_eUItemStatus = E_UNITITEM_STATUS.E_UITEM_SELECT;
 		ItemCommandBox			m_tItemCommand = null;//アイテム欄
 
         Confirm m_tDisposeConfirm = null;

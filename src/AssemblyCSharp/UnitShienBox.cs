@@ -112,7 +112,7 @@ namespace AssemblyCSharp
 
                     // Face and name are grey when support cannot rise, yellow under the cursor
                     // when it can, and white otherwise.
-                    var kaos = p.DrawTatieImage(m_sKey + "unit_choice_" + p.ShortName, new Rect(tmpRect.x, tmpRect.y - 5, 40, 40), "顔", 2, false, false, m_dwPanelNum);
+                    var kaos = p.DrawTatieImage(m_sKey + "unit_choice_" + p.ShortName, new Rect(tmpRect.x, tmpRect.y - 5, 40, 40), "顔", 2, false, false, -1f, m_dwPanelNum);
                     bool bCanShien = GameStartScript.GD.ShienList.CanShienUp(p.ShortName, m_pSelected.ShortName);
 
                     if (i == ItemCnt)
