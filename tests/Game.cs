@@ -1,0 +1,120 @@
+// Drives the game the way a player does: through player/Boot (the boot scene with GameStartScript),
+// with keys held frame by frame, reading back the text the game draws.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using AssemblyCSharp;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Game
+{
+	public static readonly string Root = FindRoot();
+	public static string Dir;
+	static StringWriter s_errors;
+
+	static string FindRoot()
+	{
+		string d = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(d, "Assets", "Resources"))) d = Path.GetDirectoryName(d);
+		return d;
+	}
+
+	// starts the game in a fresh working directory (or in the last one, to see what a run kept)
+	public static void Start(bool keepDir = false)
+	{
+		Host.Reset();
+		Host.ResourcesRoot = Path.Combine(Root, "Assets", "Resources");
+		if (!keepDir || Dir == null)
+		{
+			Dir = Path.Combine(Path.GetTempPath(), "gametest_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Dir);
+		}
+		Directory.SetCurrentDirectory(Dir);
+		s_errors = new StringWriter();
+		Console.SetError(s_errors);
+		// a new process would start with empty widget tables; this one clears those of the last run
+		if (GameStartScript.GD != null) NGUI2D.Init2();
+		Boot.Start();
+		Frames(1);
+	}
+
+	// what the game printed as exceptions so far
+	public static string Exceptions
+	{
+		get
+		{
+			string s = s_errors.ToString();
+			int i = s.IndexOf("[Exception]");
+			return i < 0 ? "" : s.Substring(i);
+		}
+	}
+
+	public static void Frames(int n, params KeyCode[] keys)
+	{
+		Host.SetKeys(keys);
+		for (int i = 0; i < n; i++) Host.RunFrame();
+		Host.SetKeys(new KeyCode[0]);
+	}
+
+	// one press (held two frames), then some frames to let the game react
+	public static void Press(KeyCode key, int wait = 10)
+	{
+		Frames(2, key);
+		Frames(wait);
+	}
+
+	public static List<string> Text()
+	{
+		return Program.DrawnText();
+	}
+
+	public static bool Shows(string s)
+	{
+		return Text().Any(l => l.Contains(s));
+	}
+
+	// runs frames until the condition holds; false if it never does
+	public static bool Until(Func<bool> cond, int max = 1200)
+	{
+		for (int i = 0; i < max; i++)
+		{
+			if (cond()) return true;
+			Host.RunFrame();
+		}
+		return cond();
+	}
+
+	// the stage's own data (turn, side to move)
+	public static StageData Stage
+	{
+		get { return GameStartScript.GStageScript.GetStageData(); }
+	}
+
+	// title → さいしょから → ゲーム開始: the first chapter's opening, played to the battle map
+	public static void NewGame()
+	{
+		Start();
+		Until(() => Shows("さいしょから"));
+		Press(KeyCode.DownArrow);
+		Press(KeyCode.Z);
+		Until(() => Shows("ゲーム開始"), 120);
+		Press(KeyCode.DownArrow);
+		Press(KeyCode.DownArrow);
+		Press(KeyCode.Z);
+		Until(() => GameStartScript.GStageScript != null, 600);
+		for (int i = 0; i < 300 && !OnMap(); i++)
+		{
+			Press(KeyCode.Z, 8);
+		}
+	}
+
+	// the player's free cursor on the battle map
+	public static bool OnMap()
+	{
+		return GameStartScript.GStageScript != null && StageScript.EState == E_StageState.E_NORMAL
+			&& StageScript.ENormalState == E_NormalState.E_NORMAL && Stage.m_isPlayerTurn == 1;
+	}
+}
