@@ -22,6 +22,7 @@ public static class Boot
 	public static void Start()
 	{
 		Host.LevelFiller = FillLevel;
+		Host.Rendered = Program.Render;
 		Host.BuildScene(FillBoot);
 	}
 
@@ -84,6 +85,19 @@ public static class Boot
 			yield return n;
 			yield return n + "基本";
 			yield return n + "_通常";
+		}
+	}
+
+	// battle-animation frames of each character ("<name>_待機_000", "<name>_攻撃_000", "<name>_回避")
+	static IEnumerable<string> DotNames()
+	{
+		foreach (string line in Lines("チルノdata/キャラ初期値.txt").Skip(1))
+		{
+			string n = line.Split(',')[0].Trim();
+			if (n.Length == 0) continue;
+			yield return n + "_待機_000";
+			yield return n + "_攻撃_000";
+			yield return n + "_回避";
 		}
 	}
 
@@ -150,7 +164,7 @@ public static class Boot
 		AtlasObject(ui, "background1", new string[0]);
 		AtlasObject(ui, "チルノbackground1", new[] { "チルノtitle" });
 		AtlasObject(ui, "Tatie1", TatieNames().Distinct());
-		AtlasObject(ui, "Dot1", new[] { "itemicon" });
+		AtlasObject(ui, "Dot1", new[] { "itemicon" }.Concat(DotNames()));
 		Animation anim = Child(ui, "AnimationObjects").AddComponent<Animation>();
 		foreach (string clip in new[] { "Button", "Logo" })
 		{

@@ -33,10 +33,20 @@ public static class Program
 		return steps;
 	}
 
-	// the active labels' text, a line per row (top to bottom, left to right), then the GUI text
+	// the labels as last rendered (Host.Rendered), then the GUI text
+	static List<string> s_rendered = new List<string>();
+
 	public static List<string> DrawnText()
 	{
-		List<string> lines = Host.AllObjects()
+		List<string> lines = new List<string>(s_rendered);
+		lines.AddRange(Host.GuiText.Select(OneLine));
+		return lines;
+	}
+
+	// the active labels' text, a line per row (top to bottom, left to right)
+	public static void Render()
+	{
+		s_rendered = Host.AllObjects()
 			.Where(go => go.activeInHierarchy)
 			.Select(go => go.GetComponent<UILabel>())
 			.Where(l => l != null && l.enabled && !string.IsNullOrEmpty(l.text))
@@ -44,8 +54,6 @@ public static class Program
 			.OrderByDescending(g => g.Key)
 			.Select(g => string.Join("  ", g.OrderBy(l => l.transform.position.x).Select(l => OneLine(l.text))))
 			.ToList();
-		lines.AddRange(Host.GuiText.Select(OneLine));
-		return lines;
 	}
 
 	static string OneLine(string s)

@@ -141,6 +141,8 @@ public class GameStartScript : MonoBehaviour
 		m_sBootLevelName = Application.loadedLevelName;
 		m_sLevelName = m_sBootLevelName;
 
+		// 保存した環境設定は音量やフレームレートより先に読む
+		Setting3Save.Load();
 		GD = new Global();
 		GD.Init();
 		InputKey.InitKey();
@@ -219,12 +221,13 @@ public class GameStartScript : MonoBehaviour
 				if (!m_tSaveLoad.IsEnd)
 				{
 					m_tSaveLoad.Move();
-				}
-				else if (m_tSaveLoad.IsCancel)
-				{
-					m_tSaveLoad = null;
-					NGUI2D.UpdateDrawOff();
-					ToTitle();
+					// キャンセルはステージのセーブ画面と同じく、Moveの直後に見る
+					if (m_tSaveLoad.IsCancel)
+					{
+						m_tSaveLoad = null;
+						NGUI2D.UpdateDrawOff();
+						ToTitle();
+					}
 				}
 				else if (FadeInOutState == FadeInOut.E_FADE_IN)
 				{
@@ -309,7 +312,6 @@ public class GameStartScript : MonoBehaviour
 				}
 				break;
 			case E_Status.E_LOAD:
-			case E_Status.E_SAVE:
 				if (m_tSaveLoad != null)
 				{
 					m_tSaveLoad.Draw();
@@ -320,6 +322,8 @@ public class GameStartScript : MonoBehaviour
 
 	void ToTitle()
 	{
+		// リセット直前のフレームでステージが描いた表示を残さない
+		NGUI2D.UpdateDrawOff();
 		GD.EStatus = E_Status.E_TITLE;
 		m_tTitle = new Title();
 	}
@@ -399,6 +403,8 @@ public class GameStartScript : MonoBehaviour
 		else
 		{
 			m_tSaveLoad.Move();
+			// ステージのOnGUIが一時表示を消すので、ここで描く
+			m_tSaveLoad.Draw();
 		}
 	}
 

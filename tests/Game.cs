@@ -35,8 +35,20 @@ public static class Game
 		Directory.SetCurrentDirectory(Dir);
 		s_errors = new StringWriter();
 		Console.SetError(s_errors);
-		// a new process would start with empty widget tables; this one clears those of the last run
-		if (GameStartScript.GD != null) NGUI2D.Init2();
+		// a new process would start with empty widget tables, fresh shared tables and default
+		// options; this one clears what the last run left
+		if (GameStartScript.GD != null)
+		{
+			NGUI2D.Init2();
+			Global.Koumoku = new DataContent("data_others/項目");
+			Global.SkillKoumoku = new DataContent("data/スキル");
+			Global.ShopItemIncrease = new DataContent(CommonFunctions.GetGameDataPath("data_others") + "/お店追加アイテム");
+			Global.setting3 = new Setting3();
+			CursorScript.ClearLimitedMas();
+			Attack.ResetForReset();
+			CPU.ResetForReset();
+			StageScript.ResetCursorForReset();
+		}
 		Boot.Start();
 		Frames(1);
 	}

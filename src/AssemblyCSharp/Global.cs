@@ -351,9 +351,9 @@ namespace AssemblyCSharp
 		/// お店に商品を設定
 		/// </summary>
 		protected void AddShopItems( string dwStage ) {
-			// Row 0 is the header row, so the lookup for its first cell uses the header's own
-			// name; a cell that does not parse as an integer adds nothing.
-			for (int i=0; i< ShopItemIncrease.MaxRow; i++) {
+			// Row 0 is the header row (the stage numbers), so the rows start at 1; a cell that
+			// does not parse as an integer adds nothing.
+			for (int i=1; i< ShopItemIncrease.MaxRow; i++) {
 				string itemName = ShopItemIncrease.GetData(i,0);
 				// Stage values are column headers of this table; an unknown stage yields an empty
 				// string, so nothing is added.

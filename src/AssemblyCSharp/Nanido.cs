@@ -38,9 +38,9 @@ namespace AssemblyCSharp
 			List<CommandItem> vt2 = new List<CommandItem>(){new CommandItem("イージー"),new CommandItem("ノーマル")};
 			List<CommandItem> vt3 = new List<CommandItem>(){new CommandItem("ゲーム開始")};
 			m_vtCommandBoxList = new List<CommandBoxSystem>();
-			// The stored settings are used directly as the initial selected index of each box.
+			// The stored settings give the initial selected index of each box (difficulty is stored offset by one, see Update).
 			m_vtCommandBoxList.Add(new CommandBoxSystem("ゲームモード",Screen.width/2,150,GameStartScript.GD.setting1.IsCasual,vt1));
-			m_vtCommandBoxList.Add(new CommandBoxSystem("難易度",Screen.width/2,250,GameStartScript.GD.setting1.Nanido,vt2));
+			m_vtCommandBoxList.Add(new CommandBoxSystem("難易度",Screen.width/2,250,GameStartScript.GD.setting1.Nanido+1,vt2));
 			// The last box is the start button; Move treats the last row as "start game".
 			m_vtCommandBoxList.Add(new CommandBoxSystem(string.Empty,Screen.width/2+150,400,0,vt3));
 			m_vtCommandBoxList.ForEach(m=>{

@@ -277,6 +277,7 @@ namespace AssemblyCSharp
                 if (m_tDisposeConfirm.IsNo == 0)
                 {
                     m_pSelectedPerson.PersonData.ItemList.Remove(m_tItemCommand.SelectedItem);
+                    m_pSelectedPerson.EquipDefault();
                     m_tCommand2 = null;
 
                     m_tItemCommand = new ItemCommandBox(m_pSelectedPerson, "junbi_item");

@@ -312,6 +312,7 @@ namespace UnityEngine
 				if (mb.m_started && Runs(mb)) Send(mb, "Update");
 			}
 			AdvanceCoroutines();
+			if (Host.Rendered != null) Host.Rendered();
 			GUI.BeginFrame();
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 			{

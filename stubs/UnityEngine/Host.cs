@@ -9,6 +9,7 @@ namespace UnityEngine
 	{
 		public static string ResourcesRoot = "Assets/Resources";  // where Resources.Load looks
 		public static Action<string> LevelFiller;                  // fills a level: called by LoadLevel with the level name
+		public static Action Rendered;                             // called where Unity renders a frame: after Update and coroutines, before OnGUI
 
 		// frames run so far
 		public static int FrameCount { get { return Engine.s_frame; } }
@@ -28,7 +29,7 @@ namespace UnityEngine
 			Engine.BuildScene(fill);
 		}
 
-		// one frame: Input frame state, Start, Update, coroutines, OnGUI, destroy queue, then a pending Application.LoadLevel
+		// one frame: Input frame state, Start, Update, coroutines, Rendered, OnGUI, destroy queue, then a pending Application.LoadLevel
 		public static void RunFrame()
 		{
 			Engine.RunFrame();
@@ -40,7 +41,7 @@ namespace UnityEngine
 			return new List<GameObject>(Engine.LiveObjects());
 		}
 
-		// destroy everything and clear all engine state (ResourcesRoot and LevelFiller are kept)
+		// destroy everything and clear all engine state (ResourcesRoot, LevelFiller and Rendered are kept)
 		public static void Reset()
 		{
 			Engine.Reset();

@@ -1,0 +1,298 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using AssemblyCSharp;
+using Xunit;
+
+public class TurnTests
+{
+	static readonly string[] s_commands = { "話す", "再動", "札", "攻撃", "大ちゃんポケット", "持ち物", "物交換", "共鳴", "三位一体", "人交換", "交代", "降ろす", "待機", "勝利条件", "中断", "環境", "ターン終了" };
+
+	static PersonScript P(string name)
+	{
+		return GameStartScript.GD.GetPersonData(name);
+	}
+
+	// moves the cursor with the arrows to (x,y)
+	static void Cursor(int x, int y)
+	{
+		for (int i = 0; i < 20 && CursorScript.CursorMas.m_x != x; i++) Game.Press(CursorScript.CursorMas.m_x < x ? KeyCode.RightArrow : KeyCode.LeftArrow, 6);
+		for (int i = 0; i < 20 && CursorScript.CursorMas.m_y != y; i++) Game.Press(CursorScript.CursorMas.m_y < y ? KeyCode.UpArrow : KeyCode.DownArrow, 6);
+	}
+
+	// picks a command of the open menu (the drawn menu lines, top to bottom)
+	static void Pick(string label)
+	{
+		List<string> items = Game.Text().SelectMany(l => l.Split(new[] { "  " }, StringSplitOptions.None)).Where(l => s_commands.Contains(l)).ToList();
+		Assert.Contains(label, items);
+		for (int i = 0; i < items.IndexOf(label); i++) Game.Press(KeyCode.DownArrow, 4);
+		Game.Press(KeyCode.Z);
+	}
+
+	// the unit at (x,y) acts from where it stands with the command
+	static void Act(int x, int y, string label)
+	{
+		Cursor(x, y);
+		Game.Press(KeyCode.Z);
+		Game.Press(KeyCode.Z, 20);
+		Pick(label);
+	}
+
+	// runs an event script line by line, a call each frame, as the game runs its item and reinforcement scripts
+	static void Script(string text)
+	{
+		MessageDisp m = new MessageDisp(text, false);
+		for (int i = 0; i < 600 && !m.IsEnd; i++)
+		{
+			m.Move();
+			Host.RunFrame();
+		}
+		Assert.True(m.IsEnd);
+	}
+
+	// plays on (confirming each message) until the player's free cursor is back
+	static bool ToPlayer(int max = 200)
+	{
+		Game.Frames(2);
+		for (int i = 0; i < max && !Game.OnMap(); i++) Game.Press(KeyCode.Z, 20);
+		return Game.OnMap();
+	}
+
+	// field menu on an empty square: ターン終了, yes to the confirm
+	static void EndTurn()
+	{
+		Cursor(0, 0);
+		Game.Press(KeyCode.Z);
+		Pick("ターン終了");
+		if (StageScript.ENormalState == E_NormalState.E_TURNENDCONFIRM) Game.Press(KeyCode.Z);
+	}
+
+	static string Pair(string name)
+	{
+		return string.Join(",", P(name).PersonData.DoublePeople);
+	}
+
+	static bool OnTitle()
+	{
+		return Game.Until(() => Game.Shows("さいしょから"), 900);
+	}
+
+	// J31
+	[Fact]
+	public void PairSwapSwitchAndDropOffWithTheKeys()
+	{
+		Game.NewGame();
+		Act(1, 2, "共鳴");
+		Cursor(1, 1);
+		Game.Press(KeyCode.Z, 60);
+		Assert.Equal("レティ", Pair("チルノ"));
+		Act(2, 1, "人交換");
+		Cursor(1, 1);
+		Game.Press(KeyCode.Z, 60);
+		Assert.Equal("", Pair("チルノ"));
+		Assert.Equal("レティ", Pair("大妖精"));
+		Pick("交代");
+		Game.Frames(30);
+		Assert.Equal("大妖精", Pair("レティ"));
+		Pick("降ろす");
+		Game.Press(KeyCode.Z, 60);
+		Assert.Equal("", Pair("レティ"));
+		Assert.False(P("大妖精").PersonData.IsChild);
+		Assert.NotEqual(P("大妖精").MasData, P("レティ").MasData);
+		Assert.True(Game.OnMap());
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	// J32
+	[Fact]
+	public void WaitingWithEveryUnitEndsTheTurnWhenAutoTurnEndIsOn()
+	{
+		Game.NewGame();
+		Global.setting3.IsAutoTurnEnd = 1;
+		try
+		{
+			Act(1, 1, "待機");
+			Act(2, 1, "待機");
+			Assert.True(Game.OnMap());
+			Assert.True(P("チルノ").PersonData.IsActionEnd);
+			Act(1, 2, "待機");
+			Assert.True(Game.Until(() => Game.Stage.m_isPlayerTurn == 0, 300));
+		}
+		finally
+		{
+			Global.setting3.IsAutoTurnEnd = 0;
+		}
+	}
+
+	// J33
+	[Fact]
+	public void FieldMenuShowsTheWinAndLoseConditions()
+	{
+		Game.NewGame();
+		Cursor(0, 0);
+		Game.Press(KeyCode.Z);
+		Pick("勝利条件");
+		Assert.True(Game.Shows("ミスティアの撃破"), string.Join("\n", Game.Text()));
+		Assert.True(Game.Shows("大妖精の敗走"));
+		Game.Press(KeyCode.X, 20);
+		Game.Press(KeyCode.X, 20);
+		Assert.True(Game.OnMap());
+		Assert.False(Game.Shows("ミスティアの撃破"));
+	}
+
+	// J34
+	[Fact]
+	public void SuspendEndsTheGameAndResumeComesBackToTheSameTurn()
+	{
+		Game.NewGame();
+		Act(1, 1, "待機");
+		Cursor(0, 0);
+		Game.Press(KeyCode.Z);
+		Pick("中断");
+		Assert.True(Game.Shows("中断してゲームを終了します"), string.Join("\n", Game.Text()));
+		Game.Press(KeyCode.Z, 30);
+		Assert.True(OnTitle());
+		Game.Press(KeyCode.Z);
+		Assert.True(Game.Until(() => Game.OnMap(), 600));
+		Assert.True(P("チルノ").PersonData.IsActionEnd);
+		Assert.False(P("大妖精").PersonData.IsActionEnd);
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	// runs and draws a script the way StageScript runs its own
+	class Runner : MonoBehaviour
+	{
+		public MessageDisp m_tMessage;
+		void Update() { m_tMessage.Move(); }
+		void OnGUI() { m_tMessage.Draw(); }
+	}
+
+	// J35, J37
+	[Fact]
+	public void EndingTheTurnLetsTheEnemyMoveAndCountsTheTurn()
+	{
+		Game.NewGame();
+		var before = GameStartScript.GD.AllTekiPeople(false).Select(p => p.MasData.ToString()).ToList();
+		EndTurn();
+		Assert.True(Game.Until(() => Game.Stage.m_isPlayerTurn == 0, 300));
+		Assert.Equal(1, Game.Stage.m_dwTurnNum);
+		Assert.True(ToPlayer());
+		Assert.Equal(2, Game.Stage.m_dwTurnNum);
+		Assert.NotEqual(before, GameStartScript.GD.AllTekiPeople(false).Select(p => p.MasData.ToString()).ToList());
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	// J36
+	[Fact]
+	public void TurnStartBringsReinforcementsAndPoisonHurts()
+	{
+		Game.NewGame();
+		Script("*EG3 0 妖精 9,9 ID09 B G1 妖精 1 高速蒼弾\n*JO1 チルノ 猛毒 味方 3");
+		int hp = P("チルノ").PersonData.HP;
+		EndTurn();
+		Assert.True(ToPlayer());
+		Assert.Contains(GameStartScript.GD.AllTekiPeople(true), p => p.PersonData.TekiID == "ID09");
+		Assert.True(P("チルノ").PersonData.HP < hp);
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	// J38
+	[Fact]
+	public void AnNpcTakesItsOwnTurnBetweenThePlayerAndTheEnemy()
+	{
+		Game.NewGame();
+		Script("*NPC 妖精 0,4 ID20 A G9 妖精 1 高速蒼弾");
+		EndTurn();
+		List<int> sides = new List<int>();
+		Game.Until(() => { if (sides.LastOrDefault() != Game.Stage.m_isPlayerTurn) sides.Add(Game.Stage.m_isPlayerTurn); return Game.Stage.m_isPlayerTurn == 0; }, 2000);
+		Assert.Equal(new List<int> { 1, 2, 0 }, sides.Take(3).ToList());
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	// J39
+	[Fact]
+	public void ClearingChapterOneLoadsChapterTwo()
+	{
+		Game.NewGame();
+		Script("*RMA 妖精\n*REM ルーミア\n*REM ミスティア");
+		for (int i = 0; i < 300 && StageScript.EState != E_StageState.E_CLEARSCRIPT; i++) Game.Press(KeyCode.Z, 20);
+		Assert.Equal(E_StageState.E_CLEARSCRIPT, StageScript.EState);
+		Assert.True(Game.Until(() => Application.loadedLevelName == "T_Chirno_Stage2" && GameStartScript.GStageScript != null, 3000) || ToStage2());
+		Assert.Equal("2", Game.Stage.m_dwStage);
+		Assert.True(GameStartScript.GD.setting2.VtClearTurn.ContainsKey("1"));
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	static bool ToStage2()
+	{
+		for (int i = 0; i < 300 && Application.loadedLevelName != "T_Chirno_Stage2"; i++) Game.Press(KeyCode.Z, 20);
+		return Application.loadedLevelName == "T_Chirno_Stage2";
+	}
+
+	// J39
+	[Fact]
+	public void LosingDaiyouseiIsGameOverAndBackToTheTitle()
+	{
+		Game.NewGame();
+		Script("*REM 大妖精");
+		Assert.True(Game.Until(() => StageScript.EState == E_StageState.E_GAMEOVER, 300));
+		Assert.True(OnTitle());
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	// J40
+	[Fact]
+	public void HoldingLAndRResetsToTheTitle()
+	{
+		Game.NewGame();
+		Game.Frames(100, KeyCode.A, KeyCode.S);
+		Game.Frames(5);
+		Assert.True(Game.OnMap());
+		Game.Frames(125, KeyCode.A, KeyCode.S);
+		Assert.True(OnTitle());
+	}
+
+	// J41
+	[Fact]
+	public void BattleRecordShowsWhatBecameOfEachAlly()
+	{
+		Game.NewGame();
+		Runner r = new GameObject("Senseki").AddComponent<Runner>();
+		r.m_tMessage = new MessageDisp("*SSK\n*END", false);
+		bool shown = false;
+		for (int i = 0; i < 3000 && !r.m_tMessage.IsEnd; i++)
+		{
+			Game.Frames(1, i % 20 == 0 ? new[] { KeyCode.Z } : new KeyCode[0]);
+			shown |= Game.Shows("チルノは今日も最強を目指している。");
+		}
+		Assert.True(shown);
+		Assert.True(r.m_tMessage.IsEnd);
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	// J42
+	[Fact]
+	public void AHintShowsForAWhileWhenAnItemGoesToStorage()
+	{
+		Game.NewGame();
+		Script("*ITM チルノ 傷薬 傷薬 傷薬 傷薬 傷薬 傷薬 傷薬");
+		Assert.True(Game.Shows("傷薬は輸送隊へ送られます"));
+		Game.Frames(100);
+		Assert.True(Game.Shows("傷薬は輸送隊へ送られます"));
+		Game.Frames(100);
+		Assert.False(Game.Shows("傷薬は輸送隊へ送られます"));
+	}
+
+	// J39
+	[Fact]
+	public void NeitherTheBossAloneNorLettyFallingEndsChapterOne()
+	{
+		Game.NewGame();
+		Script("*REM ミスティア\n*REM レティ");
+		Assert.True(ToPlayer());
+		Assert.Equal(1, GameStartScript.GD.setting2.vvtEvent["1"][31]);
+		Assert.Equal(E_StageState.E_NORMAL, StageScript.EState);
+		Assert.Equal("1", Game.Stage.m_dwStage);
+	}
+}
