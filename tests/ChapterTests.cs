@@ -207,6 +207,7 @@ public class ChapterTests
 		Shop(2, 1);
 		Times(KeyCode.Z, 6);
 		Assert.Equal(1025, Money);
+		Assert.Null(Unit("レティ").PersonData.EquipItem);
 		Assert.Equal(2, ShopData.GetItemsList("他").Count(i => i.BaseName == "特効薬"));
 		Keys(KeyCode.UpArrow, KeyCode.Z, KeyCode.LeftArrow, KeyCode.Z, KeyCode.Z);
 		Assert.Equal(25, Money);

@@ -7,8 +7,28 @@ namespace AssemblyCSharp
 	{
 		protected int m_dwCnt;
 		protected bool m_isEnd;
+		// 描いたラベルのキー。終わると非表示にする (ラベルを描かないものは null)
+		protected string m_sKey;
 
-		public abstract void Move ();
+		/// <summary>
+		/// 表示フレーム数
+		/// </summary>
+		protected abstract int MaxCnt { get; }
+
+		public virtual void Move ()
+		{
+			if (m_isEnd) {
+				return;
+			}
+			m_dwCnt++;
+			if (m_dwCnt >= MaxCnt) {
+				m_isEnd = true;
+				UIWidget widget = (m_sKey == null) ? null : NGUI2D.GetObjectUIWidget (m_sKey);
+				if (widget != null) {
+					widget.gameObject.SetActive (false);
+				}
+			}
+		}
 
 		public abstract void Draw ();
 

@@ -12,7 +12,6 @@ namespace AssemblyCSharp
 		/// </summary>
 		private static int m_dwKeyCnt;
 
-		protected string m_sKey;
 		protected string m_sMoji;
 		protected int m_dwFontSize;
 		protected Color m_color;
@@ -34,10 +33,7 @@ namespace AssemblyCSharp
 			}
 		}
 
-		/// <summary>
-		/// 表示フレーム数
-		/// </summary>
-		protected virtual int MaxCnt {
+		protected override int MaxCnt {
 			get {
 				return 40;
 			}
@@ -49,21 +45,6 @@ namespace AssemblyCSharp
 		protected virtual int UpCnt {
 			get {
 				return 20;
-			}
-		}
-
-		public override void Move ()
-		{
-			if (m_isEnd) {
-				return;
-			}
-			m_dwCnt++;
-			if (m_dwCnt >= MaxCnt) {
-				m_isEnd = true;
-				UIWidget widget = NGUI2D.GetObjectUIWidget (m_sKey);
-				if (widget != null) {
-					widget.gameObject.SetActive (false);
-				}
 			}
 		}
 

@@ -155,6 +155,7 @@ namespace AssemblyCSharp
 						// The sold item is removed from the unit and added to the shop stock, so
 						// it can be bought back.
 						m_pPerson.PersonData.ItemList.Remove(m_tSellItemCommand.SelectedItem);
+						m_pPerson.EquipDefault();
 						GameStartScript.GD.setting2.DwMoeny += m_tSellItemCommand.SelectedItem.SellCost;
 						ShopData.Add(m_tSellItemCommand.SelectedItem);
 						// Rebuild the sell list; if the unit has nothing left to sell, return to

@@ -12,23 +12,9 @@ namespace AssemblyCSharp
 			m_skinLabel = skinLabel;
 		}
 
-		/// <summary>
-		/// 演出フレーム数
-		/// </summary>
-		protected virtual int MaxCnt {
+		protected override int MaxCnt {
 			get {
 				return 30;
-			}
-		}
-
-		public override void Move ()
-		{
-			if (m_isEnd) {
-				return;
-			}
-			m_dwCnt++;
-			if (m_dwCnt >= MaxCnt) {
-				m_isEnd = true;
 			}
 		}
 

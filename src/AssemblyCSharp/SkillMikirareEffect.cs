@@ -12,7 +12,6 @@ namespace AssemblyCSharp
 		/// </summary>
 		private static int m_dwKeyCnt;
 
-		private string m_sKey;
 		private Rect m_drawRect;
 
 		public SkillMikirareEffect (UIWidget skinLabel, Rect drawRect) : base (skinLabel)
@@ -25,17 +24,6 @@ namespace AssemblyCSharp
 		protected override int MaxCnt {
 			get {
 				return 15;
-			}
-		}
-
-		public override void Move ()
-		{
-			base.Move ();
-			if (m_isEnd) {
-				UIWidget widget = NGUI2D.GetObjectUIWidget (m_sKey);
-				if (widget != null) {
-					widget.gameObject.SetActive (false);
-				}
 			}
 		}
 
