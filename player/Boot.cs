@@ -156,7 +156,9 @@ public static class Boot
 		Child(Child(ui, "BaseAnimeTexture"), "Sprite").AddComponent<UISprite>();
 		FontLabel(ui, "fontLabel");
 		FontLabel(ui, "fontLabel2");
-		AtlasObject(ui, "SpriteAtlas", new[] { "black", "button", "Bright", "Flat Outline", "line", "矢印" });
+		AtlasObject(ui, "SpriteAtlas", new[] { "black", "button", "Bright", "Flat Outline", "line", "矢印",
+			"HPBar", "HPBar2", "HP枠", "status", "white", "下", "attackBG上", "attackBG下",
+			"戦闘確認_数値_味方", "戦闘確認_数値_敵", "戦闘確認_武器_味方", "戦闘確認_武器_敵", "戦闘確認_名前_味方", "戦闘確認_名前_敵" });
 		AtlasObject(ui, "NguiAtlas", new string[0]);
 		AtlasObject(ui, "NguiWoodenAtlas", new string[0]);
 		AtlasObject(ui, "NguiSciAtlas", new string[0]);
