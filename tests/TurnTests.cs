@@ -21,12 +21,14 @@ public class TurnTests
 		for (int i = 0; i < 20 && CursorScript.CursorMas.m_y != y; i++) Game.Press(CursorScript.CursorMas.m_y < y ? KeyCode.UpArrow : KeyCode.DownArrow, 6);
 	}
 
-	// picks a command of the open menu (the drawn menu lines, top to bottom)
+	// picks a command of the open menu (the drawn menu lines, top to bottom), from the one lit yellow
 	static void Pick(string label)
 	{
 		List<string> items = Game.Text().SelectMany(l => l.Split(new[] { "  " }, StringSplitOptions.None)).Where(l => s_commands.Contains(l)).ToList();
 		Assert.Contains(label, items);
-		for (int i = 0; i < items.IndexOf(label); i++) Game.Press(KeyCode.DownArrow, 4);
+		UILabel at = Host.AllObjects().Where(go => go.activeInHierarchy).Select(go => go.GetComponent<UILabel>()).FirstOrDefault(l => l != null && l.color == Color.yellow && items.Contains(l.text));
+		int from = at == null ? 0 : items.IndexOf(at.text);
+		for (int i = 0; i < (items.IndexOf(label) - from + items.Count) % items.Count; i++) Game.Press(KeyCode.DownArrow, 4);
 		Game.Press(KeyCode.Z);
 	}
 
@@ -294,5 +296,118 @@ public class TurnTests
 		Assert.Equal(1, GameStartScript.GD.setting2.vvtEvent["1"][31]);
 		Assert.Equal(E_StageState.E_NORMAL, StageScript.EState);
 		Assert.Equal("1", Game.Stage.m_dwStage);
+	}
+
+	// the commands of the menu the unit at (x,y) opens where it stands; then back to the map
+	static List<string> Menu(int x, int y)
+	{
+		Cursor(x, y);
+		Game.Press(KeyCode.Z);
+		Game.Press(KeyCode.Z, 20);
+		List<string> items = Game.Text().SelectMany(l => l.Split(new[] { "  " }, StringSplitOptions.None)).Where(l => s_commands.Contains(l)).ToList();
+		Game.Press(KeyCode.X, 20);
+		Game.Press(KeyCode.X, 20);
+		Assert.True(Game.OnMap());
+		return items;
+	}
+
+	// J31: a pair and a single ally next to it whose three names are a listed trio
+	[Fact]
+	public void TrioFormsFromAPairAndTheThirdOfAListedTrio()
+	{
+		Game.NewGame();
+		Script("*MAK リリーホワイト レティ\n*MAK 静葉 レティ");
+		int x = P("静葉").MasData.m_x, y = P("静葉").MasData.m_y;
+		Assert.Equal(1, CommonFunctions.GetKyori(P("静葉"), P("レティ")));
+		List<string> alone = Menu(x, y);
+		Assert.Contains("共鳴", alone);
+		Assert.DoesNotContain("三位一体", alone);
+		Script("*DBL レティ リリーホワイト");
+		Assert.DoesNotContain("三位一体", Menu(1, 1));
+		Act(x, y, "三位一体");
+		Cursor(1, 2);
+		Game.Press(KeyCode.Z, 60);
+		Assert.Equal("リリーホワイト,静葉", Pair("レティ"));
+		Assert.True(P("静葉").PersonData.IsChild);
+		Assert.True(ToPlayer());
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	// with the fairies and ルーミア gone, ends turns up to the start of turn `turn`, before its prompts
+	static void ToTurnStart(int turn)
+	{
+		Script("*RMA 妖精\n*REM ルーミア");
+		Assert.True(ToPlayer());
+		while (Game.Stage.m_dwTurnNum < turn - 1)
+		{
+			EndTurn();
+			Assert.True(ToPlayer());
+		}
+		EndTurn();
+	}
+
+	static string SaveFile(int no)
+	{
+		return System.IO.Path.Combine(Game.Dir, "savedata_chirno", no + ".dat");
+	}
+
+	// J34, J36
+	[Fact]
+	public void TurnFiveOffersASaveThatWritesTheSlot()
+	{
+		Game.NewGame();
+		ToTurnStart(5);
+		Assert.True(Game.Until(() => Game.Shows("５ターン毎、開始時にセーブできます。"), 3000), string.Join("\n", Game.Text()));
+		Game.Press(KeyCode.Z, 30);
+		Assert.True(Game.Shows("NO DATA"), string.Join("\n", Game.Text()));
+		Game.Press(KeyCode.Z, 30);
+		Assert.True(Game.Until(() => Game.OnMap(), 300));
+		using (var fs = System.IO.File.OpenRead(SaveFile(1)))
+		{
+#pragma warning disable SYSLIB0011
+			SaveData sd = (SaveData)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(fs);
+#pragma warning restore SYSLIB0011
+			Assert.Equal(E_Status.E_STAGE, sd.GlobalData.EStatus);
+			Assert.Equal(5, sd.StageDataContent.m_dwTurnNum);
+		}
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	// J36: 5ターン毎セーブ off in the field menu's options
+	[Fact]
+	public void WithTheFiveTurnSaveOffTurnFiveStartsWithoutThePrompt()
+	{
+		Game.NewGame();
+		Cursor(0, 0);
+		Game.Press(KeyCode.Z);
+		Pick("環境");
+		for (int i = 0; i < 10; i++) Game.Press(KeyCode.DownArrow, 4);
+		Game.Press(KeyCode.RightArrow, 4);
+		Game.Press(KeyCode.X, 40);
+		Assert.Equal(0, Global.setting3.Is5TurnSave);
+		Assert.True(Game.OnMap(), string.Join("\n", Game.Text()));
+		ToTurnStart(5);
+		Assert.True(Game.Until(() => Game.OnMap() || Game.Shows("５ターン毎"), 3000));
+		Assert.False(Game.Shows("５ターン毎"));
+		Assert.Equal(5, Game.Stage.m_dwTurnNum);
+		Assert.False(System.IO.File.Exists(SaveFile(1)));
+	}
+
+	// J37: トドメ before 無抵抗 and ダメージ
+	[Fact]
+	public void TheEnemyFinishesOffAWeakenedAllyRatherThanHitTheOthers()
+	{
+		Game.NewGame();
+		Script("*RMA 妖精\n*REM ルーミア");
+		Assert.True(ToPlayer());
+		Script("*DMG 96% レティ\n*TKI 妖精 3,2 ID09 A G1 妖精 1 高速蒼弾\n*STP ID09 力 1\n*STP ID09 幸運 99");
+		int[] hp = { P("チルノ").PersonData.HP, P("大妖精").PersonData.HP };
+		Assert.Equal(1, P("レティ").PersonData.HP);
+		EndTurn();
+		Assert.True(ToPlayer());
+		Assert.Equal(hp[0], P("チルノ").PersonData.HP);
+		Assert.Equal(hp[1], P("大妖精").PersonData.HP);
+		Assert.Null(P("レティ"));
+		Assert.Equal("", Game.Exceptions);
 	}
 }
