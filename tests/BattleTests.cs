@@ -8,11 +8,6 @@ public class BattleTests
 {
 	static readonly string[] s_commands = { "話す", "再動", "札", "攻撃", "大ちゃんポケット", "持ち物", "物交換", "共鳴", "三位一体", "人交換", "交代", "降ろす", "待機" };
 
-	static PersonScript Unit(string name)
-	{
-		return GameStartScript.GD.GetPersonData(name);
-	}
-
 	static string At(PersonScript p)
 	{
 		return p.MasData.m_x + "," + p.MasData.m_y;
@@ -23,27 +18,12 @@ public class BattleTests
 		return StageScript.EState + " " + StageScript.ENormalState + "\n" + string.Join("\n", Game.Text()) + "\n" + Game.Exceptions;
 	}
 
-	// an event-script set-up, run as the game runs its item and CPU messages
-	static void Script(string text)
-	{
-		MessageDisp m = new MessageDisp(text + "\n*END", false);
-		for (int i = 0; i < 100 && !m.IsEnd; i++) m.Move();
-	}
-
-	static void CursorTo(int x, int y)
-	{
-		for (int i = 0; i < 20 && CursorScript.CursorMas.m_x < x; i++) Game.Press(KeyCode.RightArrow);
-		for (int i = 0; i < 20 && CursorScript.CursorMas.m_x > x; i++) Game.Press(KeyCode.LeftArrow);
-		for (int i = 0; i < 20 && CursorScript.CursorMas.m_y < y; i++) Game.Press(KeyCode.UpArrow);
-		for (int i = 0; i < 20 && CursorScript.CursorMas.m_y > y; i++) Game.Press(KeyCode.DownArrow);
-	}
-
 	// selects the unit on (x,y), moves it to (tx,ty) and waits for the command menu
 	static void MoveUnit(int x, int y, int tx, int ty)
 	{
-		CursorTo(x, y);
+		Game.CursorTo(x, y);
 		Game.Press(KeyCode.Z);
-		CursorTo(tx, ty);
+		Game.CursorTo(tx, ty);
 		Game.Press(KeyCode.Z);
 		Game.Until(() => StageScript.ENormalState == E_NormalState.E_PERSONCOMMAND, 300);
 		Game.Frames(5);
@@ -89,7 +69,7 @@ public class BattleTests
 	public void CursorShowsTheUnitAndTerrainAndRJumpsToTheNextAlly()
 	{
 		Game.NewGame();
-		CursorTo(1, 2);
+		Game.CursorTo(1, 2);
 		Assert.Equal("1,2", CursorScript.CursorMas.m_x + "," + CursorScript.CursorMas.m_y);
 		Assert.True(Game.Shows("森林") && Game.Shows("守:1  避:20%") && Game.Shows("レティ"), Seen());
 		Game.Press(KeyCode.S);
@@ -111,13 +91,13 @@ public class BattleTests
 	public void ConfirmOnAnEnemyMarksItsRangeAndCancelClearsIt()
 	{
 		Game.NewGame();
-		CursorTo(6, 3);
+		Game.CursorTo(6, 3);
 		int before = Lit();
 		Game.Press(KeyCode.Z);
-		Assert.True(Unit("妖精").PersonData.TekiSelected);
+		Assert.True(Game.Unit("妖精").PersonData.TekiSelected);
 		Assert.True(Lit() > before, Seen());
 		Game.Press(KeyCode.X);
-		Assert.False(Unit("妖精").PersonData.TekiSelected);
+		Assert.False(Game.Unit("妖精").PersonData.TekiSelected);
 		Assert.Equal(before, Lit());
 		Game.Press(KeyCode.C);
 		Assert.True(Lit() > before);
@@ -129,7 +109,7 @@ public class BattleTests
 	public void YOnAUnitOpensItsStatusAndCancelCloses()
 	{
 		Game.NewGame();
-		CursorTo(1, 1);
+		Game.CursorTo(1, 1);
 		Game.Press(KeyCode.V);
 		Assert.Equal(E_NormalState.E_PERSONSTATUS, StageScript.ENormalState);
 		Assert.True(Game.Shows("氷精"), Seen());
@@ -144,9 +124,9 @@ public class BattleTests
 	{
 		Game.NewGame();
 		MoveUnit(1, 1, 5, 2);
-		Assert.Equal("5,2", At(Unit("チルノ")));
+		Assert.Equal("5,2", At(Game.Unit("チルノ")));
 		Game.Press(KeyCode.X);
-		Assert.Equal("1,1", At(Unit("チルノ")));
+		Assert.Equal("1,1", At(Game.Unit("チルノ")));
 		Assert.Equal(E_NormalState.E_PERSONSELECTED, StageScript.ENormalState);
 		Assert.Equal("", Game.Exceptions);
 	}
@@ -156,17 +136,17 @@ public class BattleTests
 	public void SquaresBeyondTheMoveCostCannotBeChosen()
 	{
 		Game.NewGame();
-		CursorTo(1, 1);
+		Game.CursorTo(1, 1);
 		Game.Press(KeyCode.Z);
-		CursorTo(6, 1);
+		Game.CursorTo(6, 1);
 		Game.Press(KeyCode.Z, 30);
-		CursorTo(4, 3);
+		Game.CursorTo(4, 3);
 		Game.Press(KeyCode.Z, 30);
 		Assert.Equal(E_NormalState.E_PERSONSELECTED, StageScript.ENormalState);
-		Assert.Equal("1,1", At(Unit("チルノ")));
-		CursorTo(5, 1);
+		Assert.Equal("1,1", At(Game.Unit("チルノ")));
+		Game.CursorTo(5, 1);
 		Game.Press(KeyCode.Z, 60);
-		Assert.Equal("5,1", At(Unit("チルノ")));
+		Assert.Equal("5,1", At(Game.Unit("チルノ")));
 	}
 
 	// J22
@@ -182,8 +162,8 @@ public class BattleTests
 		Assert.True(Game.Shows("攻撃") && !Game.Shows("物交換"), Seen());
 		Command("待機");
 		Settle();
-		Assert.True(Unit("チルノ").PersonData.IsActionEnd);
-		Assert.Equal("5,2", At(Unit("チルノ")));
+		Assert.True(Game.Unit("チルノ").PersonData.IsActionEnd);
+		Assert.Equal("5,2", At(Game.Unit("チルノ")));
 	}
 
 	// J23
@@ -191,7 +171,7 @@ public class BattleTests
 	public void AHitTakesTheForecastDamage()
 	{
 		Game.NewGame();
-		Script("*STP チルノ 技 99\n*STP 妖精 幸運 99");
+		Game.Script("*STP チルノ 技 99\n*STP 妖精 幸運 99");
 		ChirnoAttacksFairy();
 		Assert.True(Forecast("命中") >= 100, Seen());
 		int damage = Forecast("攻撃");
@@ -199,8 +179,8 @@ public class BattleTests
 		Settle();
 		PersonScript fairy = GameStartScript.GD.GetPeopleData(new Mas(6, 3), false).First();
 		Assert.Equal(15 - damage, fairy.PersonData.HP);
-		Assert.True(Unit("チルノ").PersonData.EXP > 0);
-		Assert.Equal(29, Unit("チルノ").PersonData.ItemList[0].Kaisuu);
+		Assert.True(Game.Unit("チルノ").PersonData.EXP > 0);
+		Assert.Equal(29, Game.Unit("チルノ").PersonData.ItemList[0].Kaisuu);
 		Assert.Equal("", Game.Exceptions);
 	}
 
@@ -209,7 +189,7 @@ public class BattleTests
 	public void AMissLeavesTheTargetsHP()
 	{
 		Game.NewGame();
-		Script("*STP 妖精 速さ 99");
+		Game.Script("*STP 妖精 速さ 99");
 		ChirnoAttacksFairy();
 		Assert.Equal(0, Forecast("命中"));
 		Game.Press(KeyCode.Z);
@@ -222,12 +202,12 @@ public class BattleTests
 	public void AKillDropsTheItemLevelsUpAndBreaksTheWeapon()
 	{
 		Game.NewGame();
-		Script("*STP チルノ 力 99\n*STP チルノ 技 99\n*RIT チルノ 追尾蒼弾\n*IT3 チルノ 追尾蒼弾 1\n*EQP チルノ 追尾蒼弾\n*IT2 妖精 特効薬");
-		Unit("チルノ").PersonData.EXP = 95;
+		Game.Script("*STP チルノ 力 99\n*STP チルノ 技 99\n*RIT チルノ 追尾蒼弾\n*IT3 チルノ 追尾蒼弾 1\n*EQP チルノ 追尾蒼弾\n*IT2 妖精 特効薬");
+		Game.Unit("チルノ").PersonData.EXP = 95;
 		ChirnoAttacksFairy();
 		Game.Press(KeyCode.Z);
 		Settle();
-		PersonScript chirno = Unit("チルノ");
+		PersonScript chirno = Game.Unit("チルノ");
 		Assert.False(GameStartScript.GD.GetPeopleData(new Mas(6, 3), false).Any(), Seen());
 		Assert.Equal(2, chirno.PersonData.Level);
 		Assert.Equal(0, chirno.PersonData.ItemList.First(i => i.BaseName == "追尾蒼弾").Kaisuu);
@@ -249,18 +229,18 @@ public class BattleTests
 	public void TheEvolutionOrbChangesClassAndTheRebirthOrbGoesBackToLevelOne()
 	{
 		Game.NewGame();
-		Script("*LVU チルノ 9\n*ITM チルノ 進化の宝玉 転生の宝玉");
+		Game.Script("*LVU チルノ 9\n*ITM チルノ 進化の宝玉 転生の宝玉");
 		UseItem(1, 1, 2);
 		Pick(0, 30);
 		Settle();
-		Assert.Equal("大氷精", Unit("チルノ").PersonData.JobName);
-		Assert.DoesNotContain(Unit("チルノ").PersonData.ItemList, i => i.BaseName == "進化の宝玉");
-		Script("*ACT チルノ ON");
+		Assert.Equal("大氷精", Game.Unit("チルノ").PersonData.JobName);
+		Assert.DoesNotContain(Game.Unit("チルノ").PersonData.ItemList, i => i.BaseName == "進化の宝玉");
+		Game.Script("*ACT チルノ ON");
 		UseItem(1, 1, 2);
 		Pick(0, 30);
 		Settle();
-		Assert.Equal(1, Unit("チルノ").PersonData.Level);
-		Assert.Equal(1, Unit("チルノ").PersonData.TenseiNum);
+		Assert.Equal(1, Game.Unit("チルノ").PersonData.Level);
+		Assert.Equal(1, Game.Unit("チルノ").PersonData.TenseiNum);
 		Assert.Equal("", Game.Exceptions);
 	}
 
@@ -269,15 +249,15 @@ public class BattleTests
 	public void TheTalismanHealsTheAdjacentAlly()
 	{
 		Game.NewGame();
-		Script("*DMG 50% チルノ");
-		int hp = Unit("チルノ").PersonData.HP;
+		Game.Script("*DMG 50% チルノ");
+		int hp = Game.Unit("チルノ").PersonData.HP;
 		MoveUnit(2, 1, 2, 1);
 		Command("札");
-		CursorTo(1, 1);
+		Game.CursorTo(1, 1);
 		Game.Press(KeyCode.Z);
 		Settle();
-		Assert.True(Unit("チルノ").PersonData.HP > hp, Seen());
-		Assert.Equal(19, Unit("大妖精").PersonData.ItemList[1].Kaisuu);
+		Assert.True(Game.Unit("チルノ").PersonData.HP > hp, Seen());
+		Assert.Equal(19, Game.Unit("大妖精").PersonData.ItemList[1].Kaisuu);
 		Assert.Equal("", Game.Exceptions);
 	}
 
@@ -286,18 +266,18 @@ public class BattleTests
 	public void ReActionLetsAnAdjacentAllyActAgain()
 	{
 		Game.NewGame();
-		Script("*SKL 大妖精 再動");
+		Game.Script("*SKL 大妖精 再動");
 		MoveUnit(1, 1, 1, 1);
 		Command("待機");
 		Settle();
-		Assert.True(Unit("チルノ").PersonData.IsActionEnd);
+		Assert.True(Game.Unit("チルノ").PersonData.IsActionEnd);
 		MoveUnit(2, 1, 2, 1);
 		Command("再動");
-		CursorTo(1, 1);
+		Game.CursorTo(1, 1);
 		Game.Press(KeyCode.Z);
 		Settle();
-		Assert.False(Unit("チルノ").PersonData.IsActionEnd, Seen());
-		Assert.True(Unit("大妖精").PersonData.IsActionEnd);
+		Assert.False(Game.Unit("チルノ").PersonData.IsActionEnd, Seen());
+		Assert.True(Game.Unit("大妖精").PersonData.IsActionEnd);
 		Assert.Equal("", Game.Exceptions);
 	}
 
@@ -306,14 +286,14 @@ public class BattleTests
 	public void TalkPlaysThePairsEvent()
 	{
 		Game.NewGame();
-		Script("*TLK 大妖精 チルノ 1");
+		Game.Script("*TLK 大妖精 チルノ 1");
 		MoveUnit(2, 1, 2, 1);
 		Command("話す");
-		CursorTo(1, 1);
+		Game.CursorTo(1, 1);
 		Game.Press(KeyCode.Z);
 		Assert.True(Game.Until(() => Game.Shows("そーなのかー"), 300), Seen());
 		Settle();
-		Assert.True(Unit("大妖精").PersonData.IsActionEnd);
+		Assert.True(Game.Unit("大妖精").PersonData.IsActionEnd);
 		Assert.Equal("", Game.Exceptions);
 	}
 
@@ -322,19 +302,19 @@ public class BattleTests
 	public void TheInventoryEquipsUsesAndDiscards()
 	{
 		Game.NewGame();
-		Script("*DMG 50% レティ");
+		Game.Script("*DMG 50% レティ");
 		UseItem(1, 2, 1);
 		Pick(0);
-		Assert.Equal("術式弾", Unit("レティ").PersonData.EquipItem.BaseName);
+		Assert.Equal("術式弾", Game.Unit("レティ").PersonData.EquipItem.BaseName);
 		Pick(2);
 		Pick(0, 30);
 		Settle();
-		Assert.Equal(Unit("レティ").PersonData.MaxHP, Unit("レティ").PersonData.HP);
-		Script("*ACT レティ ON");
+		Assert.Equal(Game.Unit("レティ").PersonData.MaxHP, Game.Unit("レティ").PersonData.HP);
+		Game.Script("*ACT レティ ON");
 		UseItem(1, 2, 0);
 		Pick(1);
 		Pick(0);
-		Assert.DoesNotContain(Unit("レティ").PersonData.ItemList, i => i.BaseName == "大型蒼弾");
+		Assert.DoesNotContain(Game.Unit("レティ").PersonData.ItemList, i => i.BaseName == "大型蒼弾");
 		Assert.Equal("", Game.Exceptions);
 	}
 
@@ -350,7 +330,7 @@ public class BattleTests
 		Game.Press(KeyCode.Z);
 		Game.Press(KeyCode.Z);
 		Assert.Contains(GameStartScript.GD.YusouItems, i => i.BaseName == "傷薬");
-		Assert.DoesNotContain(Unit("大妖精").PersonData.ItemList, i => i.BaseName == "傷薬");
+		Assert.DoesNotContain(Game.Unit("大妖精").PersonData.ItemList, i => i.BaseName == "傷薬");
 		Assert.Equal("", Game.Exceptions);
 	}
 
@@ -361,12 +341,12 @@ public class BattleTests
 		Game.NewGame();
 		MoveUnit(1, 1, 1, 1);
 		Command("物交換");
-		CursorTo(2, 1);
+		Game.CursorTo(2, 1);
 		Game.Press(KeyCode.Z, 20);
 		Game.Press(KeyCode.Z);
 		Game.Press(KeyCode.Z);
-		Assert.Equal("高速蒼弾", Unit("チルノ").PersonData.ItemList[0].BaseName);
-		Assert.Equal("追尾蒼弾", Unit("大妖精").PersonData.ItemList[0].BaseName);
+		Assert.Equal("高速蒼弾", Game.Unit("チルノ").PersonData.ItemList[0].BaseName);
+		Assert.Equal("追尾蒼弾", Game.Unit("大妖精").PersonData.ItemList[0].BaseName);
 		Assert.Equal("", Game.Exceptions);
 	}
 }

@@ -66,11 +66,6 @@ public class FrontEndTests : IDisposable
 		Assert.True(Game.OnMap(), Screen());
 	}
 
-	static string SavePath(int no)
-	{
-		return Path.Combine(Game.Dir, "savedata_chirno", no + ".dat");
-	}
-
 	// J1
 	[Fact]
 	public void StartShowsTheTitleAndItsLogo()
@@ -120,7 +115,7 @@ public class FrontEndTests : IDisposable
 		FieldMenu(1);
 		Assert.True(Game.Shows("中断してゲームを終了します"), Screen());
 		Game.Press(KeyCode.Z, 40);
-		Assert.True(File.Exists(SavePath(0)));
+		Assert.True(File.Exists(Game.SavePath(0)));
 		Assert.Equal("とちゅーから", Game.Text()[0]);
 		TitleChoose(0);
 		Assert.True(Game.Until(Game.OnMap, 120), Screen());
@@ -139,7 +134,7 @@ public class FrontEndTests : IDisposable
 		FieldMenu(1);
 		Game.Press(KeyCode.X, 20);
 		Assert.True(Game.OnMap(), Screen());
-		Assert.False(File.Exists(SavePath(0)));
+		Assert.False(File.Exists(Game.SavePath(0)));
 	}
 
 	// J4 (and J5's easy branch of 中断: the save screen): a save made on the map, loaded after a restart
@@ -150,7 +145,7 @@ public class FrontEndTests : IDisposable
 		FieldMenu(1);
 		Assert.True(Game.Shows("セーブ"), Screen());
 		Game.Press(KeyCode.Z, 20);
-		Assert.True(File.Exists(SavePath(1)));
+		Assert.True(File.Exists(Game.SavePath(1)));
 		Assert.True(Game.OnMap(), Screen());
 		Restart();
 		Assert.False(Game.Shows("とちゅーから"));
@@ -174,9 +169,9 @@ public class FrontEndTests : IDisposable
 		Game.Press(KeyCode.Z, 20);
 		SaveData sd;
 		BinaryFormatter bf = new BinaryFormatter();
-		using (FileStream fs = File.OpenRead(SavePath(1))) sd = (SaveData)bf.Deserialize(fs);
+		using (FileStream fs = File.OpenRead(Game.SavePath(1))) sd = (SaveData)bf.Deserialize(fs);
 		sd.GlobalData.setting1.GameTitle = 0;
-		using (FileStream fs = File.Create(SavePath(1))) bf.Serialize(fs, sd);
+		using (FileStream fs = File.Create(Game.SavePath(1))) bf.Serialize(fs, sd);
 		Restart();
 		TitleChoose(0);
 		Assert.True(Game.Shows("使用不可データ"), Screen());
@@ -346,7 +341,7 @@ public class FrontEndTests : IDisposable
 		Assert.Equal(E_Status.E_SAVE, GameStartScript.GD.EStatus);
 		Assert.True(Game.Shows("セーブ"), Screen());
 		Game.Press(KeyCode.Z, 60);
-		Assert.True(File.Exists(SavePath(1)));
+		Assert.True(File.Exists(Game.SavePath(1)));
 		Assert.Equal(E_Status.E_STAGE, GameStartScript.GD.EStatus);
 		Assert.Equal(E_StageState.E_STARTSCRIPT, StageScript.EState);
 		Restart();
@@ -375,7 +370,7 @@ public class FrontEndTests : IDisposable
 		Assert.Equal(E_Status.E_STAGE, GameStartScript.GD.EStatus);
 		Assert.Equal(E_StageState.E_STARTSCRIPT, StageScript.EState);
 		SaveData sd;
-		using (FileStream fs = File.OpenRead(SavePath(1))) sd = (SaveData)new BinaryFormatter().Deserialize(fs);
+		using (FileStream fs = File.OpenRead(Game.SavePath(1))) sd = (SaveData)new BinaryFormatter().Deserialize(fs);
 		Assert.Equal("1", sd.StageDataContent.m_dwStage);
 		Assert.Equal("", Game.Exceptions);
 	}

@@ -129,4 +129,33 @@ public static class Game
 		return GameStartScript.GStageScript != null && StageScript.EState == E_StageState.E_NORMAL
 			&& StageScript.ENormalState == E_NormalState.E_NORMAL && Stage.m_isPlayerTurn == 1;
 	}
+
+	public static PersonScript Unit(string name)
+	{
+		return GameStartScript.GD.GetPersonData(name);
+	}
+
+	// runs an event script a call a frame, as the game runs its item and reinforcement scripts
+	public static void Script(string text)
+	{
+		MessageDisp m = new MessageDisp(text + "\n*END", false);
+		for (int i = 0; i < 600 && !m.IsEnd; i++)
+		{
+			m.Move();
+			Host.RunFrame();
+		}
+		Xunit.Assert.True(m.IsEnd);
+	}
+
+	// moves the map cursor with the arrows to (x,y)
+	public static void CursorTo(int x, int y)
+	{
+		for (int i = 0; i < 20 && CursorScript.CursorMas.m_x != x; i++) Press(CursorScript.CursorMas.m_x < x ? KeyCode.RightArrow : KeyCode.LeftArrow, 6);
+		for (int i = 0; i < 20 && CursorScript.CursorMas.m_y != y; i++) Press(CursorScript.CursorMas.m_y < y ? KeyCode.UpArrow : KeyCode.DownArrow, 6);
+	}
+
+	public static string SavePath(int no)
+	{
+		return Path.Combine(Dir, "savedata_chirno", no + ".dat");
+	}
 }

@@ -9,18 +9,6 @@ public class TurnTests
 {
 	static readonly string[] s_commands = { "話す", "再動", "札", "攻撃", "大ちゃんポケット", "持ち物", "物交換", "共鳴", "三位一体", "人交換", "交代", "降ろす", "待機", "勝利条件", "中断", "環境", "ターン終了" };
 
-	static PersonScript P(string name)
-	{
-		return GameStartScript.GD.GetPersonData(name);
-	}
-
-	// moves the cursor with the arrows to (x,y)
-	static void Cursor(int x, int y)
-	{
-		for (int i = 0; i < 20 && CursorScript.CursorMas.m_x != x; i++) Game.Press(CursorScript.CursorMas.m_x < x ? KeyCode.RightArrow : KeyCode.LeftArrow, 6);
-		for (int i = 0; i < 20 && CursorScript.CursorMas.m_y != y; i++) Game.Press(CursorScript.CursorMas.m_y < y ? KeyCode.UpArrow : KeyCode.DownArrow, 6);
-	}
-
 	// picks a command of the open menu (the drawn menu lines, top to bottom), from the one lit yellow
 	static void Pick(string label)
 	{
@@ -35,22 +23,10 @@ public class TurnTests
 	// the unit at (x,y) acts from where it stands with the command
 	static void Act(int x, int y, string label)
 	{
-		Cursor(x, y);
+		Game.CursorTo(x, y);
 		Game.Press(KeyCode.Z);
 		Game.Press(KeyCode.Z, 20);
 		Pick(label);
-	}
-
-	// runs an event script line by line, a call each frame, as the game runs its item and reinforcement scripts
-	static void Script(string text)
-	{
-		MessageDisp m = new MessageDisp(text, false);
-		for (int i = 0; i < 600 && !m.IsEnd; i++)
-		{
-			m.Move();
-			Host.RunFrame();
-		}
-		Assert.True(m.IsEnd);
 	}
 
 	// plays on (confirming each message) until the player's free cursor is back
@@ -64,7 +40,7 @@ public class TurnTests
 	// field menu on an empty square: ターン終了, yes to the confirm
 	static void EndTurn()
 	{
-		Cursor(0, 0);
+		Game.CursorTo(0, 0);
 		Game.Press(KeyCode.Z);
 		Pick("ターン終了");
 		if (StageScript.ENormalState == E_NormalState.E_TURNENDCONFIRM) Game.Press(KeyCode.Z);
@@ -72,7 +48,7 @@ public class TurnTests
 
 	static string Pair(string name)
 	{
-		return string.Join(",", P(name).PersonData.DoublePeople);
+		return string.Join(",", Game.Unit(name).PersonData.DoublePeople);
 	}
 
 	static bool OnTitle()
@@ -86,11 +62,11 @@ public class TurnTests
 	{
 		Game.NewGame();
 		Act(1, 2, "共鳴");
-		Cursor(1, 1);
+		Game.CursorTo(1, 1);
 		Game.Press(KeyCode.Z, 60);
 		Assert.Equal("レティ", Pair("チルノ"));
 		Act(2, 1, "人交換");
-		Cursor(1, 1);
+		Game.CursorTo(1, 1);
 		Game.Press(KeyCode.Z, 60);
 		Assert.Equal("", Pair("チルノ"));
 		Assert.Equal("レティ", Pair("大妖精"));
@@ -100,8 +76,8 @@ public class TurnTests
 		Pick("降ろす");
 		Game.Press(KeyCode.Z, 60);
 		Assert.Equal("", Pair("レティ"));
-		Assert.False(P("大妖精").PersonData.IsChild);
-		Assert.NotEqual(P("大妖精").MasData, P("レティ").MasData);
+		Assert.False(Game.Unit("大妖精").PersonData.IsChild);
+		Assert.NotEqual(Game.Unit("大妖精").MasData, Game.Unit("レティ").MasData);
 		Assert.True(Game.OnMap());
 		Assert.Equal("", Game.Exceptions);
 	}
@@ -117,7 +93,7 @@ public class TurnTests
 			Act(1, 1, "待機");
 			Act(2, 1, "待機");
 			Assert.True(Game.OnMap());
-			Assert.True(P("チルノ").PersonData.IsActionEnd);
+			Assert.True(Game.Unit("チルノ").PersonData.IsActionEnd);
 			Act(1, 2, "待機");
 			Assert.True(Game.Until(() => Game.Stage.m_isPlayerTurn == 0, 300));
 		}
@@ -132,7 +108,7 @@ public class TurnTests
 	public void FieldMenuShowsTheWinAndLoseConditions()
 	{
 		Game.NewGame();
-		Cursor(0, 0);
+		Game.CursorTo(0, 0);
 		Game.Press(KeyCode.Z);
 		Pick("勝利条件");
 		Assert.True(Game.Shows("ミスティアの撃破"), string.Join("\n", Game.Text()));
@@ -149,7 +125,7 @@ public class TurnTests
 	{
 		Game.NewGame();
 		Act(1, 1, "待機");
-		Cursor(0, 0);
+		Game.CursorTo(0, 0);
 		Game.Press(KeyCode.Z);
 		Pick("中断");
 		Assert.True(Game.Shows("中断してゲームを終了します"), string.Join("\n", Game.Text()));
@@ -157,8 +133,8 @@ public class TurnTests
 		Assert.True(OnTitle());
 		Game.Press(KeyCode.Z);
 		Assert.True(Game.Until(() => Game.OnMap(), 600));
-		Assert.True(P("チルノ").PersonData.IsActionEnd);
-		Assert.False(P("大妖精").PersonData.IsActionEnd);
+		Assert.True(Game.Unit("チルノ").PersonData.IsActionEnd);
+		Assert.False(Game.Unit("大妖精").PersonData.IsActionEnd);
 		Assert.Equal("", Game.Exceptions);
 	}
 
@@ -190,12 +166,12 @@ public class TurnTests
 	public void TurnStartBringsReinforcementsAndPoisonHurts()
 	{
 		Game.NewGame();
-		Script("*EG3 0 妖精 9,9 ID09 B G1 妖精 1 高速蒼弾\n*JO1 チルノ 猛毒 味方 3");
-		int hp = P("チルノ").PersonData.HP;
+		Game.Script("*EG3 0 妖精 9,9 ID09 B G1 妖精 1 高速蒼弾\n*JO1 チルノ 猛毒 味方 3");
+		int hp = Game.Unit("チルノ").PersonData.HP;
 		EndTurn();
 		Assert.True(ToPlayer());
 		Assert.Contains(GameStartScript.GD.AllTekiPeople(true), p => p.PersonData.TekiID == "ID09");
-		Assert.True(P("チルノ").PersonData.HP < hp);
+		Assert.True(Game.Unit("チルノ").PersonData.HP < hp);
 		Assert.Equal("", Game.Exceptions);
 	}
 
@@ -204,7 +180,7 @@ public class TurnTests
 	public void AnNpcTakesItsOwnTurnBetweenThePlayerAndTheEnemy()
 	{
 		Game.NewGame();
-		Script("*NPC 妖精 0,4 ID20 A G9 妖精 1 高速蒼弾");
+		Game.Script("*NPC 妖精 0,4 ID20 A G9 妖精 1 高速蒼弾");
 		EndTurn();
 		List<int> sides = new List<int>();
 		Game.Until(() => { if (sides.LastOrDefault() != Game.Stage.m_isPlayerTurn) sides.Add(Game.Stage.m_isPlayerTurn); return Game.Stage.m_isPlayerTurn == 0; }, 2000);
@@ -217,7 +193,7 @@ public class TurnTests
 	public void ClearingChapterOneLoadsChapterTwo()
 	{
 		Game.NewGame();
-		Script("*RMA 妖精\n*REM ルーミア\n*REM ミスティア");
+		Game.Script("*RMA 妖精\n*REM ルーミア\n*REM ミスティア");
 		for (int i = 0; i < 300 && StageScript.EState != E_StageState.E_CLEARSCRIPT; i++) Game.Press(KeyCode.Z, 20);
 		Assert.Equal(E_StageState.E_CLEARSCRIPT, StageScript.EState);
 		Assert.True(Game.Until(() => Application.loadedLevelName == "T_Chirno_Stage2" && GameStartScript.GStageScript != null, 3000) || ToStage2());
@@ -237,7 +213,7 @@ public class TurnTests
 	public void LosingDaiyouseiIsGameOverAndBackToTheTitle()
 	{
 		Game.NewGame();
-		Script("*REM 大妖精");
+		Game.Script("*REM 大妖精");
 		Assert.True(Game.Until(() => StageScript.EState == E_StageState.E_GAMEOVER, 300));
 		Assert.True(OnTitle());
 		Assert.Equal("", Game.Exceptions);
@@ -278,7 +254,7 @@ public class TurnTests
 	public void AHintShowsForAWhileWhenAnItemGoesToStorage()
 	{
 		Game.NewGame();
-		Script("*ITM チルノ 傷薬 傷薬 傷薬 傷薬 傷薬 傷薬 傷薬");
+		Game.Script("*ITM チルノ 傷薬 傷薬 傷薬 傷薬 傷薬 傷薬 傷薬");
 		Assert.True(Game.Shows("傷薬は輸送隊へ送られます"));
 		Game.Frames(100);
 		Assert.True(Game.Shows("傷薬は輸送隊へ送られます"));
@@ -291,7 +267,7 @@ public class TurnTests
 	public void NeitherTheBossAloneNorLettyFallingEndsChapterOne()
 	{
 		Game.NewGame();
-		Script("*REM ミスティア\n*REM レティ");
+		Game.Script("*REM ミスティア\n*REM レティ");
 		Assert.True(ToPlayer());
 		Assert.Equal(1, GameStartScript.GD.setting2.vvtEvent["1"][31]);
 		Assert.Equal(E_StageState.E_NORMAL, StageScript.EState);
@@ -301,7 +277,7 @@ public class TurnTests
 	// the commands of the menu the unit at (x,y) opens where it stands; then back to the map
 	static List<string> Menu(int x, int y)
 	{
-		Cursor(x, y);
+		Game.CursorTo(x, y);
 		Game.Press(KeyCode.Z);
 		Game.Press(KeyCode.Z, 20);
 		List<string> items = Game.Text().SelectMany(l => l.Split(new[] { "  " }, StringSplitOptions.None)).Where(l => s_commands.Contains(l)).ToList();
@@ -316,19 +292,19 @@ public class TurnTests
 	public void TrioFormsFromAPairAndTheThirdOfAListedTrio()
 	{
 		Game.NewGame();
-		Script("*MAK リリーホワイト レティ\n*MAK 静葉 レティ");
-		int x = P("静葉").MasData.m_x, y = P("静葉").MasData.m_y;
-		Assert.Equal(1, CommonFunctions.GetKyori(P("静葉"), P("レティ")));
+		Game.Script("*MAK リリーホワイト レティ\n*MAK 静葉 レティ");
+		int x = Game.Unit("静葉").MasData.m_x, y = Game.Unit("静葉").MasData.m_y;
+		Assert.Equal(1, CommonFunctions.GetKyori(Game.Unit("静葉"), Game.Unit("レティ")));
 		List<string> alone = Menu(x, y);
 		Assert.Contains("共鳴", alone);
 		Assert.DoesNotContain("三位一体", alone);
-		Script("*DBL レティ リリーホワイト");
+		Game.Script("*DBL レティ リリーホワイト");
 		Assert.DoesNotContain("三位一体", Menu(1, 1));
 		Act(x, y, "三位一体");
-		Cursor(1, 2);
+		Game.CursorTo(1, 2);
 		Game.Press(KeyCode.Z, 60);
 		Assert.Equal("リリーホワイト,静葉", Pair("レティ"));
-		Assert.True(P("静葉").PersonData.IsChild);
+		Assert.True(Game.Unit("静葉").PersonData.IsChild);
 		Assert.True(ToPlayer());
 		Assert.Equal("", Game.Exceptions);
 	}
@@ -336,7 +312,7 @@ public class TurnTests
 	// with the fairies and ルーミア gone, ends turns up to the start of turn `turn`, before its prompts
 	static void ToTurnStart(int turn)
 	{
-		Script("*RMA 妖精\n*REM ルーミア");
+		Game.Script("*RMA 妖精\n*REM ルーミア");
 		Assert.True(ToPlayer());
 		while (Game.Stage.m_dwTurnNum < turn - 1)
 		{
@@ -344,11 +320,6 @@ public class TurnTests
 			Assert.True(ToPlayer());
 		}
 		EndTurn();
-	}
-
-	static string SaveFile(int no)
-	{
-		return System.IO.Path.Combine(Game.Dir, "savedata_chirno", no + ".dat");
 	}
 
 	// J34, J36
@@ -362,7 +333,7 @@ public class TurnTests
 		Assert.True(Game.Shows("NO DATA"), string.Join("\n", Game.Text()));
 		Game.Press(KeyCode.Z, 30);
 		Assert.True(Game.Until(() => Game.OnMap(), 300));
-		using (var fs = System.IO.File.OpenRead(SaveFile(1)))
+		using (var fs = System.IO.File.OpenRead(Game.SavePath(1)))
 		{
 #pragma warning disable SYSLIB0011
 			SaveData sd = (SaveData)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(fs);
@@ -378,7 +349,7 @@ public class TurnTests
 	public void WithTheFiveTurnSaveOffTurnFiveStartsWithoutThePrompt()
 	{
 		Game.NewGame();
-		Cursor(0, 0);
+		Game.CursorTo(0, 0);
 		Game.Press(KeyCode.Z);
 		Pick("環境");
 		for (int i = 0; i < 10; i++) Game.Press(KeyCode.DownArrow, 4);
@@ -390,7 +361,7 @@ public class TurnTests
 		Assert.True(Game.Until(() => Game.OnMap() || Game.Shows("５ターン毎"), 3000));
 		Assert.False(Game.Shows("５ターン毎"));
 		Assert.Equal(5, Game.Stage.m_dwTurnNum);
-		Assert.False(System.IO.File.Exists(SaveFile(1)));
+		Assert.False(System.IO.File.Exists(Game.SavePath(1)));
 	}
 
 	// J37: トドメ before 無抵抗 and ダメージ
@@ -398,16 +369,16 @@ public class TurnTests
 	public void TheEnemyFinishesOffAWeakenedAllyRatherThanHitTheOthers()
 	{
 		Game.NewGame();
-		Script("*RMA 妖精\n*REM ルーミア");
+		Game.Script("*RMA 妖精\n*REM ルーミア");
 		Assert.True(ToPlayer());
-		Script("*DMG 96% レティ\n*TKI 妖精 3,2 ID09 A G1 妖精 1 高速蒼弾\n*STP ID09 力 1\n*STP ID09 幸運 99");
-		int[] hp = { P("チルノ").PersonData.HP, P("大妖精").PersonData.HP };
-		Assert.Equal(1, P("レティ").PersonData.HP);
+		Game.Script("*DMG 96% レティ\n*TKI 妖精 3,2 ID09 A G1 妖精 1 高速蒼弾\n*STP ID09 力 1\n*STP ID09 幸運 99");
+		int[] hp = { Game.Unit("チルノ").PersonData.HP, Game.Unit("大妖精").PersonData.HP };
+		Assert.Equal(1, Game.Unit("レティ").PersonData.HP);
 		EndTurn();
 		Assert.True(ToPlayer());
-		Assert.Equal(hp[0], P("チルノ").PersonData.HP);
-		Assert.Equal(hp[1], P("大妖精").PersonData.HP);
-		Assert.Null(P("レティ"));
+		Assert.Equal(hp[0], Game.Unit("チルノ").PersonData.HP);
+		Assert.Equal(hp[1], Game.Unit("大妖精").PersonData.HP);
+		Assert.Null(Game.Unit("レティ"));
 		Assert.Equal("", Game.Exceptions);
 	}
 }
