@@ -471,6 +471,7 @@ public partial class StageScript : MonoBehaviour {
 							.ToList().ForEach(p => {p.PersonData.TekiSelected = false;p.SetColor();});
 							//****** 表示リセット
 							DrawMassLight.ClearDarkLights();
+							GameStartScript.GStageScript.ClearTekiTargetAttackList();
 							//****** 敵選択表示
 							if(m_stageData.m_isTekiRange){
 								StartCoroutine(DrawAllTekiMassRange());

@@ -99,8 +99,16 @@ public class BattleTests
 		Game.Press(KeyCode.X);
 		Assert.False(Game.Unit("妖精").PersonData.TekiSelected);
 		Assert.Equal(before, Lit());
+		// X on an unmarked enemy clears every mark; the all-enemy range on and off leaves none lit
+		Game.Press(KeyCode.Z);
+		Game.CursorTo(7, 5);
+		Game.Press(KeyCode.X);
+		Assert.False(Game.Unit("妖精").PersonData.TekiSelected);
+		int cleared = Lit();
 		Game.Press(KeyCode.C);
-		Assert.True(Lit() > before);
+		Assert.True(Lit() > cleared);
+		Game.Press(KeyCode.C);
+		Assert.Equal(cleared, Lit());
 		Assert.Equal("", Game.Exceptions);
 	}
 
