@@ -185,6 +185,23 @@ public class FrontEndTests : IDisposable
 		Assert.Equal("", Game.Exceptions);
 	}
 
+	// J4: L and R turn the slot pages; only the page turned to is drawn (page 1 wraps to 241-256)
+	[Fact]
+	public void LoadScreenPagesDrawOnlyTheirOwnSlots()
+	{
+		ToTitle();
+		TitleChoose(0);
+		Game.Press(KeyCode.S, 20);
+		Game.Press(KeyCode.A, 20);
+		Game.Press(KeyCode.A, 20);
+		string[] labels = Game.Text().SelectMany(l => l.Split("  ")).ToArray();
+		Assert.Single(labels, "ロード");
+		Assert.Contains("241", labels);
+		Assert.DoesNotContain("1", labels);
+		Assert.DoesNotContain("17", labels);
+		Assert.Equal("", Game.Exceptions);
+	}
+
 	// J5
 	[Fact]
 	public void NewGameStartsWithTheChosenModeAndDifficulty()

@@ -52,6 +52,7 @@ namespace AssemblyCSharp
 				{
 					CommonFunctions.NumUp( ref m_dwPage, InputKey.IsButtonLDown ? -1 : 1, 0, 15, true );
 					m_tCommandBox = null;
+					NGUI2D.UpdateDrawOff();
 					return;
 				}
 			}
