@@ -185,6 +185,10 @@ public partial class StageScript : MonoBehaviour {
 													{
 														if(m_tJunbi == null){
 															m_tJunbi = new Junbi();
+															// Chapter 1's preparation ends in the constructor: fade out here.
+															if(m_tJunbi.IsEnd){
+																GameStartScript.FadeInOutState = FadeInOut.E_FADE_OUT;
+															}
 														}
 														if(!m_tJunbi.IsEnd){
 															m_tJunbi.Move(this);

@@ -109,6 +109,12 @@ public class ChapterTests
 		Chapter2Opening();
 		Game.Press(KeyCode.Space, 40);
 		Assert.True(Game.Shows("出撃準備"), string.Join("\n", Game.Text()));
+		// chapter 1 (no preparation menu): Space through the opening and Stage1_2 onto the map
+		Game.NewGameStage();
+		Game.Frames(100);
+		Game.Press(KeyCode.Space, 80);
+		Game.Press(KeyCode.Space, 80);
+		Assert.True(Game.Until(Game.OnMap, 600), StageScript.EState + "\n" + string.Join("\n", Game.Text()));
 	}
 
 	// J9

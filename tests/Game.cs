@@ -108,6 +108,16 @@ public static class Game
 	// title → さいしょから → ゲーム開始: the first chapter's opening, played to the battle map
 	public static void NewGame()
 	{
+		NewGameStage();
+		for (int i = 0; i < 300 && !OnMap(); i++)
+		{
+			Press(KeyCode.Z, 8);
+		}
+	}
+
+	// the same, up to the first chapter's stage coming up (its opening not yet played)
+	public static void NewGameStage()
+	{
 		Start();
 		Until(() => Shows("さいしょから"));
 		Press(KeyCode.DownArrow);
@@ -117,10 +127,6 @@ public static class Game
 		Press(KeyCode.DownArrow);
 		Press(KeyCode.Z);
 		Until(() => GameStartScript.GStageScript != null, 600);
-		for (int i = 0; i < 300 && !OnMap(); i++)
-		{
-			Press(KeyCode.Z, 8);
-		}
 	}
 
 	// the player's free cursor on the battle map
