@@ -1,23 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using AssemblyCSharp;
 using Xunit;
 
-public class FrontEndTests : IDisposable
+public class FrontEndTests
 {
-	// key bindings are static: a new process would start with the defaults
-	public void Dispose()
-	{
-		FieldInfo f = typeof(KeyConfig).GetField("m_vtKeyboard", BindingFlags.NonPublic | BindingFlags.Static);
-		f.SetValue(null, new KeyCode[] { KeyCode.Z, KeyCode.X, KeyCode.C, KeyCode.V, KeyCode.A, KeyCode.S, KeyCode.Space });
-		f = typeof(KeyConfig).GetField("m_vtJoypad", BindingFlags.NonPublic | BindingFlags.Static);
-		f.SetValue(null, Enumerable.Range(0, 7).Select(i => KeyCode.JoystickButton0 + i).ToArray());
-	}
-
 	static string Screen()
 	{
 		return GameStartScript.GD.EStatus + " " + Application.loadedLevelName + "\n" + string.Join("\n", Game.Text()) + "\n" + Game.Exceptions;
@@ -32,7 +22,6 @@ public class FrontEndTests : IDisposable
 	// a restart: a new process, the same working directory
 	void Restart()
 	{
-		Dispose();
 		ToTitle(true);
 	}
 
@@ -303,6 +292,11 @@ public class FrontEndTests : IDisposable
 		Game.Press(KeyCode.X, 4);
 		Game.Press(KeyCode.X, 40);
 		Assert.Equal(E_Status.E_TITLE, GameStartScript.GD.EStatus);
+		Game.Press(KeyCode.Z, 40);
+		Assert.Equal(E_Status.E_TITLE, GameStartScript.GD.EStatus);
+		Game.Press(KeyCode.Return, 40);
+		Assert.Equal(E_Status.E_LOAD, GameStartScript.GD.EStatus);
+		Restart();
 		Game.Press(KeyCode.Z, 40);
 		Assert.Equal(E_Status.E_TITLE, GameStartScript.GD.EStatus);
 		Game.Press(KeyCode.Return, 40);

@@ -7,16 +7,10 @@ namespace AssemblyCSharp
 {
 	/// <summary>
 	/// キー割り当て(InputKey が読む)と、ジョイパッドのキーコンフィグ画面。
-	/// 割り当ては static なので、InputKey のインスタンスと画面のインスタンスで共通。
+	/// 割り当ては Global.setting3 にあり、環境設定と一緒に保存される。
 	/// </summary>
 	public class KeyConfig
 	{
-		// 決定、キャンセル、X、Y、L、R、スペース の順
-		protected static KeyCode[] m_vtKeyboard = new KeyCode[] {
-			KeyCode.Z, KeyCode.X, KeyCode.C, KeyCode.V, KeyCode.A, KeyCode.S, KeyCode.Space };
-		protected static KeyCode[] m_vtJoypad = new KeyCode[] {
-			KeyCode.JoystickButton0, KeyCode.JoystickButton1, KeyCode.JoystickButton2, KeyCode.JoystickButton3,
-			KeyCode.JoystickButton4, KeyCode.JoystickButton5, KeyCode.JoystickButton6 };
 		protected static string[] m_vtName = new string[] {
 			"決定", "キャンセル", "Xボタン", "Yボタン", "Lボタン", "Rボタン", "スペース" };
 
@@ -30,25 +24,25 @@ namespace AssemblyCSharp
 		{
 		}
 
-		public KeyCode K_Kettei { get { return m_vtKeyboard[0]; } }
-		public KeyCode K_Cancel { get { return m_vtKeyboard[1]; } }
-		public KeyCode K_X { get { return m_vtKeyboard[2]; } }
-		public KeyCode K_Y { get { return m_vtKeyboard[3]; } }
-		public KeyCode K_L { get { return m_vtKeyboard[4]; } }
-		public KeyCode K_R { get { return m_vtKeyboard[5]; } }
-		public KeyCode K_Space { get { return m_vtKeyboard[6]; } }
-		public KeyCode J_Kettei { get { return m_vtJoypad[0]; } }
-		public KeyCode J_Cancel { get { return m_vtJoypad[1]; } }
-		public KeyCode J_X { get { return m_vtJoypad[2]; } }
-		public KeyCode J_Y { get { return m_vtJoypad[3]; } }
-		public KeyCode J_L { get { return m_vtJoypad[4]; } }
-		public KeyCode J_R { get { return m_vtJoypad[5]; } }
-		public KeyCode J_Space { get { return m_vtJoypad[6]; } }
+		public KeyCode K_Kettei { get { return Global.setting3.VtKeyboard[0]; } }
+		public KeyCode K_Cancel { get { return Global.setting3.VtKeyboard[1]; } }
+		public KeyCode K_X { get { return Global.setting3.VtKeyboard[2]; } }
+		public KeyCode K_Y { get { return Global.setting3.VtKeyboard[3]; } }
+		public KeyCode K_L { get { return Global.setting3.VtKeyboard[4]; } }
+		public KeyCode K_R { get { return Global.setting3.VtKeyboard[5]; } }
+		public KeyCode K_Space { get { return Global.setting3.VtKeyboard[6]; } }
+		public KeyCode J_Kettei { get { return Global.setting3.VtJoypad[0]; } }
+		public KeyCode J_Cancel { get { return Global.setting3.VtJoypad[1]; } }
+		public KeyCode J_X { get { return Global.setting3.VtJoypad[2]; } }
+		public KeyCode J_Y { get { return Global.setting3.VtJoypad[3]; } }
+		public KeyCode J_L { get { return Global.setting3.VtJoypad[4]; } }
+		public KeyCode J_R { get { return Global.setting3.VtJoypad[5]; } }
+		public KeyCode J_Space { get { return Global.setting3.VtJoypad[6]; } }
 
 		public bool IsEnd { get { return m_isEnd; } }
 
 		// この画面で変更する割り当て
-		protected virtual KeyCode[] Keys { get { return m_vtJoypad; } }
+		protected virtual KeyCode[] Keys { get { return Global.setting3.VtJoypad; } }
 		protected virtual string DeviceName { get { return "ジョイパッド"; } }
 		// この画面で受け付けるキー
 		protected virtual bool IsDeviceKey(KeyCode key)
@@ -92,6 +86,7 @@ namespace AssemblyCSharp
 				KeyCode key;
 				if (IsKeyHeld(out key)) {
 					Keys[m_dwRow] = key;
+					Setting3Save.Save();
 					m_dwState = 3;
 				}
 			}

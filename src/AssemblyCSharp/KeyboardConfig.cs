@@ -11,7 +11,7 @@ namespace AssemblyCSharp
 		{
 		}
 
-		protected override KeyCode[] Keys { get { return m_vtKeyboard; } }
+		protected override KeyCode[] Keys { get { return Global.setting3.VtKeyboard; } }
 		protected override string DeviceName { get { return "キーボード"; } }
 		protected override bool IsDeviceKey(KeyCode key)
 		{

@@ -1,4 +1,6 @@
 using System;
+using System.Runtime.Serialization;
+using UnityEngine;
 
 namespace AssemblyCSharp
 {
@@ -35,6 +37,20 @@ namespace AssemblyCSharp
 		public int IsKeyboardDisable = 0;
 		// 最後にセーブした番号(0:まだない)
 		public int DwLastSaveNo = 0;
+		// キー割り当て(KeyConfig) 決定、キャンセル、X、Y、L、R、スペース の順
+		public KeyCode[] VtKeyboard = new KeyCode[] {
+			KeyCode.Z, KeyCode.X, KeyCode.C, KeyCode.V, KeyCode.A, KeyCode.S, KeyCode.Space };
+		public KeyCode[] VtJoypad = new KeyCode[] {
+			KeyCode.JoystickButton0, KeyCode.JoystickButton1, KeyCode.JoystickButton2, KeyCode.JoystickButton3,
+			KeyCode.JoystickButton4, KeyCode.JoystickButton5, KeyCode.JoystickButton6 };
+
+		// 割り当てを保存する前のファイルを読んだときは初期の割り当て
+		[OnDeserializing]
+		void SetDefaultKeys(StreamingContext context)
+		{
+			VtKeyboard = new Setting3().VtKeyboard;
+			VtJoypad = new Setting3().VtJoypad;
+		}
 
 		public Setting3()
 		{
