@@ -75,7 +75,8 @@ public static class Boot
 		return File.Exists(file) ? File.ReadAllText(file).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
 	}
 
-	// names of portraits drawn for each character ("<name>", "<name>基本", "<name>_通常")
+	// names of portraits drawn for each character ("<name>", "<name>基本", "<name>_通常", and the
+	// whole images "<name>顔" and "<name>脱衣" PersonScript.DrawTatieImage draws alone)
 	static IEnumerable<string> TatieNames()
 	{
 		foreach (string line in Lines("チルノdata/キャラ初期値.txt").Skip(1))
@@ -85,7 +86,17 @@ public static class Boot
 			yield return n;
 			yield return n + "基本";
 			yield return n + "_通常";
+			yield return n + "顔";
+			yield return n + "脱衣";
 		}
+	}
+
+	// the battle forecast's boxes: "戦闘確認_<part>_<Person.MikataString>"
+	static IEnumerable<string> KakuninNames()
+	{
+		return from part in new[] { "数値", "武器", "名前" }
+			from side in new[] { "味方", "敵", "第三", "第四" }
+			select "戦闘確認_" + part + "_" + side;
 	}
 
 	// battle-animation frames of each character ("<name>_待機_000", "<name>_攻撃_000", "<name>_回避")
@@ -157,14 +168,17 @@ public static class Boot
 		FontLabel(ui, "fontLabel");
 		FontLabel(ui, "fontLabel2");
 		AtlasObject(ui, "SpriteAtlas", new[] { "black", "button", "Bright", "Flat Outline", "line", "矢印",
-			"HPBar", "HPBar2", "HP枠", "status", "white", "下", "attackBG上", "attackBG下",
-			"戦闘確認_数値_味方", "戦闘確認_数値_敵", "戦闘確認_武器_味方", "戦闘確認_武器_敵", "戦闘確認_名前_味方", "戦闘確認_名前_敵" });
+			"HPBar", "HPBar0", "HPBar2", "HP枠", "status", "status2", "skillSkin", "skillSkin2", "white", "上", "下", "左", "右",
+			"change", "E", "横線", "bukigage", "bukigagevalue", "attackBG上", "attackBG下", "ステータス陰陽玉",
+			"右上ステータス枠", "左下ステータス枠", "ステータス右下", "ステータス説明", "マジカル咲夜ちゃん" }.Concat(KakuninNames()));
 		AtlasObject(ui, "NguiAtlas", new string[0]);
 		AtlasObject(ui, "NguiWoodenAtlas", new string[0]);
 		AtlasObject(ui, "NguiSciAtlas", new string[0]);
 		AtlasObject(ui, "チルノAtlas1", new[] { "タイトルロゴ", "フィールドUI追加部分" });
 		AtlasObject(ui, "background1", new string[0]);
-		AtlasObject(ui, "チルノbackground1", new[] { "チルノtitle" });
+		// the title, the status screen's frame and the preparation backgrounds (Junbi.GetHaikeiName)
+		AtlasObject(ui, "チルノbackground1", new[] { "チルノtitle", "ステータス枠", "stage1背景", "stage8背景", "stage3_2背景",
+			"stage11.5背景_冬", "stage21背景" }.Concat(new[] { 4, 5, 6 }.Select(i => "チルノステージ" + i + "背景")));
 		AtlasObject(ui, "Tatie1", TatieNames().Distinct());
 		AtlasObject(ui, "Dot1", new[] { "itemicon" }.Concat(DotNames()));
 		Animation anim = Child(ui, "AnimationObjects").AddComponent<Animation>();

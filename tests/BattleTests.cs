@@ -118,6 +118,28 @@ public class BattleTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
+	// J20, J22, J23: the status screen (its portrait viewer at 1 HP in classic), the command
+	// menu's faces and the forecast find their art in the atlases
+	[Fact]
+	public void ThePanelsFindTheirSprites()
+	{
+		Game.NewGame();
+		Game.Script("*DMG 99% チルノ");
+		Game.CursorTo(1, 1);
+		Game.Press(KeyCode.V);
+		// confirm twice on 名前 opens the portrait viewer; button 3 steps to the next portrait
+		Game.Press(KeyCode.Z);
+		Game.Press(KeyCode.Z);
+		Game.Press(KeyCode.V);
+		Assert.Equal("チルノ脱衣", Game.Unit("チルノ").CurrentSabun);
+		Assert.False(Game.Shows("はありません"), Seen());
+		Game.Press(KeyCode.X);
+		Game.Press(KeyCode.X);
+		ChirnoAttacksFairy();
+		Assert.False(Game.Shows("はありません"), Seen());
+		Assert.DoesNotContain("no atlas", Game.Errors);
+	}
+
 	// J21
 	[Fact]
 	public void MovingPutsTheUnitOnTheSquareAndCancelPutsItBack()

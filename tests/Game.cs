@@ -58,10 +58,16 @@ public static class Game
 	{
 		get
 		{
-			string s = s_errors.ToString();
+			string s = Errors;
 			int i = s.IndexOf("[Exception]");
 			return i < 0 ? "" : s.Substring(i);
 		}
+	}
+
+	// all the game printed to stderr so far
+	public static string Errors
+	{
+		get { return s_errors.ToString(); }
 	}
 
 	public static void Frames(int n, params KeyCode[] keys)
