@@ -255,6 +255,45 @@ public class ChapterTests
 		Assert.Equal(30, Unit("チルノ").PersonData.ItemList[0].Kaisuu);
 	}
 
+	// J14, J13: chapter 3's stock under 他; チルノ buys 太陽の雫 (row 8) and uses it from アイテム
+	[Fact]
+	public void BoughtStatItemIsUsedFromTheItemScreen()
+	{
+		ItemScreen();
+		GameStartScript.GD.setting2.DwMoeny = 1500;
+		int chikara = Unit("チルノ").PersonData.ChikaraOriginal;
+		Shop(0, 0);
+		Keys(KeyCode.LeftArrow);
+		Assert.True(new[] { "ほこほこ焼き芋", "治療薬", "御神酒", "太陽の雫" }.All(Game.Shows), string.Join("\n", Game.Text()));
+		Times(KeyCode.DownArrow, 8);
+		Keys(KeyCode.Z, KeyCode.Z, KeyCode.X, KeyCode.X, KeyCode.UpArrow, KeyCode.Z, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Z, KeyCode.Z);
+		Assert.True(Game.Until(() => Game.Shows("チルノの力が2上がった"), 300), string.Join("\n", Game.Text()));
+		Assert.Equal(0, Money);
+		Assert.Equal(chikara + 2, Unit("チルノ").PersonData.ChikaraOriginal);
+		Assert.Equal(new[] { "追尾蒼弾", "傷薬" }, Items("チルノ"));
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	// issue 16: each item the use code names is in chapter 3's stock as its own row, offered for use (毒消し once poisoned), and a use is spent
+	[Fact]
+	public void EveryItemTheUseCodeNamesIsStockedAndUsable()
+	{
+		ItemScreen();
+		PersonScript p = Unit("チルノ");
+		p.PersonData.PoisonTurn = 5;
+		string[] names = { "ほこほこ焼き芋", "治療薬", "毒消し", "たいまつ", "御神酒", "金剛酒", "天女の羽衣", "太陽の雫", "月光の粉", "阿礼の書", "大天狗の羽", "龍神の像", "仙界の桃", "天界の桃", "対魔術印", "星の帽章", "懐中時計", "グリモア" };
+		foreach (string name in names)
+		{
+			Item item = ShopData.GetItemsList("他").Single(i => i.BaseName == name);
+			Assert.Equal(name, item.DispName);
+			Assert.True(p.IsUsable(item), name);
+			int left = item.Kaisuu;
+			MessageDisp m = null;
+			StageScript.MochimonoUseMove(ref m, item, p, false, true);
+			Assert.True(left - 1 == item.Kaisuu && left > 0, name);
+		}
+	}
+
 	// J15
 	[Fact]
 	public void SupportConversationRaisesTheLevel()

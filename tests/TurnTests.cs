@@ -262,6 +262,36 @@ public class TurnTests
 		Assert.False(Game.Shows("傷薬は輸送隊へ送られます"));
 	}
 
+	// J42, issue 16: 持ち物 → 使う; 毒消し is offered only to a poisoned unit and keeps its other uses; ほこほこ焼き芋 levels up
+	[Fact]
+	public void MapItemsCurePoisonAndLevelUp()
+	{
+		Game.NewGame();
+		Game.Script("*ITM チルノ 毒消し\n*ITM 大妖精 ほこほこ焼き芋");
+		Act(1, 1, "持ち物");
+		Game.Press(KeyCode.DownArrow, 4);
+		Game.Press(KeyCode.DownArrow, 4);
+		Game.Press(KeyCode.Z);
+		Assert.False(Game.Shows("使う"));
+		Game.Press(KeyCode.X, 20);
+		Game.Script("*JO1 チルノ 猛毒 味方 3");
+		Game.Press(KeyCode.Z);
+		Assert.True(Game.Shows("使う"));
+		Game.Press(KeyCode.Z, 20);
+		Assert.False(Game.Unit("チルノ").PersonData.IsPoison);
+		Assert.Equal(2, Game.Unit("チルノ").PersonData.ItemList.Single(i => i.BaseName == "毒消し").Kaisuu);
+		Assert.True(ToPlayer());
+		int level = Game.Unit("大妖精").PersonData.Level;
+		Act(2, 1, "持ち物");
+		for (int i = 0; i < 3; i++) Game.Press(KeyCode.DownArrow, 4);
+		Game.Press(KeyCode.Z);
+		Game.Press(KeyCode.Z, 20);
+		Assert.True(ToPlayer());
+		Assert.Equal(level + 1, Game.Unit("大妖精").PersonData.Level);
+		Assert.DoesNotContain(Game.Unit("大妖精").PersonData.ItemList, i => i.BaseName == "ほこほこ焼き芋");
+		Assert.Equal("", Game.Exceptions);
+	}
+
 	// J39
 	[Fact]
 	public void NeitherTheBossAloneNorLettyFallingEndsChapterOne()
