@@ -368,6 +368,12 @@ public class GameStartScript : MonoBehaviour
 		GCameraScript.SetCameraTarget(CommonFunctions.GetMas(GCameraScript.GetCenterPoint()));
 		CursorScript.SetTargetCursorMas(sd.CursorPosition, true);
 		GD.ShienList.Init(true);
+		// 章の始まりと出撃準備のセーブ（E_SAVE）は、前の章のクリアと同じく章を読み直す。セーブ画面は飛ばす
+		if (E_Status.E_SAVE == GD.EStatus)
+		{
+			Global.SaveSkip = true;
+			Application.LoadLevel(sd.StageDataContent.m_sSceneName);
+		}
 		GD.EStatus = E_Status.E_STAGE;
 	}
 

@@ -305,6 +305,16 @@ public class ChapterTests
 		}
 		Assert.Equal(E_Status.E_STAGE, GameStartScript.GD.EStatus);
 		Assert.True(Game.Shows("出撃準備"));
+		// loaded after a restart, the chapter starts afresh: its opening, then 出撃準備
+		Game.Start(true);
+		Game.Until(() => Game.Shows("さいしょから"), 120);
+		Game.Press(KeyCode.Z, 40);
+		Game.Press(KeyCode.Z, 60);
+		Assert.True(Game.Until(() => Game.Shows("あなたが"), 300), string.Join("\n", Game.Text()));
+		Assert.Equal(E_StageState.E_STARTSCRIPT, StageScript.EState);
+		for (int i = 0; i < 20 && !Game.Shows("出撃準備"); i++) Game.Press(KeyCode.Z, 8);
+		Assert.True(Game.Shows("出撃準備"));
+		Assert.Equal("", Game.Exceptions);
 	}
 
 	// J17

@@ -331,11 +331,21 @@ public class FrontEndTests : IDisposable
 		Assert.Equal(E_Status.E_LOAD, GameStartScript.GD.EStatus);
 	}
 
-	// J8
+	// the party as a save keeps it: money, storage, supports, each ally's level and items
+	static string Party()
+	{
+		Global gd = GameStartScript.GD;
+		return gd.setting2.DwMoeny + " " + gd.YusouItems.Count + " " + gd.ShienList.GetShienLevel("大妖精", "レティ") + " "
+			+ string.Join(" ", gd.MasterAllMikataPeople.Select(p => p.ShortName + p.PersonData.Level + string.Join("", p.PersonData.ItemList.Select(i => i.BaseName))));
+	}
+
+	// J8: the save made there, loaded after a restart, starts the chapter afresh: opening, 出撃準備, then its enemies
 	[Fact]
 	public void ChapterTwoOpensWithTheSaveScreen()
 	{
 		Game.NewGame();
+		GameStartScript.GD.setting2.DwMoeny = 4321;
+		Game.Unit("チルノ").PersonData.Level = 5;
 		Application.LoadLevel("T_Chirno_Stage2");
 		Game.Frames(40);
 		Assert.Equal(E_Status.E_SAVE, GameStartScript.GD.EStatus);
@@ -344,11 +354,21 @@ public class FrontEndTests : IDisposable
 		Assert.True(File.Exists(Game.SavePath(1)));
 		Assert.Equal(E_Status.E_STAGE, GameStartScript.GD.EStatus);
 		Assert.Equal(E_StageState.E_STARTSCRIPT, StageScript.EState);
+		string party = Party();
 		Restart();
 		TitleChoose(0);
 		Game.Press(KeyCode.Z, 60);
 		Assert.Equal("T_Chirno_Stage2", Application.loadedLevelName);
-		Assert.Equal("2", Game.Stage.m_dwStage);
+		Assert.True(Game.Until(() => Game.Shows("あなたが"), 300), Screen());
+		for (int i = 0; i < 20 && !Game.Shows("出撃準備"); i++) Game.Press(KeyCode.Z, 8);
+		Assert.True(Game.Shows("出撃準備"), Screen());
+		Assert.Equal(party, Party());
+		for (int i = 0; i < 3; i++) Game.Press(KeyCode.DownArrow, 4);
+		Game.Press(KeyCode.Z, 40);
+		for (int i = 0; i < 20 && !Game.OnMap(); i++) Game.Press(KeyCode.Z, 8);
+		Assert.True(Game.OnMap(), Screen());
+		Assert.Equal(1, Game.Stage.m_dwTurnNum);
+		Assert.NotNull(Game.Unit("阿弥"));
 		Assert.Equal("", Game.Exceptions);
 	}
 
