@@ -295,11 +295,11 @@ public partial class StageScript : MonoBehaviour {
 					case E_StageState.E_GAMECLEAR:		
 					case E_StageState.E_STAFFROLL:		
 													{
-														// Messages advance only while fading in. Ending the
-														// clear message swaps in the staff roll and starts a
-														// fade out. Ending the staff roll changes nothing
-														// here.
-														if(GameStartScript.FadeInOutState == FadeInOut.E_FADE_IN){
+														// Messages advance unless fading out, as they are
+														// drawn. Ending the clear message swaps in the staff
+														// roll and starts a fade out. The staff roll's own
+														// script returns to the title.
+														if(GameStartScript.FadeInOutState != FadeInOut.E_FADE_OUT){
 															if(m_tMessage != null){
 																m_tMessage.Move();
 																if(m_tMessage.IsEnd){

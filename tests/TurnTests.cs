@@ -208,6 +208,69 @@ public class TurnTests
 		return Application.loadedLevelName == "T_Chirno_Stage2";
 	}
 
+	// a chapter loaded as the clear before it loads it: its save screen cancelled, the opening skipped, 戦闘開始 picked
+	static void ToBattle()
+	{
+		Assert.True(Game.Until(() => Game.Shows("NO DATA"), 3000));
+		Game.Press(KeyCode.X, 20);
+		Game.Press(KeyCode.Space, 40);
+		Assert.True(Game.Until(() => Game.Shows("戦闘開始"), 300), string.Join("\n", Game.Text()));
+		int at = Game.Text().IndexOf("戦闘開始") - Game.Text().IndexOf("出撃準備") - 1;
+		for (int i = 0; i < at; i++) Game.Press(KeyCode.DownArrow, 4);
+		Game.Press(KeyCode.Z, 40);
+		Assert.True(ToPlayer());
+	}
+
+	// J39: chapters 4 to 6 each end by their own rule (6 on turn 24 with the field cleared, its gate standing) and load the next
+	[Fact]
+	public void ClearingChaptersFourToSixLoadsTheNext()
+	{
+		Game.NewGame();
+		GameStartScript.GD.setting2.InitStageFlg("2");
+		GameStartScript.GD.setting2.InitStageFlg("3");
+		string[] wins = { "*REM 文\n*REM にとり\n*REM 椛\n*REM はたて", "*RMA 妖精\n*REM 天子", "*RMA 妖精" };
+		Application.LoadLevel("T_Chirno_Stage4");
+		for (int n = 4; n <= 7; n++)
+		{
+			ToBattle();
+			Assert.Equal(n.ToString(), Game.Stage.m_dwStage);
+			if (n == 7) break;
+			Game.Script(wins[n - 4]);
+			if (n == 6)
+			{
+				Assert.True(ToPlayer());
+				Assert.Equal(E_StageState.E_NORMAL, StageScript.EState);
+				Assert.True(EventWinLose.IsAlive("門0"));
+				Game.Stage.m_dwTurnNum = 24;
+			}
+			for (int i = 0; i < 300 && Application.loadedLevelName != "T_Chirno_Stage" + (n + 1); i++) Game.Press(KeyCode.Z, 20);
+		}
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	// J39, J41: a clear of chapter 7 plays the ending, the record and the staff roll, then the title
+	[Fact]
+	public void ClearingChapterSevenPlaysTheEndingThenTheTitle()
+	{
+		Game.NewGame();
+		Application.LoadLevel("T_Chirno_Stage7");
+		ToBattle();
+		Game.Script("*REM 紫\n*REM 巫女\n*FLG 24 ON");
+		Assert.True(Game.Until(() => Game.Shows("NO DATA"), 3000) || PressUntil("NO DATA"));
+		Game.Press(KeyCode.X, 20);
+		foreach (string s in new[] { "これであたいが幻想郷で最強ね！", "チルノは今日も最強を目指している。", "ここまで遊んでくれてありがとう", "さいしょから" })
+		{
+			Assert.True(PressUntil(s), s);
+		}
+		Assert.Equal("", Game.Exceptions);
+	}
+
+	static bool PressUntil(string s)
+	{
+		for (int i = 0; i < 300 && !Game.Shows(s); i++) Game.Press(KeyCode.Z, 20);
+		return Game.Shows(s);
+	}
+
 	// J39
 	[Fact]
 	public void LosingDaiyouseiIsGameOverAndBackToTheTitle()
