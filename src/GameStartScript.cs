@@ -39,6 +39,8 @@ public class GameStartScript : MonoBehaviour
 	Option m_tOption;
 	SaveLoad m_tSaveLoad;
 	SaveData m_tLoadData;
+	// 章を読み直す前の店の品揃え。読み直しで足される分の代わりに戻す
+	ShopData m_tLoadShop;
 
 	string m_sBootLevelName;
 	string m_sLevelName;
@@ -170,6 +172,11 @@ public class GameStartScript : MonoBehaviour
 			if (Camera.main != null)
 			{
 				GCameraScript = Camera.main.GetComponent<CameraScript>();
+			}
+			if (m_tLoadShop != null)
+			{
+				GD.ShopSellData = m_tLoadShop;
+				m_tLoadShop = null;
 			}
 		}
 
@@ -373,6 +380,10 @@ public class GameStartScript : MonoBehaviour
 		{
 			Global.SaveSkip = true;
 			Application.LoadLevel(sd.StageDataContent.m_sSceneName);
+			// 同じシーンでもカメラを探し直す。セーブした品揃えは章の追加分を含むので、読み直しが足す分は捨てる
+			m_sLevelName = null;
+			m_tLoadShop = GD.ShopSellData;
+			GD.ShopSellData = new ShopData();
 		}
 		GD.EStatus = E_Status.E_STAGE;
 	}
@@ -423,6 +434,7 @@ public class GameStartScript : MonoBehaviour
 		Attack.ResetForReset();
 		StageScript.ResetCursorForReset();
 		GD.Init2();
+		GD.ResetForData();
 		m_tTitle = null;
 		m_tNanido = null;
 		m_tOption = null;

@@ -298,6 +298,9 @@ public class ChapterTests
 			StageScript.MochimonoUseMove(ref m, item, p, false, true);
 			Assert.True(left - 1 == item.Kaisuu && left > 0, name);
 		}
+		// issue 24: a bonus item's row names the bonus it gives
+		Person d = p.PersonData;
+		Assert.Equal(new[] { "索敵範囲を" + d.SakutekiRangeBonus + "広げる", "魔防を" + d.MabouBonus + "上げる", "守備を" + d.ShubiBonus + "上げる" }, new[] { "たいまつ", "御神酒", "金剛酒" }.Select(n => new Item(n).Explantion));
 	}
 
 	// J15
@@ -350,6 +353,7 @@ public class ChapterTests
 		}
 		Assert.Equal(E_Status.E_STAGE, GameStartScript.GD.EStatus);
 		Assert.True(Game.Shows("出撃準備"));
+		string stock = Stock();
 		// loaded after a restart, the chapter starts afresh: its opening, then 出撃準備
 		Game.Start(true);
 		Game.Until(() => Game.Shows("さいしょから"), 120);
@@ -359,7 +363,19 @@ public class ChapterTests
 		Assert.Equal(E_StageState.E_STARTSCRIPT, StageScript.EState);
 		for (int i = 0; i < 20 && !Game.Shows("出撃準備"); i++) Game.Press(KeyCode.Z, 8);
 		Assert.True(Game.Shows("出撃準備"));
+		Assert.Equal(stock, Stock());
+		// saved over again there, from the reloaded stage's camera
+		File.Delete(file);
+		Menu(2);
+		Game.Press(KeyCode.Z, 40);
+		Assert.True(File.Exists(file));
 		Assert.Equal("", Game.Exceptions);
+	}
+
+	// the shop's stock under 他
+	static string Stock()
+	{
+		return string.Join(",", ShopData.GetItemsList("他").Select(i => i.BaseName));
 	}
 
 	// J17

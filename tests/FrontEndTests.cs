@@ -342,12 +342,13 @@ public class FrontEndTests
 		Assert.Equal(E_Status.E_LOAD, GameStartScript.GD.EStatus);
 	}
 
-	// the party as a save keeps it: money, storage, supports, each ally's level and items
+	// the party as a save keeps it: money, storage, supports, each ally's level and items, the shop's added stock
 	static string Party()
 	{
 		Global gd = GameStartScript.GD;
 		return gd.setting2.DwMoeny + " " + gd.YusouItems.Count + " " + gd.ShienList.GetShienLevel("大妖精", "レティ") + " "
-			+ string.Join(" ", gd.MasterAllMikataPeople.Select(p => p.ShortName + p.PersonData.Level + string.Join("", p.PersonData.ItemList.Select(i => i.BaseName))));
+			+ string.Join(" ", gd.MasterAllMikataPeople.Select(p => p.ShortName + p.PersonData.Level + string.Join("", p.PersonData.ItemList.Select(i => i.BaseName))))
+			+ " " + string.Join(",", ShopData.GetItemsList("他").Select(i => i.BaseName));
 	}
 
 	// J8: the save made there, loaded after a restart, starts the chapter afresh: opening, 出撃準備, then its enemies
@@ -380,6 +381,15 @@ public class FrontEndTests
 		Assert.True(Game.OnMap(), Screen());
 		Assert.Equal(1, Game.Stage.m_dwTurnNum);
 		Assert.NotNull(Game.Unit("阿弥"));
+		// the next turn start heals and hurts on the reloaded stage's camera: poisoned チルノ loses HP
+		Person c = Game.Unit("チルノ").PersonData;
+		c.SetPoison();
+		int hp = c.HP;
+		Game.CursorTo(0, 0);
+		FieldMenu(3);
+		for (int i = 0; i < 200 && !(Game.OnMap() && Game.Stage.m_dwTurnNum == 2); i++) Game.Press(KeyCode.Z, 20);
+		Assert.True(Game.OnMap() && Game.Stage.m_dwTurnNum == 2, Screen());
+		Assert.True(c.HP < hp);
 		Assert.Equal("", Game.Exceptions);
 	}
 
