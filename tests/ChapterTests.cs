@@ -353,7 +353,7 @@ public class ChapterTests
 		}
 		Assert.Equal(E_Status.E_STAGE, GameStartScript.GD.EStatus);
 		Assert.True(Game.Shows("出撃準備"));
-		string stock = Stock();
+		string stock = Game.Stock();
 		// loaded after a restart, the chapter starts afresh: its opening, then 出撃準備
 		Game.Start(true);
 		Game.Until(() => Game.Shows("さいしょから"), 120);
@@ -363,19 +363,13 @@ public class ChapterTests
 		Assert.Equal(E_StageState.E_STARTSCRIPT, StageScript.EState);
 		for (int i = 0; i < 20 && !Game.Shows("出撃準備"); i++) Game.Press(KeyCode.Z, 8);
 		Assert.True(Game.Shows("出撃準備"));
-		Assert.Equal(stock, Stock());
+		Assert.Equal(stock, Game.Stock());
 		// saved over again there, from the reloaded stage's camera
 		File.Delete(file);
 		Menu(2);
 		Game.Press(KeyCode.Z, 40);
 		Assert.True(File.Exists(file));
 		Assert.Equal("", Game.Exceptions);
-	}
-
-	// the shop's stock under 他
-	static string Stock()
-	{
-		return string.Join(",", ShopData.GetItemsList("他").Select(i => i.BaseName));
 	}
 
 	// J17

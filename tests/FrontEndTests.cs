@@ -348,7 +348,7 @@ public class FrontEndTests
 		Global gd = GameStartScript.GD;
 		return gd.setting2.DwMoeny + " " + gd.YusouItems.Count + " " + gd.ShienList.GetShienLevel("大妖精", "レティ") + " "
 			+ string.Join(" ", gd.MasterAllMikataPeople.Select(p => p.ShortName + p.PersonData.Level + string.Join("", p.PersonData.ItemList.Select(i => i.BaseName))))
-			+ " " + string.Join(",", ShopData.GetItemsList("他").Select(i => i.BaseName));
+			+ " " + Game.Stock();
 	}
 
 	// J8: the save made there, loaded after a restart, starts the chapter afresh: opening, 出撃準備, then its enemies

@@ -125,6 +125,12 @@ public static class Game
 	public static void NewGameStage()
 	{
 		Start();
+		NewGameFromTitle();
+	}
+
+	// from the title: さいしょから → ゲーム開始, up to the first chapter's stage coming up
+	public static void NewGameFromTitle()
+	{
 		Until(() => Shows("さいしょから"));
 		Press(KeyCode.DownArrow);
 		Press(KeyCode.Z);
@@ -164,6 +170,12 @@ public static class Game
 	{
 		for (int i = 0; i < 20 && CursorScript.CursorMas.m_x != x; i++) Press(CursorScript.CursorMas.m_x < x ? KeyCode.RightArrow : KeyCode.LeftArrow, 6);
 		for (int i = 0; i < 20 && CursorScript.CursorMas.m_y != y; i++) Press(CursorScript.CursorMas.m_y < y ? KeyCode.UpArrow : KeyCode.DownArrow, 6);
+	}
+
+	// the shop's stock under 他
+	public static string Stock()
+	{
+		return string.Join(",", ShopData.GetItemsList("他").Select(i => i.BaseName));
 	}
 
 	public static string SavePath(int no)

@@ -294,15 +294,10 @@ public class TurnTests
 		Game.Frames(125, KeyCode.A, KeyCode.S);
 		Assert.True(OnTitle());
 		// a new game from there starts with a new game's storage and shop
-		Game.Press(KeyCode.DownArrow);
-		Game.Press(KeyCode.Z);
-		Game.Until(() => Game.Shows("ゲーム開始"), 120);
-		Game.Press(KeyCode.DownArrow);
-		Game.Press(KeyCode.DownArrow);
-		Game.Press(KeyCode.Z);
-		Assert.True(Game.Until(() => GameStartScript.GStageScript != null, 600));
+		Game.NewGameFromTitle();
+		Assert.NotNull(GameStartScript.GStageScript);
 		Assert.Empty(GameStartScript.GD.YusouItems);
-		Assert.Equal(new[] { "特効薬", "傷薬" }, ShopData.GetItemsList("他").Select(i => i.BaseName));
+		Assert.Equal("特効薬,傷薬", Game.Stock());
 	}
 
 	// J41
