@@ -422,6 +422,7 @@ namespace AssemblyCSharp
         /// </summary>
         protected PersonScript SetDualRate(PersonScript pTarget, ref float dwDualAttackRate, ref bool isDualExe)
         {
+            isDualExe = false;
             if (pTarget != null)
             {
                 //便乗仕掛けた場合
@@ -678,7 +679,7 @@ namespace AssemblyCSharp
                             m_pSenkou.SetMasDirectly(m_pKoukou.MasData, true, true);
                         }
                         m_pSenkou.SetWarpAppearDot();
-                        m_pKoukou.WarpDisappear = false;
+                        m_pSenkou.WarpDisappear = false;
                     }
                 }
             }
