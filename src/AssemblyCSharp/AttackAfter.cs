@@ -121,7 +121,7 @@ namespace AssemblyCSharp
             // Stealing needs three things: the ally opens the exchange and hits at distance 1, and
             // the reply by the other side misses. The Count > 1 test keeps the index 1 access in
             // range.
-            if (m_pMikata != null && m_pMikata.HasSkill("盗む") && m_vtAttackTurn.Count > 1 && 
+            if (m_pMikata != null && m_pTeki != null && m_pMikata.HasSkill("盗む") && m_vtAttackTurn.Count > 1 && 
                 m_pMikata == m_vtAttackTurn[0].AttackPerson)
             {
                 if (!m_vtAttackTurn[0].IsKaihi && m_pMikata != m_vtAttackTurn[1].AttackPerson && m_vtAttackTurn[1].IsKaihi &&
