@@ -102,7 +102,7 @@ namespace AssemblyCSharp
 								m_vtAttackSkillList.Add (new SkillDispMikirare (skey, m_pAtk, ski.sName, (m_pAtk == m_pLeft), cnt++, otherParam, m_vtDefSkillList));
 						});
 						m_attackTurn.DefMikirareNameList.Distinct ().Select (s => s).ToList ().ForEach (ski => {
-								SkillDisp otherParam = new SkillDisp (skey, m_pDef, ski.sMikiriSkill, m_pDef != m_pLeft, cnt);
+								SkillDisp otherParam = new SkillDisp (skey, m_pAtk, ski.sMikiriSkill, m_pDef != m_pLeft, cnt);
 								if (!m_vtAttackSkillList.Any (skill => skill.SkillName == ski.sMikiriSkill)) {
 										m_vtAttackSkillList.Add (otherParam);
 										cnt++;
