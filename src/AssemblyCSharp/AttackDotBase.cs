@@ -453,7 +453,7 @@ namespace AssemblyCSharp
 			m_tDotKaihi = new AttackDotKaihi (m_sShortName);
 			m_isAttack = isAttack;
 			// A defender starts already ended; only an attacker has to count its finishing idle.
-			m_dwEndCnt = m_dwEndTaiki;
+			m_dwEndCnt = m_tDotTaiki.GetEndNum ();
 
 			m_dwStartCnt = 0;
 			if (m_isAttack) {
@@ -558,7 +558,7 @@ namespace AssemblyCSharp
 				break;
 			default:
 				// Unlisted characters fire the second shot at their first-shot frame.
-				num = GetHasshaCnt ();
+				num = GetHasshaCnt () / m_tDotAttack.ComaSpeed;
 				break;
 			}
 					
