@@ -85,9 +85,8 @@ namespace AssemblyCSharp {
                 //sound
                 //SE
                 var textSE = ((TextAsset)Resources.Load("data_others/se")).ToString();
-                // Only CRLF separates entries; a file saved with LF-only line endings would come
-                // through as one long name.
-                List<string> seFile = textSE.Split(new List<string> { "\r\n" }.ToArray(), StringSplitOptions.RemoveEmptyEntries).ToList();
+                // Entries are separated by CRLF or LF line endings.
+                List<string> seFile = textSE.Split(new List<string> { "\r\n", "\n" }.ToArray(), StringSplitOptions.RemoveEmptyEntries).ToList();
                 foreach (var file in seFile) {
                     if (!string.IsNullOrEmpty(file.Trim())) {
                         AddKoukaResource("SE/" + file);
@@ -331,8 +330,8 @@ namespace AssemblyCSharp {
                 case ("ネクロファンタジア"):
                     return (146.041f);
             }
-            // With -1 as end point, UpdateLoopCheck sees time >= -1 on every call and keeps
-            // seeking to -1, so unlisted tracks need a fallback before this is relied on.
+            // With -1 as end point, UpdateLoopCheck leaves playback alone and the clip's own
+            // loop is used.
             return -1;
         }
 
@@ -408,7 +407,7 @@ namespace AssemblyCSharp {
         //BGMループ時のチラつきをなくす処理
         public void UpdateLoopCheck() {
             if (audioPlaying != null) {
-                if (audioPlaying.time >= m_dwLoopEndPoint) {
+                if (m_dwLoopEndPoint >= 0 && audioPlaying.time >= m_dwLoopEndPoint) {
                     audioPlaying.time = m_dwLoopStartPoint;
                 }
             }
