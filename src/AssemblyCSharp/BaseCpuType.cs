@@ -166,10 +166,10 @@ namespace AssemblyCSharp
 					list2.ForEach(delegate(Mas mas)
 					{
 						int dwKyori = CommonFunctions.GetKyori(mas, mvMas);
-						// Candidate weapons come from this CPU unit's own ItemBukiList and equip
-						// rules, not from the attacker's; the attacker is then equipped with each
-						// of them to build the Attack.
-						List<Item> list3 = Enumerable.ToList<Item>(Enumerable.Where<Item>(this.m_pCpu.PersonData.ItemBukiList, (Item it) => this.m_pCpu.IsEquipable(it) && it.IsShatei(dwKyori, this.m_pCpu)));
+						// Candidate weapons come from the attacker's own ItemBukiList and equip
+						// rules; the attacker is then equipped with each of them to build the
+						// Attack.
+						List<Item> list3 = Enumerable.ToList<Item>(Enumerable.Where<Item>(atkP.PersonData.ItemBukiList, (Item it) => atkP.IsEquipable(it) && it.IsShatei(dwKyori, atkP)));
 						// The attacker's current weapon is saved here and put back after the trial
 						// equips below, so this threat scan leaves every enemy holding what it
 						// held before.
@@ -177,7 +177,7 @@ namespace AssemblyCSharp
 						list3.ForEach(delegate(Item item)
 						{
 							atkP.Equip(item);
-							Attack attack = new Attack(atkP, this.m_pCpu, E_NormalState.E_CPU_THINKING, CommonFunctions.GetKyori(this.m_pCpu.MasData, mas), 0);
+							Attack attack = new Attack(atkP, this.m_pCpu, E_NormalState.E_CPU_THINKING, CommonFunctions.GetKyori(mvMas, mas), 0);
 							if (max == null || max.SenkouAttackTotalNum < attack.SenkouAttackTotalNum)
 							{
 								max = attack;
