@@ -690,8 +690,8 @@ namespace AssemblyCSharp
 		/// <returns>The attack turn.</returns>
 		/// <param name="num">Number.</param>
 		public BaseTurn GetAttackTurn(int num){
-			// The index is clamped to 0..Count, so Count itself still indexes out of range.
-			CommonFunctions.NumUp (ref num, 0, 0,m_vtBaseTurn.Count);
+			// The index is clamped to 0..Count - 1.
+			CommonFunctions.NumUp (ref num, 0, 0,m_vtBaseTurn.Count - 1);
 			return m_vtBaseTurn [num];
 		}
 
@@ -791,7 +791,7 @@ namespace AssemblyCSharp
 				if (nTurnNum == 0 || (nTurnNum == 1 && m_vtBaseTurn [0].AttackPerson == m_pDef)) {
 					if (m_pDef.HasSkill("みがわらせ")&& m_pDef.PersonData.DoublePeopleList.Any((p)=>
 							{ 
-								return p.PersonData.TargetHP > m_dwDamage;
+								return p.HasSkill("みがわらせ") && p.PersonData.TargetHP > m_dwDamage;
 							})
 						&& CommonFunctions.IsKakuritsu100 (20 + m_pDef.PersonData.MaxHP - m_pDef.PersonData.HP)) {
 						m_vsDefSkillNameList.Add ("みがわらせ");
