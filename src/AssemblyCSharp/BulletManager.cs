@@ -163,6 +163,7 @@ namespace AssemblyCSharp
             {
                 b.SetInitialStart((-m_pHasshaPerson.GetDotHasshaCnt()), 60 + 60 * m_tAttackTurn.Kyori);
                 b.SetInitialXY(difVec.x, difVec.y);
+                b.SetBulletToTarget();
                 b.AddBulletChange(m_pHasshaPerson.GetDotHasshaTaikiCnt(), 0, 2);
 
             });
