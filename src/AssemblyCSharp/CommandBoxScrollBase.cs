@@ -52,7 +52,7 @@ namespace AssemblyCSharp {
 				// A jump of more than one line, such as a wrap, lands on the last row. On a short
 				// last row the column becomes Count % columns.
 				if (m_dwItemCntY - exY > 1 && m_dwItemCntY < m_dwYNum) {
-					m_dwItemCntY = m_dwYNum;
+					m_dwItemCntY = m_dwYNum - 1;
 					if (ItemCnt >= m_tCommandList.Count) {
 						m_dwItemCntX = m_tCommandList.Count % m_dwXNum;
 					}
