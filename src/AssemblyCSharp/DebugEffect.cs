@@ -116,7 +116,7 @@ namespace AssemblyCSharp
         {
             // Pulls the shared index back into the 3D list's range, since the 2D tool lets it run
             // past ParticleList into ParticleList2D.
-            CommonFunctions.NumUp(ref EffectPrefab.EffectSelectedNum, 0, 0, EffectPrefab.ParticleList.Count);
+            CommonFunctions.NumUp(ref EffectPrefab.EffectSelectedNum, 0, 0, EffectPrefab.ParticleList.Count-1);
             
             string effectName =    EffectPrefab.ParticleList[EffectPrefab.EffectSelectedNum];
 
