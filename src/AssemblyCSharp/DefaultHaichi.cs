@@ -63,8 +63,8 @@ namespace AssemblyCSharp
         }
         /// <summary>
         /// Breadth-first search outward from baseMas; it only spreads through feasible squares with
-        /// cost under 10, so blocked ground walls it off. Squares are not marked visited, so one
-        /// square may be queued many times; returns null when every reachable square is taken.
+        /// cost under 10, so blocked ground walls it off. One square may be queued many times but
+        /// is expanded only once; returns null when every reachable square is taken.
         /// </summary>
         protected static Mas GetArroundEmptyMas(Mas baseMas, List<Mas> masList)
         {
@@ -74,6 +74,7 @@ namespace AssemblyCSharp
             while (arround.Count > cnt)
             {
                 Mas m = arround[cnt++];
+                if (arround.IndexOf(m) < cnt - 1) continue;
                 if (m.IsFeasible && StageScript.MapData.GetMasData(m).Cost < 10)
                 {
                     if (!masList.Contains(m))
