@@ -81,7 +81,7 @@ namespace AssemblyCSharp
 		
 		protected override GameObject Draw(string sKey, Rect dispRect, float alpha, int layer, Vector3 rotation, int currectCnt)
 		{
-			// Wraps the frame into the grid so a reverse display count of MaxCnt maps to frame 0.
+			// Wraps the frame into the grid.
 			currectCnt %= m_xNum * m_yNum;
 			UISprite pSprite = NGUI2D.GetObjectUIWidget(sKey) as UISprite;
 	

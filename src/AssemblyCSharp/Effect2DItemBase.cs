@@ -98,13 +98,12 @@ namespace AssemblyCSharp
 			}
 			else{
 				// In reverse, loop bounds are mirrored against MaxCnt; e.g. MaxCnt 10, start 0,
-				// end 9: at count 10 it jumps back to 1.
-				if(m_isLoop && m_dwCnt >= MaxCnt - m_dwLoopStart){
-					m_dwCnt = MaxCnt - m_dwLoopEnd;
+				// end 9: at count 9 it jumps back to 0.
+				if(m_isLoop && m_dwCnt >= MaxCnt - 1 - m_dwLoopStart){
+					m_dwCnt = MaxCnt - 1 - m_dwLoopEnd;
 				}
-				// Reverse display counts down from MaxCnt; count 0 shows frame MaxCnt, so the
-				// first reverse frame can be one past the last index.
-				m_dwDispCnt = MaxCnt-m_dwCnt;
+				// Reverse display counts down from MaxCnt-1; count 0 shows the last frame.
+				m_dwDispCnt = MaxCnt-1-m_dwCnt;
 			}
 			m_dwCnt++;
 			// Ends only when the counter reaches MaxCnt; a looping effect is reset before that in
