@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using UnityEngine;
 using System.Xml.Serialization;
 
@@ -91,7 +92,7 @@ namespace AssemblyCSharp
 					
 					switch(s1){
 					case "alpha":
-						alpha = float.Parse(s2);
+						alpha = float.Parse(s2, CultureInfo.InvariantCulture);
 						// An alpha given before a color key is lost, since color resets alpha to
 						// 1.
 						color.a = alpha;
@@ -99,10 +100,10 @@ namespace AssemblyCSharp
 					case "color":
 						List<string> strlist = s2.Split(':').ToList();
 						// Colour is given as R:G:B in 0–255.
-						color = new Color(float.Parse(strlist[0]) / 255, float.Parse(strlist[1]) / 255, float.Parse(strlist[2]) / 255);
+						color = new Color(float.Parse(strlist[0], CultureInfo.InvariantCulture) / 255, float.Parse(strlist[1], CultureInfo.InvariantCulture) / 255, float.Parse(strlist[2], CultureInfo.InvariantCulture) / 255);
 						break;
 					case "size":
-						size = float.Parse(s2);
+						size = float.Parse(s2, CultureInfo.InvariantCulture);
 						break;
 					case "copy":
 						copyCnt = int.Parse(s2);
@@ -112,19 +113,19 @@ namespace AssemblyCSharp
 						}
 						break;
 					case "x":
-						vPos.x = float.Parse(s2);
+						vPos.x = float.Parse(s2, CultureInfo.InvariantCulture);
 						break;
 					case "y":
-						vPos.y = float.Parse(s2);
+						vPos.y = float.Parse(s2, CultureInfo.InvariantCulture);
 						break;
 					case "z":
-						vPos.z = float.Parse(s2);
+						vPos.z = float.Parse(s2, CultureInfo.InvariantCulture);
 						break;
 					case "move":
 						isMove = bool.Parse(s2) ? 1 : 0;
 						break;
 					case "life":
-						life = float.Parse(s2);
+						life = float.Parse(s2, CultureInfo.InvariantCulture);
 						break;
 					case "mul":
 						mulNum = int.Parse(s2);
@@ -133,7 +134,7 @@ namespace AssemblyCSharp
 						revNum = int.Parse(s2);
 						break;
 					case "height":
-						height = float.Parse(s2);
+						height = float.Parse(s2, CultureInfo.InvariantCulture);
 						break;
 					}
 				}
@@ -177,15 +178,15 @@ namespace AssemblyCSharp
 					
 					switch(s1){
 					case "alpha":
-						alpha = float.Parse(s2);
+						alpha = float.Parse(s2, CultureInfo.InvariantCulture);
 						color.a = alpha;
 						break;
 					case "color":
 						List<string> strlist = s2.Split(':').ToList();
-						color = new Color(float.Parse(strlist[0]) / 255, float.Parse(strlist[1]) / 255, float.Parse(strlist[2]) / 255);
+						color = new Color(float.Parse(strlist[0], CultureInfo.InvariantCulture) / 255, float.Parse(strlist[1], CultureInfo.InvariantCulture) / 255, float.Parse(strlist[2], CultureInfo.InvariantCulture) / 255);
 						break;
 					case "size":
-						dwSize = float.Parse(s2);
+						dwSize = float.Parse(s2, CultureInfo.InvariantCulture);
 						break;
 					case "copy":
 						ripNum = int.Parse(s2);
@@ -194,19 +195,19 @@ namespace AssemblyCSharp
 						}
 						break;
 					case "x":
-						vPos.x = float.Parse(s2);
+						vPos.x = float.Parse(s2, CultureInfo.InvariantCulture);
 						break;
 					case "y":
-						vPos.y = float.Parse(s2);
+						vPos.y = float.Parse(s2, CultureInfo.InvariantCulture);
 						break;
 					case "z":
-						vPos.z = float.Parse(s2);
+						vPos.z = float.Parse(s2, CultureInfo.InvariantCulture);
 						break;
 					case "move":
 						isMove = bool.Parse(s2) ? 1 : 0;
 						break;
 					case "life":
-						life = float.Parse(s2);
+						life = float.Parse(s2, CultureInfo.InvariantCulture);
 						break;
 					case "mul":
 						mulNum = int.Parse(s2);
