@@ -158,6 +158,7 @@ namespace AssemblyCSharp
 				            // move.
 				            if (this.m_pCursorPerson == this.m_pSelected)
 				            {
+				                this.m_pSelected = null;
 				                this.m_eHaichiState = Haichi.HaichiState.E_SELECT_PERSON;
 				            }
 				            else
