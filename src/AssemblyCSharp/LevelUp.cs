@@ -82,7 +82,7 @@ namespace AssemblyCSharp
 
         public void DrawOff()
         {
-            NGUI2D.UpDrawOff("expNum EXPBAR2 EXPBAR EXPBARNAME EXPBAR_BLACK EXPBAR_EXP");
+            NGUI2D.UpDrawOff("expNum EXPBAR2 EXPBAR EXPBARNAME EXPBAR_BLACK EXPBAR_EXP EXP_BAR EXP_顔");
             this.levelUpAction.ForEach(delegate (LevelUpAction lv)
             {
                 lv.DrawOff();
