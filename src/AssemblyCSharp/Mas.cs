@@ -175,7 +175,7 @@ namespace AssemblyCSharp
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return ToString().GetHashCode();
 		}
 		
 		public override string ToString()
