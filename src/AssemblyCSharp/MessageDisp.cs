@@ -1256,6 +1256,7 @@ namespace AssemblyCSharp
           stringList.AddRange((IEnumerable<string>) this.m_vtMessage.GetRange(this.Line + 1, this.m_vtMessage.Count - (this.Line + 1)));
           this.m_vtMessage.Clear();
           this.m_vtMessage.AddRange((IEnumerable<string>) stringList);
+          --this.Line;
         }
         else if (str1 == "WIN")
         {
