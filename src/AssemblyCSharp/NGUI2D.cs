@@ -1070,6 +1070,11 @@ namespace AssemblyCSharp
 			{
 				GameObject.Destroy(wi);
 			}
+			foreach (string key in m_vtUITexture.Keys)
+			{
+				m_vtMyFrameErase.Remove(key);
+				m_vtMyFrameErase2.Remove(key);
+			}
 			m_vtUITexture.Clear();
 
 		}
