@@ -126,10 +126,8 @@ namespace AssemblyCSharp
 			m_drawRect.y -= m_dwSpeed;
 			m_dwSpeed += m_accelSpeed;
 			if(m_skinLabel != null && m_skinLabelText != null) {
-				Color c = m_skinLabel.color;
-				Color c2 = m_skinLabel.color;
-				m_skinLabel.color -= new Color(c.r,c.g,c.b,c.a-0.01f);
-				m_skinLabelText.color -= new Color(c2.r,c2.g,c2.b,c2.a-0.01f);
+				m_skinLabel.color -= new Color(0,0,0,0.01f);
+				m_skinLabelText.color -= new Color(0,0,0,0.01f);
 			}
 		}
 
