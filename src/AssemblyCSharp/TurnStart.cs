@@ -393,6 +393,12 @@ namespace AssemblyCSharp
 				this.m_vtKaihuku.RemoveAt(0);
 				GameStartScript.GCameraScript.SetCameraTarget(this.m_tKaihuku.MasData);
 			}
+			if (this.effect != null)
+			{
+				List<BulletDataBase> list3 = new List<BulletDataBase>();
+				this.effect.Move(ref list3);
+				this.effect.MoveBullet(null);
+			}
 			if (GameStartScript.GCameraScript.IsMoveEnd() && this.m_tKaihuku.Move())
 			{
 				this.m_tKaihuku = null;
@@ -419,6 +425,10 @@ namespace AssemblyCSharp
 			if (this.m_tKaihuku != null)
 			{
 				this.m_tKaihuku.Draw();
+				if (this.effect != null)
+				{
+					this.effect.Draw("dummykey", Vector2.zero);
+				}
 			}
 			if (this.m_AutoSave != null)
 			{
