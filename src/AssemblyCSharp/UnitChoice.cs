@@ -176,9 +176,13 @@ namespace AssemblyCSharp {
 									p.PersonData.StageSelectedAll = false;
 								} else {
 									// 入れ替える出撃者を探す
-									PersonScript p1 = m_vtPeople.Where(p2 => !m_koteiCharaList.Contains(p2.ShortName) && p2.PersonData.StageSelectedAll == true).Last();
-									p1.PersonData.StageSelectedAll = false;
-									p.SetMasDirectly(p1.MasData);
+									PersonScript p1 = m_vtPeople.Where(p2 => !m_koteiCharaList.Contains(p2.ShortName) && p2.PersonData.StageSelectedAll == true).LastOrDefault();
+									if (p1 != null) {
+										p1.PersonData.StageSelectedAll = false;
+										p.SetMasDirectly(p1.MasData);
+									} else {
+										SetEmptyMas(p);
+									}
 								}
 							});
 							SetPeopleListForDouble();
