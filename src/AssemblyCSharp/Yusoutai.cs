@@ -478,7 +478,7 @@ namespace AssemblyCSharp
                                 //アイテム補充
                                 case "補充":
                                     //現在の名称キーを持つアイテムをリストで取得
-                                    var hojuitems = m_tYusouTaidata.GetItems("他").Where(it => it.DispName == m_personItem.DispName).ToList();
+                                    var hojuitems = m_tYusouTaidata.GetItems("全").Where(it => it.DispName == m_personItem.DispName).ToList();
                                     //足りない数を保存しておく
                                     int hokaisuu = m_personItem.MaxKaisuu - m_personItem.Kaisuu;
                                     //取得してきたリストをForeachし、足りない数が0以下になった場合はLoop停止
@@ -506,6 +506,8 @@ namespace AssemblyCSharp
                                     // The menu is rebuilt so Refill disappears once the item is
                                     // full or no source is left.
                                     SetPersonItemSeleted(m_personItem);
+                                    SetYusoutaiBox();
+                                    m_tYusouItem.IsActive = 0;
                                     this.m_canCancel = false;
                                     break;
                             }
@@ -592,6 +594,7 @@ namespace AssemblyCSharp
                         case E_YUSOU_STATUS.E_YUSOU_YUSOU_KOUKAN:
                             // The stash item is taken from the cursor here. m_personItem was fixed
                             // when the swap started from the unit's side.
+                            if (m_tYusouItem.SelectedItem == null) break;
                             m_yusouItem = m_tYusouItem.SelectedItem.ItemOne;
                             m_tYusouTaidata.AddItem(m_personItem);
                             m_pPerson.PersonData.ItemList.Remove(m_personItem);
