@@ -128,8 +128,8 @@ public class CameraScript : MonoBehaviour {
 				y = (float)-CAMERA_CURSOR_SPEED1 * Math.Abs (v.y - 250f) / 200f;
 				flag = true;
 			}
-			if (v.y > ((Screen.width - 425))) {
-				y = (float)CAMERA_CURSOR_SPEED1 * Math.Abs (v.y - (Screen.width - 425)) / 200f;
+			if (v.y > ((Screen.height - 425))) {
+				y = (float)CAMERA_CURSOR_SPEED1 * Math.Abs (v.y - (Screen.height - 425)) / 200f;
 				flag = true;
 			}
 
