@@ -1159,8 +1159,9 @@ public class PersonScript : MonoBehaviour
 						// order in AddMovableMas decides which of two equal paths is used.
 						if(mas.m_dwMoveRestCost < dwMoveCnt)
 						{
-							m_vtMovableMas.RemoveAt(index);
-							m_vtMovableMas.Add(new Mas(nextMas.m_x, nextMas.m_y, dwMoveCnt, eMuki, currentMas));
+							var betterMas = new Mas(nextMas.m_x, nextMas.m_y, dwMoveCnt, eMuki, currentMas);
+							m_vtMovableMas[index] = betterMas;
+							AddMovableMas(betterMas, dwMoveCnt);
 						}
 					}
 				}
