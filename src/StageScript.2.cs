@@ -282,7 +282,7 @@ public partial class StageScript : MonoBehaviour {
 																// Worked number: stage "2" plus 0.5 gives "2.5", and
 																// "2.5" plus 0.5 gives "3.0", which is cut to "3".
 																// Scene names therefore never end in ".0".
-																string nextStageNum_Str = (float.Parse(DwStageNum)+plus).ToString("F1");
+																string nextStageNum_Str = (float.Parse(DwStageNum, System.Globalization.CultureInfo.InvariantCulture)+plus).ToString("F1", System.Globalization.CultureInfo.InvariantCulture);
 																if(nextStageNum_Str[nextStageNum_Str.Length-1] == '0'){
 																	nextStageNum_Str = nextStageNum_Str.Substring(0,nextStageNum_Str.IndexOf('.'));
 																}
