@@ -23,7 +23,7 @@ float kugiri1 = rect1.xMin;
 	// non-zero) the labels are drawn but the cursor cannot select them.
 	if(0 == dwLevelUpNum) AddRect(rect1,"名前");
 	string p_Name = p.PersonData.DispName;
-	if(p.IsGateKind != 0) p_Name.Substring(0,1);
+	if(p.IsGateKind != 0) p_Name = p_Name.Substring(0,1);
 	NGUI2D.DrawUILabel ("name", rect1, p_Name, 37, Color.white, UIWidget.Pivot.Bottom, 1f, false, 0, 2);
 	NGUI2D.DrawUITexture ("name_line", CommonFunctions.GetLineRect (rect1), "line", false);
 	rect1.y += Global.UI_HeightNum * 1.25f;
