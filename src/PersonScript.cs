@@ -2247,7 +2247,7 @@ public class PersonScript : MonoBehaviour
     	get
     	{
     		var sName = ShortName;
-    		if((sName == "ルーミア") && (float.Parse(GameStartScript.GStageScript.GetStageData().m_dwStage) >= 9))
+    		if((sName == "ルーミア") && (float.Parse(GameStartScript.GStageScript.GetStageData().m_dwStage, System.Globalization.CultureInfo.InvariantCulture) >= 9))
     		{
     			sName = "ルーミア2";
     		}
@@ -2333,7 +2333,7 @@ public class PersonScript : MonoBehaviour
     	string sName = ShortName;
 
     	float dwStage;
-    	if((sName == "ルーミア") && GameStartScript.GD.setting2.vvtEvent.ContainsKey("8.5") && (GameStartScript.GD.setting2.vvtEvent["8.5"][4] == 1) && float.TryParse(GameStartScript.GStageScript.DwStageNum, out dwStage) && (dwStage >= 9))
+    	if((sName == "ルーミア") && GameStartScript.GD.setting2.vvtEvent.ContainsKey("8.5") && (GameStartScript.GD.setting2.vvtEvent["8.5"][4] == 1) && float.TryParse(GameStartScript.GStageScript.DwStageNum, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dwStage) && (dwStage >= 9))
     	{
     		sName = "ルーミア2";
     	}

@@ -107,9 +107,8 @@ public class StageData
     {
         get
         {
-            // m_dwStage is a string parsed on every read; a null or non-numeric value throws, and
-            // the parse uses the current culture.
-            if (float.Parse(m_dwStage) > 21)
+            // m_dwStage is a string parsed on every read; a null or non-numeric value throws.
+            if (float.Parse(m_dwStage, System.Globalization.CultureInfo.InvariantCulture) > 21)
                 return 1;
             else return 2;
         }

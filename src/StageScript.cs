@@ -319,7 +319,7 @@ public partial class StageScript : MonoBehaviour
         // SetStageData also passes here; float.Parse throws on a stage id that is not numeric, and
         // the null check guards only the missing case. Stage "1" never switches to the save status
         // because 1 is below 2.
-        if (null != DwStageNum && 2f <= float.Parse(DwStageNum) && !AssemblyCSharp.Global.SaveSkip)
+        if (null != DwStageNum && 2f <= float.Parse(DwStageNum, System.Globalization.CultureInfo.InvariantCulture) && !AssemblyCSharp.Global.SaveSkip)
         {
             GameStartScript.GD.EStatus = AssemblyCSharp.E_Status.E_SAVE;
         }

@@ -106,7 +106,7 @@ namespace AssemblyCSharp
 				// The stage string is parsed before any of the checks, so a non-numeric stage
 				// throws even when it would match a literal below. For example, "5" gives 0, "8"
 				// gives 100 and "17" gives 0.
-				float stageNum = float.Parse(dwStageNum);
+				float stageNum = float.Parse(dwStageNum, System.Globalization.CultureInfo.InvariantCulture);
 				if (dwStageNum == "11.5") return 30;
 				if (dwStageNum == "16") return 95;
 				if (   stageNum < 7

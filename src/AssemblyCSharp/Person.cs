@@ -2150,7 +2150,7 @@ namespace AssemblyCSharp
 		{
 			if (HasSkill("一回休み") && IsDead)
 			{
-				return float.Parse(LastDeadStage) + 3f < float.Parse(GameStartScript.GStageScript.GetStageData().m_dwStage);
+				return float.Parse(LastDeadStage, System.Globalization.CultureInfo.InvariantCulture) + 3f < float.Parse(GameStartScript.GStageScript.GetStageData().m_dwStage, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return false;
 		}
