@@ -353,6 +353,10 @@ public class BattleTests
 	public void StorageTakesADepositedItem()
 	{
 		Game.NewGame();
+		Item spent = Game.Unit("大妖精").PersonData.ItemList[0];
+		spent.Kaisuu = 10;
+		Item stored = new Item("高速蒼弾");
+		GameStartScript.GD.YusouData.AddItem(stored);
 		MoveUnit(2, 1, 2, 1);
 		Command("大ちゃんポケット");
 		Game.Press(KeyCode.DownArrow);
@@ -361,6 +365,23 @@ public class BattleTests
 		Game.Press(KeyCode.Z);
 		Assert.Contains(GameStartScript.GD.YusouItems, i => i.BaseName == "傷薬");
 		Assert.DoesNotContain(Game.Unit("大妖精").PersonData.ItemList, i => i.BaseName == "傷薬");
+		// 補充 fills the spent 高速蒼弾 from the one stored under 速
+		Game.Press(KeyCode.UpArrow);
+		Game.Press(KeyCode.UpArrow);
+		Game.Press(KeyCode.Z);
+		Game.Press(KeyCode.DownArrow);
+		Game.Press(KeyCode.DownArrow);
+		Game.Press(KeyCode.Z);
+		Assert.Equal(new[] { 35, 10 }, new[] { spent.Kaisuu, stored.Kaisuu });
+		// 交換 with R turned to 追, which holds nothing: confirming swaps nothing
+		Game.Press(KeyCode.X);
+		Game.Press(KeyCode.Z);
+		Game.Press(KeyCode.DownArrow);
+		Game.Press(KeyCode.Z);
+		Game.Press(KeyCode.S);
+		Game.Press(KeyCode.S);
+		Game.Press(KeyCode.Z);
+		Assert.Same(spent, Game.Unit("大妖精").PersonData.ItemList[0]);
 		Assert.Equal("", Game.Exceptions);
 	}
 

@@ -155,6 +155,11 @@ public class ChapterTests
 	{
 		Prep();
 		Menu(0);
+		// picking チルノ twice drops the pick, and her status opened and closed leaves nothing picked
+		Game.Press(KeyCode.Z);
+		Game.Press(KeyCode.Z);
+		Game.Press(KeyCode.V);
+		Game.Press(KeyCode.X);
 		Game.Press(KeyCode.Z);
 		Game.Press(KeyCode.UpArrow);
 		Game.Press(KeyCode.Z, 120);

@@ -65,6 +65,8 @@ public class FrontEndTests
 		Game.Frames(60);
 		Assert.True(logo.activeSelf);
 		Assert.Equal("おてんば恋娘", GameStartScript.GD.AudioSound.CurrentResourceName);
+		// a tune with no loop points is left to its own loop, its playhead untouched
+		Assert.Equal(0f, GameObject.Find("BGM").GetComponent<AudioSource>().time);
 		Assert.False(Game.Shows("とちゅーから"));
 		Assert.True(Game.Shows("2013 sellelin"));
 		Assert.Equal("", Game.Exceptions);
