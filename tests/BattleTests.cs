@@ -64,7 +64,6 @@ public class BattleTests
 		return int.Parse(new string(line.Where(char.IsDigit).ToArray()));
 	}
 
-	// J18
 	[Fact]
 	public void CursorShowsTheUnitAndTerrainAndRJumpsToTheNextAlly()
 	{
@@ -86,7 +85,6 @@ public class BattleTests
 		return GameObject.Find("masObjects").GetComponentsInChildren<Transform>().Count(t => t.gameObject.activeInHierarchy) - 1;
 	}
 
-	// J19
 	[Fact]
 	public void ConfirmOnAnEnemyMarksItsRangeAndCancelClearsIt()
 	{
@@ -112,7 +110,6 @@ public class BattleTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J20
 	[Fact]
 	public void YOnAUnitOpensItsStatusAndCancelCloses()
 	{
@@ -126,7 +123,7 @@ public class BattleTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J20, J22, J23: the status screen (its portrait viewer at 1 HP in classic), the command
+	// the status screen (its portrait viewer at 1 HP in classic), the command
 	// menu's faces and the forecast find their art in the atlases
 	[Fact]
 	public void ThePanelsFindTheirSprites()
@@ -148,7 +145,6 @@ public class BattleTests
 		Assert.DoesNotContain("no atlas", Game.Errors);
 	}
 
-	// J21
 	[Fact]
 	public void MovingPutsTheUnitOnTheSquareAndCancelPutsItBack()
 	{
@@ -161,7 +157,7 @@ public class BattleTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J21: forest costs two, a river cannot be entered
+	// forest costs two, a river cannot be entered
 	[Fact]
 	public void SquaresBeyondTheMoveCostCannotBeChosen()
 	{
@@ -179,7 +175,6 @@ public class BattleTests
 		Assert.Equal("5,1", At(Game.Unit("チルノ")));
 	}
 
-	// J22
 	[Fact]
 	public void TheCommandMenuOffersWhatTheSquareAllowsAndWaitEndsTheUnit()
 	{
@@ -196,7 +191,6 @@ public class BattleTests
 		Assert.Equal("5,2", At(Game.Unit("チルノ")));
 	}
 
-	// J23
 	[Fact]
 	public void AHitTakesTheForecastDamage()
 	{
@@ -214,7 +208,7 @@ public class BattleTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J23: a miss leaves HP as it was
+	// a miss leaves HP as it was
 	[Fact]
 	public void AMissLeavesTheTargetsHP()
 	{
@@ -227,7 +221,7 @@ public class BattleTests
 		Assert.Equal(15, GameStartScript.GD.GetPeopleData(new Mas(6, 3), false).First().PersonData.HP);
 	}
 
-	// J23, J24: a kill drops the target's item, gives EXP enough for a level and breaks a last-use weapon
+	// a kill drops the target's item, gives EXP enough for a level and breaks a last-use weapon
 	[Fact]
 	public void AKillDropsTheItemLevelsUpAndBreaksTheWeapon()
 	{
@@ -254,7 +248,6 @@ public class BattleTests
 		Pick(index);
 	}
 
-	// J24
 	[Fact]
 	public void TheEvolutionOrbChangesClassAndTheRebirthOrbGoesBackToLevelOne()
 	{
@@ -274,7 +267,6 @@ public class BattleTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J25
 	[Fact]
 	public void TheTalismanHealsTheAdjacentAlly()
 	{
@@ -291,7 +283,6 @@ public class BattleTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J26
 	[Fact]
 	public void ReActionLetsAnAdjacentAllyActAgain()
 	{
@@ -311,7 +302,6 @@ public class BattleTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J27
 	[Fact]
 	public void TalkPlaysThePairsEvent()
 	{
@@ -327,7 +317,6 @@ public class BattleTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J28
 	[Fact]
 	public void TheInventoryEquipsUsesAndDiscards()
 	{
@@ -348,7 +337,6 @@ public class BattleTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J29
 	[Fact]
 	public void StorageTakesADepositedItem()
 	{
@@ -385,7 +373,6 @@ public class BattleTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J30
 	[Fact]
 	public void TradeSwapsTheChosenItems()
 	{

@@ -85,7 +85,6 @@ public class ChapterTests
 		return Unit(name).PersonData.ItemList.Select(i => i.BaseName).ToArray();
 	}
 
-	// J9
 	[Fact]
 	public void OpeningTypesALineAndZCompletesThenAdvancesIt()
 	{
@@ -99,7 +98,6 @@ public class ChapterTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J9
 	[Fact]
 	public void HoldingCFastForwardsAndSpaceSkipsTheOpening()
 	{
@@ -117,7 +115,6 @@ public class ChapterTests
 		Assert.True(Game.Until(Game.OnMap, 600), StageScript.EState + "\n" + string.Join("\n", Game.Text()));
 	}
 
-	// J9
 	[Fact]
 	public void TwoChoiceQuestionJumpsToTheLabelPicked()
 	{
@@ -138,7 +135,7 @@ public class ChapterTests
 		Assert.Equal(new[] { 1, 1 }, GameStartScript.GD.setting2.vvtEvent["2"].Skip(1).Take(2));
 	}
 
-	// J10, J12: title 1 offers no ユニット選択; every ally stands on a start square
+	// title 1 offers no ユニット選択; every ally stands on a start square
 	[Fact]
 	public void PreparationMenuAndEveryAllyDeployed()
 	{
@@ -149,7 +146,6 @@ public class ChapterTests
 		Assert.True(new[] { "チルノ", "大妖精", "レティ" }.All(n => Unit(n).PersonData.StageSelectedAll));
 	}
 
-	// J11
 	[Fact]
 	public void MapPlacementSwapsTwoUnits()
 	{
@@ -168,7 +164,7 @@ public class ChapterTests
 		Assert.True(Game.Shows("出撃準備"));
 	}
 
-	// J13: 交換 moves チルノ's 追尾蒼弾 to 大妖精's empty row
+	// 交換 moves チルノ's 追尾蒼弾 to 大妖精's empty row
 	[Fact]
 	public void ItemTradeMovesAnItemToAnotherUnit()
 	{
@@ -182,7 +178,7 @@ public class ChapterTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J13: 捨てる asks first; いいえ keeps the item, はい drops it and the unit no longer equips it
+	// 捨てる asks first; いいえ keeps the item, はい drops it and the unit no longer equips it
 	[Fact]
 	public void DiscardAsksToConfirm()
 	{
@@ -197,7 +193,7 @@ public class ChapterTests
 		Assert.Null(Unit("チルノ").PersonData.EquipItem);
 	}
 
-	// J13: 統合 moves 大妖精's uses of 傷薬 into チルノ's, and the emptied copy is removed
+	// 統合 moves 大妖精's uses of 傷薬 into チルノ's, and the emptied copy is removed
 	[Fact]
 	public void MergeAddsTheUsesOfTheSameItem()
 	{
@@ -210,7 +206,7 @@ public class ChapterTests
 		Assert.Equal(new[] { "高速蒼弾", "回復札" }, Items("大妖精"));
 	}
 
-	// J14: レティ sells her three items, then buys back one of the two 特効薬 in stock
+	// レティ sells her three items, then buys back one of the two 特効薬 in stock
 	[Fact]
 	public void ShopSellsThenBuysFromTheStock()
 	{
@@ -227,7 +223,6 @@ public class ChapterTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J14
 	[Fact]
 	public void ShopRefusesWithoutEnoughMoney()
 	{
@@ -239,7 +234,7 @@ public class ChapterTests
 		Assert.Equal(2, Items("チルノ").Length);
 	}
 
-	// J14: bought with seven items held, the item goes to storage
+	// bought with seven items held, the item goes to storage
 	[Fact]
 	public void ShopSendsTheItemToStorageWhenTheUnitIsFull()
 	{
@@ -253,7 +248,7 @@ public class ChapterTests
 		Assert.Contains(GameStartScript.GD.YusouData.GetItems("全"), i => i.BaseName == "高速蒼弾");
 	}
 
-	// J14: 修理 charges 15 a missing use and restores 追尾蒼弾 to 30
+	// 修理 charges 15 a missing use and restores 追尾蒼弾 to 30
 	[Fact]
 	public void RepairCostsMoneyAndRestoresUses()
 	{
@@ -266,7 +261,7 @@ public class ChapterTests
 		Assert.Equal(30, Unit("チルノ").PersonData.ItemList[0].Kaisuu);
 	}
 
-	// J14, J13: chapter 3's stock under 他; チルノ buys 太陽の雫 (row 8) and uses it from アイテム
+	// chapter 3's stock under 他; チルノ buys 太陽の雫 (row 8) and uses it from アイテム
 	[Fact]
 	public void BoughtStatItemIsUsedFromTheItemScreen()
 	{
@@ -285,7 +280,7 @@ public class ChapterTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// issue 16: each item the use code names is in chapter 3's stock as its own row, offered for use (毒消し once poisoned), and a use is spent
+	// each item the use code names is in chapter 3's stock as its own row, offered for use (毒消し once poisoned), and a use is spent
 	[Fact]
 	public void EveryItemTheUseCodeNamesIsStockedAndUsable()
 	{
@@ -303,12 +298,11 @@ public class ChapterTests
 			StageScript.MochimonoUseMove(ref m, item, p, false, true);
 			Assert.True(left - 1 == item.Kaisuu && left > 0, name);
 		}
-		// issue 24: a bonus item's row names the bonus it gives
+		// a bonus item's row names the bonus it gives
 		Person d = p.PersonData;
 		Assert.Equal(new[] { "索敵範囲を" + d.SakutekiRangeBonus + "広げる", "魔防を" + d.MabouBonus + "上げる", "守備を" + d.ShubiBonus + "上げる" }, new[] { "たいまつ", "御神酒", "金剛酒" }.Select(n => new Item(n).Explantion));
 	}
 
-	// J15
 	[Fact]
 	public void SupportConversationRaisesTheLevel()
 	{
@@ -323,7 +317,7 @@ public class ChapterTests
 		Assert.True(Game.Shows("出撃準備"));
 	}
 
-	// J15: 大妖精 and レティ have no conversation file: with enough exp the list raises the level itself, and B0 plays nothing
+	// 大妖精 and レティ have no conversation file: with enough exp the list raises the level itself, and B0 plays nothing
 	[Fact]
 	public void SupportWithoutAConversationRisesWhenListed()
 	{
@@ -338,7 +332,6 @@ public class ChapterTests
 		Assert.False(Game.Shows("<i>"), string.Join("\n", Game.Text()));
 	}
 
-	// J16
 	[Fact]
 	public void SaveFromPreparationWritesTheSlotWithTheSaveStatus()
 	{
@@ -377,7 +370,6 @@ public class ChapterTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J17
 	[Fact]
 	public void BattleStartPlaysTheScriptThenTurnOne()
 	{

@@ -55,7 +55,6 @@ public class FrontEndTests
 		Assert.True(Game.OnMap(), Screen());
 	}
 
-	// J1
 	[Fact]
 	public void StartShowsTheTitleAndItsLogo()
 	{
@@ -72,7 +71,6 @@ public class FrontEndTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J2
 	[Fact]
 	public void TitleMenuLeadsToEachScreenAndBack()
 	{
@@ -95,7 +93,6 @@ public class FrontEndTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J3
 	[Fact]
 	public void SuspendOnTheMapThenResumeFromTheTitle()
 	{
@@ -117,7 +114,7 @@ public class FrontEndTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J3: answering no to 中断 goes back to the map and writes nothing
+	// answering no to 中断 goes back to the map and writes nothing
 	[Fact]
 	public void SuspendAnsweredNoKeepsPlaying()
 	{
@@ -128,7 +125,7 @@ public class FrontEndTests
 		Assert.False(File.Exists(Game.SavePath(0)));
 	}
 
-	// J4 (and J5's easy branch of 中断: the save screen): a save made on the map, loaded after a restart
+	// a save made on the map through 中断's save screen on easy, loaded after a restart
 	[Fact]
 	public void SaveOnEasyThenLoadItAfterARestart()
 	{
@@ -151,7 +148,7 @@ public class FrontEndTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J4: an empty slot and a save of the other game title are not loaded
+	// an empty slot and a save of the other game title are not loaded
 	[Fact]
 	public void LoadRefusesAnEmptySlotAndTheOtherTitlesSave()
 	{
@@ -176,7 +173,7 @@ public class FrontEndTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J4: L and R turn the slot pages; only the page turned to is drawn (page 1 wraps to 241-256)
+	// L and R turn the slot pages; only the page turned to is drawn (page 1 wraps to 241-256)
 	[Fact]
 	public void LoadScreenPagesDrawOnlyTheirOwnSlots()
 	{
@@ -193,7 +190,6 @@ public class FrontEndTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J5
 	[Fact]
 	public void NewGameStartsWithTheChosenModeAndDifficulty()
 	{
@@ -217,7 +213,7 @@ public class FrontEndTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J5: leaving the difficulty screen and coming back keeps the choice shown and stored
+	// leaving the difficulty screen and coming back keeps the choice shown and stored
 	[Fact]
 	public void DifficultyScreenKeepsTheChoiceAfterACancel()
 	{
@@ -231,7 +227,6 @@ public class FrontEndTests
 		Assert.Equal(0, GameStartScript.GD.setting1.Nanido);
 	}
 
-	// J6
 	[Fact]
 	public void OptionsTakeEffectAndSurviveARestart()
 	{
@@ -265,7 +260,7 @@ public class FrontEndTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J6: switching the keyboard off asks first; once off, only the joypad works
+	// switching the keyboard off asks first; once off, only the joypad works
 	[Fact]
 	public void KeyboardOffAsksFirstThenOnlyTheJoypadWorks()
 	{
@@ -293,7 +288,6 @@ public class FrontEndTests
 		Assert.Equal(E_Status.E_LOAD, GameStartScript.GD.EStatus);
 	}
 
-	// J7
 	[Fact]
 	public void KeyConfigChangesTheKeyTheGameReads()
 	{
@@ -323,7 +317,7 @@ public class FrontEndTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J7: the joypad screen takes only joypad buttons
+	// the joypad screen takes only joypad buttons
 	[Fact]
 	public void JoypadKeyConfigIgnoresKeyboardKeys()
 	{
@@ -353,7 +347,7 @@ public class FrontEndTests
 			+ " " + Game.Stock();
 	}
 
-	// J8: the save made there, loaded after a restart, starts the chapter afresh: opening, 出撃準備, then its enemies
+	// chapter 2 opens with the save screen; the save made there, loaded after a restart, starts the chapter afresh: opening, 出撃準備, then its enemies
 	[Fact]
 	public void ChapterTwoOpensWithTheSaveScreen()
 	{
@@ -395,7 +389,7 @@ public class FrontEndTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J8: a used slot asks before it is overwritten; cancelling starts the chapter without a save
+	// a used slot asks before it is overwritten; cancelling starts the chapter without a save
 	[Fact]
 	public void ChapterSaveScreenAsksBeforeOverwritingAndCancels()
 	{

@@ -56,7 +56,6 @@ public class TurnTests
 		return Game.Until(() => Game.Shows("さいしょから"), 900);
 	}
 
-	// J31
 	[Fact]
 	public void PairSwapSwitchAndDropOffWithTheKeys()
 	{
@@ -82,7 +81,6 @@ public class TurnTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J32
 	[Fact]
 	public void WaitingWithEveryUnitEndsTheTurnWhenAutoTurnEndIsOn()
 	{
@@ -103,7 +101,6 @@ public class TurnTests
 		}
 	}
 
-	// J33
 	[Fact]
 	public void FieldMenuShowsTheWinAndLoseConditions()
 	{
@@ -119,7 +116,6 @@ public class TurnTests
 		Assert.False(Game.Shows("ミスティアの撃破"));
 	}
 
-	// J34
 	[Fact]
 	public void SuspendEndsTheGameAndResumeComesBackToTheSameTurn()
 	{
@@ -146,7 +142,6 @@ public class TurnTests
 		void OnGUI() { m_tMessage.Draw(); }
 	}
 
-	// J35, J37
 	[Fact]
 	public void EndingTheTurnLetsTheEnemyMoveAndCountsTheTurn()
 	{
@@ -161,7 +156,6 @@ public class TurnTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J36
 	[Fact]
 	public void TurnStartBringsReinforcementsAndPoisonHurts()
 	{
@@ -175,7 +169,6 @@ public class TurnTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J38
 	[Fact]
 	public void AnNpcTakesItsOwnTurnBetweenThePlayerAndTheEnemy()
 	{
@@ -188,7 +181,6 @@ public class TurnTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J39
 	[Fact]
 	public void ClearingChapterOneLoadsChapterTwo()
 	{
@@ -221,7 +213,7 @@ public class TurnTests
 		Assert.True(ToPlayer());
 	}
 
-	// J39: chapters 4 to 6 each end by their own rule (6 on turn 24 with the field cleared, its gate standing) and load the next
+	// chapters 4 to 6 each end by their own rule (6 on turn 24 with the field cleared, its gate standing) and load the next
 	[Fact]
 	public void ClearingChaptersFourToSixLoadsTheNext()
 	{
@@ -248,7 +240,7 @@ public class TurnTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J39, J41: a clear of chapter 7 plays the ending, the record and the staff roll, then the title
+	// a clear of chapter 7 plays the ending, the record and the staff roll, then the title
 	[Fact]
 	public void ClearingChapterSevenPlaysTheEndingThenTheTitle()
 	{
@@ -271,7 +263,6 @@ public class TurnTests
 		return Game.Shows(s);
 	}
 
-	// J39
 	[Fact]
 	public void LosingDaiyouseiIsGameOverAndBackToTheTitle()
 	{
@@ -282,7 +273,6 @@ public class TurnTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J40
 	[Fact]
 	public void HoldingLAndRResetsToTheTitle()
 	{
@@ -300,7 +290,6 @@ public class TurnTests
 		Assert.Equal("特効薬,傷薬", Game.Stock());
 	}
 
-	// J41
 	[Fact]
 	public void BattleRecordShowsWhatBecameOfEachAlly()
 	{
@@ -318,7 +307,6 @@ public class TurnTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J42
 	[Fact]
 	public void AHintShowsForAWhileWhenAnItemGoesToStorage()
 	{
@@ -331,7 +319,7 @@ public class TurnTests
 		Assert.False(Game.Shows("傷薬は輸送隊へ送られます"));
 	}
 
-	// J42, issue 16: 持ち物 → 使う; 毒消し is offered only to a poisoned unit and keeps its other uses; ほこほこ焼き芋 levels up
+	// 持ち物 → 使う; 毒消し is offered only to a poisoned unit and keeps its other uses; ほこほこ焼き芋 levels up
 	[Fact]
 	public void MapItemsCurePoisonAndLevelUp()
 	{
@@ -361,7 +349,6 @@ public class TurnTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J39
 	[Fact]
 	public void NeitherTheBossAloneNorLettyFallingEndsChapterOne()
 	{
@@ -386,7 +373,7 @@ public class TurnTests
 		return items;
 	}
 
-	// J31: a pair and a single ally next to it whose three names are a listed trio
+	// a pair and a single ally next to it whose three names are a listed trio
 	[Fact]
 	public void TrioFormsFromAPairAndTheThirdOfAListedTrio()
 	{
@@ -421,7 +408,6 @@ public class TurnTests
 		EndTurn();
 	}
 
-	// J34, J36
 	[Fact]
 	public void TurnFiveOffersASaveThatWritesTheSlot()
 	{
@@ -443,7 +429,7 @@ public class TurnTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// J36: 5ターン毎セーブ off in the field menu's options
+	// 5ターン毎セーブ off in the field menu's options
 	[Fact]
 	public void WithTheFiveTurnSaveOffTurnFiveStartsWithoutThePrompt()
 	{
@@ -463,7 +449,7 @@ public class TurnTests
 		Assert.False(System.IO.File.Exists(Game.SavePath(1)));
 	}
 
-	// J37: トドメ before 無抵抗 and ダメージ
+	// トドメ before 無抵抗 and ダメージ
 	[Fact]
 	public void TheEnemyFinishesOffAWeakenedAllyRatherThanHitTheOthers()
 	{
