@@ -58,7 +58,7 @@ namespace AssemblyCSharp
         if (Global.G_dwDebug == 0)
         {
           UnityEngine.Object @object =  Resources.Load(sPath);
-          if (@object != (UnityEngine.Object)null)
+          if (@object != null)
             sScript = ((TextAsset) @object).ToString();
         }
         else
@@ -98,7 +98,7 @@ namespace AssemblyCSharp
 
     protected void SetScript(string sScript)
     {
-      if ((UnityEngine.Object) Terrain.activeTerrain != (UnityEngine.Object) null)
+      if (Terrain.activeTerrain != null)
         this.m_startCameraPos = GameStartScript.GCameraScript.GetCenterPoint();
       this.m_sScript = sScript;
       foreach (string str in this.m_sScript.Split('\n'))
@@ -108,7 +108,7 @@ namespace AssemblyCSharp
     public void AppendScript(string sScript)
     {
       this.m_sScript = this.m_sScript + "\n" + sScript;
-      this.m_vtMessage.AddRange((IEnumerable<string>) sScript.Split('\n').ToArray<string>());
+      this.m_vtMessage.AddRange(sScript.Split('\n').ToArray<string>());
     }
 
     public void Move()
@@ -189,25 +189,25 @@ namespace AssemblyCSharp
           {
             // Under skip, each unit is placed on its target square at once. Its previous square is
             // recorded in ExMas first.
-            this.m_vTargetPeople.ForEach((Action<PersonScript>) (p =>
+            this.m_vTargetPeople.ForEach(p =>
             {
               p.ExMas = p.MasData;
               p.SetMasDirectly(p.TargetMasData, true, true);
-            }));
+            });
             this.m_vTargetPeople.Clear();
           }
           else
           {
-            this.m_vTargetPeople.ForEach((Action<PersonScript>) (p => p.MoveToTargetMas()));
+            this.m_vTargetPeople.ForEach(p => p.MoveToTargetMas());
             // Units that have arrived have their movable squares and the move flags of their
             // neighbours recalculated before they are dropped from the list. The state stays in
             // MOVE until the list is empty.
-            this.m_vTargetPeople.Where<PersonScript>((Func<PersonScript, bool>) (p => p.IsMoveToTarget)).ToList<PersonScript>().ForEach((Action<PersonScript>) (p =>
+            this.m_vTargetPeople.Where<PersonScript>(p => p.IsMoveToTarget).ToList<PersonScript>().ForEach(p =>
             {
               p.ResetMovableMas();
               p.SetArroundMoveFlg();
-            }));
-            this.m_vTargetPeople.RemoveAll((Predicate<PersonScript>) (p => p.IsMoveToTarget));
+            });
+            this.m_vTargetPeople.RemoveAll(p => p.IsMoveToTarget);
           }
           if (this.m_vTargetPeople.Count != 0)
             return;
@@ -299,10 +299,10 @@ namespace AssemblyCSharp
         }
         else if (this.m_eState == ScriptState.E_SCRIPT_HPMOVE)
         {
-          this.m_vTargetPeople.ForEach((Action<PersonScript>) (p => p.HPMove()));
+          this.m_vTargetPeople.ForEach(p => p.HPMove());
           // Each unit leaves the list once its shown HP has reached its target. The state returns
           // to normal only when every unit has finished.
-          this.m_vTargetPeople.RemoveAll((Predicate<PersonScript>) (p => p.IsTargetHPSame));
+          this.m_vTargetPeople.RemoveAll(p => p.IsTargetHPSame);
           if (this.m_vTargetPeople.Count != 0)
             return;
           this.m_eState = ScriptState.E_SCRIPT_NORMAL;
@@ -423,11 +423,11 @@ namespace AssemblyCSharp
     protected PersonScript GetPerson(string args)
     {
       PersonScript personData = GameStartScript.GD.GetPersonData(args);
-      if ((UnityEngine.Object) personData == (UnityEngine.Object) null)
+      if (personData == null)
       {
-        if (this.tmpPersonScript.Any<PersonScript>((Func<PersonScript, bool>) (p2 => p2.ShortName == args)))
+        if (this.tmpPersonScript.Any<PersonScript>(p2 => p2.ShortName == args))
         {
-          personData = this.tmpPersonScript.First<PersonScript>((Func<PersonScript, bool>) (p2 => p2.ShortName == args));
+          personData = this.tmpPersonScript.First<PersonScript>(p2 => p2.ShortName == args);
         }
         else
         {
@@ -484,7 +484,7 @@ namespace AssemblyCSharp
         return true;
       }
       bool flag = false;
-      string str1 = ((IEnumerable<string>) sLine.Split(' ')).First<string>();
+      string str1 = sLine.Split(' ').First<string>();
       string sArgs = string.Empty;
       // sArgs is everything after the command name. When there are no arguments, argList holds one
       // empty string.
@@ -655,7 +655,7 @@ namespace AssemblyCSharp
         this.m_minBackImage = (string) null;
         // Only the temporary portrait units made by GetPerson are destroyed. Units on the map are
         // left alone.
-        this.tmpPersonScript.ForEach((Action<PersonScript>) (go => UnityEngine.Object.Destroy((UnityEngine.Object) go)));
+        this.tmpPersonScript.ForEach(go => UnityEngine.Object.Destroy(go));
         this.tmpPersonScript.Clear();
         this.m_isEnd = true;
       }
@@ -676,7 +676,7 @@ namespace AssemblyCSharp
       }
       else if (str1 == "SKM")
       {
-        List<int> intList = argList[0].Split(',').ToList<string>().Select<string, int>((Func<string, int>) (str => int.Parse(str))).ToList<int>();
+        List<int> intList = argList[0].Split(',').ToList<string>().Select<string, int>(str => int.Parse(str)).ToList<int>();
         CommonFunctions.MakeSkimaEffect(new Mas(intList[0], intList[1]));
       }
       else if (str1 == "SKL")
@@ -750,7 +750,7 @@ namespace AssemblyCSharp
       {
         flag = true;
         PersonScript personData = GameStartScript.GD.GetPersonData(argList[0]);
-        if ((UnityEngine.Object) personData != (UnityEngine.Object) null)
+        if (personData != null)
           personData.PersonData.IsMuteki = 1;
       }
       else if (str1 == "ENG")
@@ -955,14 +955,14 @@ namespace AssemblyCSharp
                 if (argList[1] == "味方全")
                 {
                   // "味方全" targets every allied unit. Any other name targets a single unit.
-                  this.m_vTargetPeople.AddRange((IEnumerable<PersonScript>) GameStartScript.GD.AllMikataPeople);
+                  this.m_vTargetPeople.AddRange(GameStartScript.GD.AllMikataPeople);
                 }
                 else
                 {
                   PersonScript personData = GameStartScript.GD.GetPersonData(argList[1]);
                   this.m_vTargetPeople.Add(personData);
                 }
-                this.m_vTargetPeople.ForEach((Action<PersonScript>) (p => p.UpTargetHP(-(int) Math.Floor((double) ((float) p.PersonData.HP * dwPer)))));
+                this.m_vTargetPeople.ForEach(p => p.UpTargetHP(-(int) Math.Floor((double) ((float) p.PersonData.HP * dwPer))));
                 this.m_eState = ScriptState.E_SCRIPT_HPMOVE;
               }
             }
@@ -979,7 +979,7 @@ namespace AssemblyCSharp
         }
         else if (str1 == "EF2")
         {
-          List<PersonScript> list = GameStartScript.GD.AllPeopleMaster(true).Where<PersonScript>((Func<PersonScript, bool>) (p => p.ShortName == argList[0] || p.PersonData.TekiID == argList[0])).ToList<PersonScript>();
+          List<PersonScript> list = GameStartScript.GD.AllPeopleMaster(true).Where<PersonScript>(p => p.ShortName == argList[0] || p.PersonData.TekiID == argList[0]).ToList<PersonScript>();
           if (list.Count > 0)
           {
             argList[1] = argList[1].Replace('?', ' ');
@@ -1008,7 +1008,7 @@ namespace AssemblyCSharp
           // Removing a child of a pair also removes its parent. The unit's HP drops to 1, and then
           // its target is lowered by MaxHP so the HP animation empties the bar.
           PersonScript person = GameStartScript.GD.GetPersonData(sArgs, true);
-          if ((UnityEngine.Object) person != (UnityEngine.Object) null && !person.IsDead)
+          if (person != null && !person.IsDead)
           {
             if (person.PersonData.IsChild)
               this.RemPerson(person.PersonData.ParentPerson);
@@ -1018,16 +1018,16 @@ namespace AssemblyCSharp
         else if (str1 == "RMA")
         {
           List<PersonScript> peopleData = GameStartScript.GD.GetPeopleData(sArgs, true);
-          peopleData.ForEach((Action<PersonScript>) (p =>
+          peopleData.ForEach(p =>
           {
-            if (!((UnityEngine.Object) p != (UnityEngine.Object) null) || p.IsDead)
+            if (p == null || p.IsDead)
               return;
             // Same removal animation as REM, applied to every living unit that matches.
             p.PersonData.HP = 1;
             p.UpTargetHP(-p.PersonData.MaxHP, false);
             this.m_eState = ScriptState.E_SCRIPT_HPMOVE;
             this.m_vTargetPeople.Add(p);
-          }));
+          });
         }
         else if (str1 == "OVR")
           StageScript.EState = E_StageState.E_GAMEOVER;
@@ -1048,7 +1048,7 @@ namespace AssemblyCSharp
         else if (str1 == "MKI")
         {
           PersonScript personData = GameStartScript.GD.GetPersonData(argList[0]);
-          if ((UnityEngine.Object) personData != (UnityEngine.Object) null)
+          if (personData != null)
           {
             E_Muki muki1 = E_Muki.SHOUMEN;
             // The direction falls back to facing front when the word is not one of the four known
@@ -1074,33 +1074,33 @@ namespace AssemblyCSharp
         else if (str1 == "CPU")
         {
           flag = true;
-          List<PersonScript> people = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>((Func<PersonScript, bool>) (p => p.ShortName == argList[0])).ToList<PersonScript>();
+          List<PersonScript> people = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>(p => p.ShortName == argList[0]).ToList<PersonScript>();
           this.SetCpu(people, argList);
         }
         else if (str1 == "RCP")
         {
           flag = true;
-          List<PersonScript> people = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>((Func<PersonScript, bool>) (p => p.ShortName == argList[0])).ToList<PersonScript>();
+          List<PersonScript> people = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>(p => p.ShortName == argList[0]).ToList<PersonScript>();
           this.RemoveCpu(people, argList);
         }
         else if (str1 == "CP2")
         {
           flag = true;
-          List<PersonScript> people = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>((Func<PersonScript, bool>) (p => p.PersonData.TekiID == argList[0])).ToList<PersonScript>();
+          List<PersonScript> people = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>(p => p.PersonData.TekiID == argList[0]).ToList<PersonScript>();
           this.SetCpu(people, argList);
         }
         else if (str1 == "CP3")
         {
           flag = true;
-          List<PersonScript> people = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>((Func<PersonScript, bool>) (p => p.PersonData.TekiGroupID == argList[0])).ToList<PersonScript>();
+          List<PersonScript> people = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>(p => p.PersonData.TekiGroupID == argList[0]).ToList<PersonScript>();
           this.SetCpu(people, argList);
         }
         else if (str1 == "TGT")
         {
           flag = true;
-          List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>((Func<PersonScript, bool>) (p => p.ShortName == argList[0] || p.PersonData.TekiID == argList[0])).ToList<PersonScript>();
+          List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>(p => p.ShortName == argList[0] || p.PersonData.TekiID == argList[0]).ToList<PersonScript>();
           if (list.Count > 0)
-            list.ForEach((Action<PersonScript>) (p => p.PersonData.TargetPersonString = argList[1].Trim()));
+            list.ForEach(p => p.PersonData.TargetPersonString = argList[1].Trim());
         }
         else if (str1 == "TG2")
         {
@@ -1109,43 +1109,43 @@ namespace AssemblyCSharp
           // is used as the name of a target unit instead.
           try
           {
-            List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>((Func<PersonScript, bool>) (p => p.ShortName == argList[0] || p.PersonData.TekiID == argList[0])).ToList<PersonScript>();
+            List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>(p => p.ShortName == argList[0] || p.PersonData.TekiID == argList[0]).ToList<PersonScript>();
             if (list.Count > 0)
             {
               Mas mas = new Mas(int.Parse(argList[1].Split(',')[0]), int.Parse(argList[1].Split(',')[1]));
-              list.ForEach((Action<PersonScript>) (p =>
+              list.ForEach(p =>
               {
                 p.PersonData.TargetPersonString = string.Empty;
                 p.PersonData.m_cpuMasTarget = mas;
-              }));
+              });
             }
           }
           catch (Exception)
           {
-            List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>((Func<PersonScript, bool>) (p => p.ShortName == argList[0] || p.PersonData.TekiID == argList[0])).ToList<PersonScript>();
+            List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>(p => p.ShortName == argList[0] || p.PersonData.TekiID == argList[0]).ToList<PersonScript>();
             if (list.Count > 0)
-              list.ForEach((Action<PersonScript>) (p => p.PersonData.TargetPersonString = argList[1].Trim()));
+              list.ForEach(p => p.PersonData.TargetPersonString = argList[1].Trim());
           }
         }
         else if (str1 == "TG3")
         {
           flag = true;
-          List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>((Func<PersonScript, bool>) (p => p.PersonData.TekiGroupID == argList[0])).ToList<PersonScript>();
+          List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>(p => p.PersonData.TekiGroupID == argList[0]).ToList<PersonScript>();
           if (list.Count > 0)
-            list.ForEach((Action<PersonScript>) (p => p.PersonData.TargetPersonString = argList[1].Trim()));
+            list.ForEach(p => p.PersonData.TargetPersonString = argList[1].Trim());
         }
         else if (str1 == "TG4")
         {
           flag = true;
-          List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>((Func<PersonScript, bool>) (p => p.PersonData.TekiGroupID == argList[0])).ToList<PersonScript>();
+          List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>(p => p.PersonData.TekiGroupID == argList[0]).ToList<PersonScript>();
           if (list.Count > 0)
           {
             Mas mas = new Mas(int.Parse(argList[1].Split(',')[0]), int.Parse(argList[1].Split(',')[1]));
-            list.ForEach((Action<PersonScript>) (p =>
+            list.ForEach(p =>
             {
               p.PersonData.TargetPersonString = string.Empty;
               p.PersonData.m_cpuMasTarget = mas;
-            }));
+            });
           }
         }
         else if (str1 == "EVT")
@@ -1178,7 +1178,7 @@ namespace AssemblyCSharp
           // the rock.
           Mas mas2 = CommonFunctions.GetArroundEmptyMas(mas1, child1, false, false);
           PersonScript parentPersonData = GameStartScript.GD.GetParentPersonData(mas1, false, false, false);
-          if ((UnityEngine.Object) parentPersonData != (UnityEngine.Object) null)
+          if (parentPersonData != null)
           {
             Mas arroundEmptyMas = CommonFunctions.GetArroundEmptyMas(mas2, parentPersonData, false, false);
             parentPersonData.SetMasDirectly(arroundEmptyMas, true, true);
@@ -1188,7 +1188,7 @@ namespace AssemblyCSharp
         else if (str1 == "ROJ")
         {
           GameObject gameObject = GameObject.Find(argList[0]);
-          if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
+          if (gameObject != null)
             gameObject.SetActive(false);
         }
         else if (str1 == "SSK")
@@ -1209,7 +1209,7 @@ namespace AssemblyCSharp
         {
           flag = true;
           PersonScript personData = GameStartScript.GD.GetPersonData(argList[0]);
-          if ((UnityEngine.Object) personData != (UnityEngine.Object) null)
+          if (personData != null)
           {
             for (int index = 1; index < argList.Count; ++index)
               personData.PersonData.SetUnchiJoutai(argList[index]);
@@ -1218,32 +1218,32 @@ namespace AssemblyCSharp
         else if (str1 == "XJ1")
         {
           flag = true;
-          List<PersonScript> list = GameStartScript.GD.AllTekiPeople(true).Where<PersonScript>((Func<PersonScript, bool>) (p => p.PersonData.TekiGroupID == argList[0] || p.PersonData.ShortName == argList[0])).ToList<PersonScript>();
-          list.ForEach((Action<PersonScript>) (p =>
+          List<PersonScript> list = GameStartScript.GD.AllTekiPeople(true).Where<PersonScript>(p => p.PersonData.TekiGroupID == argList[0] || p.PersonData.ShortName == argList[0]).ToList<PersonScript>();
+          list.ForEach(p =>
           {
             for (int index = 1; index < argList.Count; ++index)
               p.PersonData.SetUnchiJoutai(argList[index]);
-          }));
+          });
         }
         else if (str1 == "JO1")
         {
           PersonScript personData = GameStartScript.GD.GetPersonData(argList[0]);
-          if ((UnityEngine.Object) personData != (UnityEngine.Object) null && (argList[2] == "味方" && personData.PersonData.IsMikata2 == 1 || argList[2] == "全" || argList[2] == "敵" && personData.PersonData.IsMikata2 == 0))
+          if (personData != null && (argList[2] == "味方" && personData.PersonData.IsMikata2 == 1 || argList[2] == "全" || argList[2] == "敵" && personData.PersonData.IsMikata2 == 0))
             personData.PersonData.SetJoutai(argList[1], argList[3]);
         }
         else if (str1 == "JO2")
         {
           Mas mas1 = new Mas(int.Parse(argList[0].Split(',')[0]), int.Parse(argList[0].Split(',')[1]));
           Mas mas2 = new Mas(int.Parse(argList[1].Split(',')[0]), int.Parse(argList[1].Split(',')[1]));
-          List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>((Func<PersonScript, bool>) (p =>
+          List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>(p =>
           {
             if (p.MasData.m_x < mas1.m_x || p.MasData.m_x > mas2.m_x || (p.MasData.m_y < mas1.m_y || p.MasData.m_y > mas2.m_y))
               return false;
             if (argList[3] == "味方")
               return p.PersonData.IsMikata2 == 1;
             return !(argList[3] == "敵") || p.PersonData.IsMikata2 != 1;
-          })).ToList<PersonScript>();
-          list.ForEach((Action<PersonScript>) (p => p.PersonData.SetJoutai(argList[2], argList[4])));
+          }).ToList<PersonScript>();
+          list.ForEach(p => p.PersonData.SetJoutai(argList[2], argList[4]));
         }
         else if (str1 == "RED")
         {
@@ -1251,11 +1251,11 @@ namespace AssemblyCSharp
           // way as this one.
           MessageDisp messageDisp = new MessageDisp(argList[0], true);
           List<string> stringList = new List<string>();
-          stringList.AddRange((IEnumerable<string>) this.m_vtMessage.GetRange(0, this.Line));
-          stringList.AddRange((IEnumerable<string>) messageDisp.m_vtMessage);
-          stringList.AddRange((IEnumerable<string>) this.m_vtMessage.GetRange(this.Line + 1, this.m_vtMessage.Count - (this.Line + 1)));
+          stringList.AddRange(this.m_vtMessage.GetRange(0, this.Line));
+          stringList.AddRange(messageDisp.m_vtMessage);
+          stringList.AddRange(this.m_vtMessage.GetRange(this.Line + 1, this.m_vtMessage.Count - (this.Line + 1)));
           this.m_vtMessage.Clear();
-          this.m_vtMessage.AddRange((IEnumerable<string>) stringList);
+          this.m_vtMessage.AddRange(stringList);
           --this.Line;
         }
         else if (str1 == "WIN")
@@ -1264,18 +1264,18 @@ namespace AssemblyCSharp
           // Conditions are separated by ':'.
           if (argList.Count >= 2 && argList[1] == "all")
             GameStartScript.GStageScript.GetStageData().m_vsWinJouken.Clear();
-          GameStartScript.GStageScript.GetStageData().m_vsWinJouken.AddRange((IEnumerable<string>) argList[0].Split(':'));
+          GameStartScript.GStageScript.GetStageData().m_vsWinJouken.AddRange(argList[0].Split(':'));
         }
         else if (str1 == "LSE")
         {
           if (argList.Count >= 2 && argList[1] == "all")
             GameStartScript.GStageScript.GetStageData().m_vsLoseJouken.Clear();
-          GameStartScript.GStageScript.GetStageData().m_vsLoseJouken.AddRange((IEnumerable<string>) argList[0].Split(':'));
+          GameStartScript.GStageScript.GetStageData().m_vsLoseJouken.AddRange(argList[0].Split(':'));
         }
         else if (str1 == "ACT")
         {
           PersonScript personData = GameStartScript.GD.GetPersonData(argList[0]);
-          if ((UnityEngine.Object) personData != (UnityEngine.Object) null && argList.Count >= 2)
+          if (personData != null && argList.Count >= 2)
           {
             if (argList[1].Equals("ON", StringComparison.OrdinalIgnoreCase))
               personData.TurnStart();
@@ -1285,24 +1285,24 @@ namespace AssemblyCSharp
         }
         else if (str1 == "UPO")
         {
-          if (GameStartScript.GStageScript.SpecialList.Any<GameObject>((Func<GameObject, bool>) (o => o.name == "Terrain_Sukima")))
+          if (GameStartScript.GStageScript.SpecialList.Any<GameObject>(o => o.name == "Terrain_Sukima"))
           {
-            GameObject gameObject = GameStartScript.GStageScript.SpecialList.First<GameObject>((Func<GameObject, bool>) (o => o.name == "Terrain_Sukima"));
+            GameObject gameObject = GameStartScript.GStageScript.SpecialList.First<GameObject>(o => o.name == "Terrain_Sukima");
             gameObject.SetActive(true);
             // The Terrain_Sukima object and the special terrain "7" are switched on and off
             // together. Every living unit's movable squares are then recalculated to match.
             StageScript.MapData.SetSpecialChikei("7", 1);
-            GameStartScript.GD.AllPeopleLive(false).ForEach((Action<PersonScript>) (p => p.ResetMovableMas()));
+            GameStartScript.GD.AllPeopleLive(false).ForEach(p => p.ResetMovableMas());
           }
         }
         else if (str1 == "OFO")
         {
-          if (GameStartScript.GStageScript.SpecialList.Any<GameObject>((Func<GameObject, bool>) (o => o.name == "Terrain_Sukima")))
+          if (GameStartScript.GStageScript.SpecialList.Any<GameObject>(o => o.name == "Terrain_Sukima"))
           {
-            GameObject gameObject = GameStartScript.GStageScript.SpecialList.First<GameObject>((Func<GameObject, bool>) (o => o.name == "Terrain_Sukima"));
+            GameObject gameObject = GameStartScript.GStageScript.SpecialList.First<GameObject>(o => o.name == "Terrain_Sukima");
             gameObject.SetActive(false);
             StageScript.MapData.SetSpecialChikei("7", 0);
-            GameStartScript.GD.AllPeopleLive(false).ForEach((Action<PersonScript>) (p => p.ResetMovableMas()));
+            GameStartScript.GD.AllPeopleLive(false).ForEach(p => p.ResetMovableMas());
           }
         }
       }
@@ -1337,7 +1337,7 @@ namespace AssemblyCSharp
         }
         else if (Global.G_dwGameTitle == 1 && str.StartsWith("HANPATSU", StringComparison.OrdinalIgnoreCase))
         {
-          List<string> list = ((IEnumerable<string>) str.Split('_')).ToList<string>();
+          List<string> list = str.Split('_').ToList<string>();
           if (list.Count == 2)
           {
             int num1 = int.Parse(list[1]);
@@ -1348,7 +1348,7 @@ namespace AssemblyCSharp
         else
         {
           PersonScript personData = GameStartScript.GD.GetPersonData(str, true);
-          if ((UnityEngine.Object) personData != (UnityEngine.Object) null && !personData.IsDead)
+          if (personData != null && !personData.IsDead)
             num = 100;
         }
       }
@@ -1372,21 +1372,21 @@ namespace AssemblyCSharp
       try
       {
         string index = argList[1];
-        List<int> intList = argList.GetRange(2, argList.Count - 2).Select<string, int>((Func<string, int>) (s => int.Parse(s))).ToList<int>();
+        List<int> intList = argList.GetRange(2, argList.Count - 2).Select<string, int>(s => int.Parse(s)).ToList<int>();
         switch (index)
         {
           case "ATC":
           case "ATK":
-            List<E_CPU_AI_ATTACK> aiAttackList1 = intList.Select<int, E_CPU_AI_ATTACK>((Func<int, E_CPU_AI_ATTACK>) (id => (E_CPU_AI_ATTACK) id)).ToList<E_CPU_AI_ATTACK>();
-            people.ForEach((Action<PersonScript>) (p => p.PersonData.RemoveAiAttackList(aiAttackList1)));
+            List<E_CPU_AI_ATTACK> aiAttackList1 = intList.Select<int, E_CPU_AI_ATTACK>(id => (E_CPU_AI_ATTACK) id).ToList<E_CPU_AI_ATTACK>();
+            people.ForEach(p => p.PersonData.RemoveAiAttackList(aiAttackList1));
             break;
           case "MOV":
-            List<E_CPU_AI_MOVE> aiAttackList2 = intList.Select<int, E_CPU_AI_MOVE>((Func<int, E_CPU_AI_MOVE>) (id => (E_CPU_AI_MOVE) id)).ToList<E_CPU_AI_MOVE>();
-            people.ForEach((Action<PersonScript>) (p => p.PersonData.RemoveAiMoveList(aiAttackList2)));
+            List<E_CPU_AI_MOVE> aiAttackList2 = intList.Select<int, E_CPU_AI_MOVE>(id => (E_CPU_AI_MOVE) id).ToList<E_CPU_AI_MOVE>();
+            people.ForEach(p => p.PersonData.RemoveAiMoveList(aiAttackList2));
             break;
           case "SPC":
-            List<E_CPU_AI_SPECIAL> aiAttackList3 = intList.Select<int, E_CPU_AI_SPECIAL>((Func<int, E_CPU_AI_SPECIAL>) (id => (E_CPU_AI_SPECIAL) id)).ToList<E_CPU_AI_SPECIAL>();
-            people.ForEach((Action<PersonScript>) (p => p.PersonData.RemoveAiSpecialList(aiAttackList3)));
+            List<E_CPU_AI_SPECIAL> aiAttackList3 = intList.Select<int, E_CPU_AI_SPECIAL>(id => (E_CPU_AI_SPECIAL) id).ToList<E_CPU_AI_SPECIAL>();
+            people.ForEach(p => p.PersonData.RemoveAiSpecialList(aiAttackList3));
             break;
         }
       }
@@ -1398,7 +1398,7 @@ namespace AssemblyCSharp
 
     protected void SetCpu(List<PersonScript> people, List<string> argList)
     {
-      MessageDisp.SetCpu(people.Select<PersonScript, Person>((Func<PersonScript, Person>) (p => p.PersonData)).ToList<Person>(), argList);
+      MessageDisp.SetCpu(people.Select<PersonScript, Person>(p => p.PersonData).ToList<Person>(), argList);
     }
 
     /// <summary>
@@ -1410,40 +1410,40 @@ namespace AssemblyCSharp
       try
       {
         string index = argList[1];
-        List<int> intList = argList.GetRange(2, argList.Count - 2).Select<string, int>((Func<string, int>) (s => int.Parse(s))).ToList<int>();
+        List<int> intList = argList.GetRange(2, argList.Count - 2).Select<string, int>(s => int.Parse(s)).ToList<int>();
         switch (index)
         {
           case "ATC":
           case "ATK":
-            List<E_CPU_AI_ATTACK> aiAttackList1 = intList.Select<int, E_CPU_AI_ATTACK>((Func<int, E_CPU_AI_ATTACK>) (id => (E_CPU_AI_ATTACK) id)).ToList<E_CPU_AI_ATTACK>();
-            people.ForEach((Action<Person>) (p => p.SetAiAttackList(aiAttackList1)));
+            List<E_CPU_AI_ATTACK> aiAttackList1 = intList.Select<int, E_CPU_AI_ATTACK>(id => (E_CPU_AI_ATTACK) id).ToList<E_CPU_AI_ATTACK>();
+            people.ForEach(p => p.SetAiAttackList(aiAttackList1));
             break;
           case "ATC_ALL":
           case "ATK_ALL":
-            List<E_CPU_AI_ATTACK> aiAttackListAll1 = intList.Select<int, E_CPU_AI_ATTACK>((Func<int, E_CPU_AI_ATTACK>) (id => (E_CPU_AI_ATTACK) id)).ToList<E_CPU_AI_ATTACK>();
-            people.ForEach((Action<Person>) (p => p.ReplaceAiAttackList(aiAttackListAll1)));
+            List<E_CPU_AI_ATTACK> aiAttackListAll1 = intList.Select<int, E_CPU_AI_ATTACK>(id => (E_CPU_AI_ATTACK) id).ToList<E_CPU_AI_ATTACK>();
+            people.ForEach(p => p.ReplaceAiAttackList(aiAttackListAll1));
             break;
           case "MOV":
-            List<E_CPU_AI_MOVE> aiAttackList2 = intList.Select<int, E_CPU_AI_MOVE>((Func<int, E_CPU_AI_MOVE>) (id => (E_CPU_AI_MOVE) id)).ToList<E_CPU_AI_MOVE>();
-            people.ForEach((Action<Person>) (p => p.SetAiMoveList(aiAttackList2)));
+            List<E_CPU_AI_MOVE> aiAttackList2 = intList.Select<int, E_CPU_AI_MOVE>(id => (E_CPU_AI_MOVE) id).ToList<E_CPU_AI_MOVE>();
+            people.ForEach(p => p.SetAiMoveList(aiAttackList2));
             break;
           case "MOV_ALL":
-            List<E_CPU_AI_MOVE> aiAttackListAll2 = intList.Select<int, E_CPU_AI_MOVE>((Func<int, E_CPU_AI_MOVE>) (id => (E_CPU_AI_MOVE) id)).ToList<E_CPU_AI_MOVE>();
-            people.ForEach((Action<Person>) (p => p.ReplaceAiMoveList(aiAttackListAll2)));
+            List<E_CPU_AI_MOVE> aiAttackListAll2 = intList.Select<int, E_CPU_AI_MOVE>(id => (E_CPU_AI_MOVE) id).ToList<E_CPU_AI_MOVE>();
+            people.ForEach(p => p.ReplaceAiMoveList(aiAttackListAll2));
             break;
           case "SPC":
-            List<E_CPU_AI_SPECIAL> aiAttackList3 = intList.Select<int, E_CPU_AI_SPECIAL>((Func<int, E_CPU_AI_SPECIAL>) (id => (E_CPU_AI_SPECIAL) id)).ToList<E_CPU_AI_SPECIAL>();
-            people.ForEach((Action<Person>) (p => p.SetAiSpecialList(aiAttackList3)));
+            List<E_CPU_AI_SPECIAL> aiAttackList3 = intList.Select<int, E_CPU_AI_SPECIAL>(id => (E_CPU_AI_SPECIAL) id).ToList<E_CPU_AI_SPECIAL>();
+            people.ForEach(p => p.SetAiSpecialList(aiAttackList3));
             break;
           case "SPC_ALL":
-            List<E_CPU_AI_SPECIAL> aiAttackListAll3 = intList.Select<int, E_CPU_AI_SPECIAL>((Func<int, E_CPU_AI_SPECIAL>) (id => (E_CPU_AI_SPECIAL) id)).ToList<E_CPU_AI_SPECIAL>();
-            people.ForEach((Action<Person>) (p => p.ReplaceAiSpecialList(aiAttackListAll3)));
+            List<E_CPU_AI_SPECIAL> aiAttackListAll3 = intList.Select<int, E_CPU_AI_SPECIAL>(id => (E_CPU_AI_SPECIAL) id).ToList<E_CPU_AI_SPECIAL>();
+            people.ForEach(p => p.ReplaceAiSpecialList(aiAttackListAll3));
             break;
         }
       }
       catch (Exception ex)
       {
-        people.ForEach((Action<Person>) (a => Debug.Log((object) a.ShortName)));
+        people.ForEach(a => Debug.Log((object) a.ShortName));
         Debug.Log((object) ex.Message);
       }
     }
@@ -1471,20 +1471,20 @@ namespace AssemblyCSharp
     {
       // Allies waiting off the stage are placed on it, except children of pairs, and each is moved
       // to the nearest empty square.
-      GameStartScript.GD.MasterAllMikataPeople.Where<PersonScript>((Func<PersonScript, bool>) (p => p.PersonData.StageSelectedTaikiAll && !p.PersonData.IsChild)).ToList<PersonScript>().ForEach((Action<PersonScript>) (p =>
+      GameStartScript.GD.MasterAllMikataPeople.Where<PersonScript>(p => p.PersonData.StageSelectedTaikiAll && !p.PersonData.IsChild).ToList<PersonScript>().ForEach(p =>
       {
         p.PersonData.StageSelectedTaikiAll = false;
         p.PersonData.StageSelectedAll = true;
         p.gameObject.SetActive(p.PersonData.StageSelectedAll);
         p.SetMasDirectly(CommonFunctions.GetArroundEmptyMas(p.MasData, p, false, false), true, true);
-      }));
+      });
     }
 
     protected void SetLevelUp(string sArg)
     {
       List<string> vsStr = sArg.Split(' ').ToList<string>();
-      List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>((Func<PersonScript, bool>) (p => p.ShortName == vsStr[0].Trim())).ToList<PersonScript>();
-      list.ForEach((Action<PersonScript>) (p =>
+      List<PersonScript> list = GameStartScript.GD.AllPeopleLive(false).Where<PersonScript>(p => p.ShortName == vsStr[0].Trim()).ToList<PersonScript>();
+      list.ForEach(p =>
       {
         // SetLevel recalculates the stats. HP is saved beforehand and put back afterwards, so a
         // level-up neither heals the unit nor lowers its HP.
@@ -1492,28 +1492,28 @@ namespace AssemblyCSharp
         p.SetLevel((p.PersonData.Level + int.Parse(vsStr[1])).ToString());
         p.PersonData.TargetHP = targetHp;
         p.PersonData.HP = targetHp;
-      }));
+      });
     }
 
     protected void StatusUp3(string sArg)
     {
       List<string> vsStr = sArg.Split(' ').ToList<string>();
-      List<PersonScript> list = GameStartScript.GD.AllTekiPeople(true).Where<PersonScript>((Func<PersonScript, bool>) (p => p.ShortName == vsStr[0])).ToList<PersonScript>();
-      list.ForEach((Action<PersonScript>) (p => this.StatusUp(p, vsStr[1], int.Parse(vsStr[2]))));
+      List<PersonScript> list = GameStartScript.GD.AllTekiPeople(true).Where<PersonScript>(p => p.ShortName == vsStr[0]).ToList<PersonScript>();
+      list.ForEach(p => this.StatusUp(p, vsStr[1], int.Parse(vsStr[2])));
     }
 
     protected void StatusUp2(string sArg)
     {
       List<string> vsStr = sArg.Split(' ').ToList<string>();
-      List<PersonScript> list = GameStartScript.GD.AllTekiPeople(true).Where<PersonScript>((Func<PersonScript, bool>) (p => p.PersonData.TekiGroupID == vsStr[0])).ToList<PersonScript>();
-      list.ForEach((Action<PersonScript>) (p => this.StatusUp(p, vsStr[1], int.Parse(vsStr[2]))));
+      List<PersonScript> list = GameStartScript.GD.AllTekiPeople(true).Where<PersonScript>(p => p.PersonData.TekiGroupID == vsStr[0]).ToList<PersonScript>();
+      list.ForEach(p => this.StatusUp(p, vsStr[1], int.Parse(vsStr[2])));
     }
 
     protected void StatusUp(string sArg)
     {
       List<string> list = sArg.Split(' ').ToList<string>();
       PersonScript personData = GameStartScript.GD.GetPersonData(list[0]);
-      if ((UnityEngine.Object) personData == (UnityEngine.Object) null)
+      if (personData == null)
         return;
       if (list[1] == "移動不可")
       {
@@ -1631,7 +1631,7 @@ namespace AssemblyCSharp
       List<string> list2 = list1[1].Split(',').ToList<string>();
       try
       {
-        if ((UnityEngine.Object) personData == (UnityEngine.Object) null)
+        if (personData == null)
           Debug.Log((object) args);
         // The destination is the nearest free square around the target, so units never stack on
         // one square.
@@ -1647,10 +1647,10 @@ namespace AssemblyCSharp
 
     protected void SetMove2(string args)
     {
-      List<PersonScript> list = args.Split(' ').ToList<string>().Select<string, PersonScript>((Func<string, PersonScript>) (s => GameStartScript.GD.GetPersonData(s))).ToList<PersonScript>();
+      List<PersonScript> list = args.Split(' ').ToList<string>().Select<string, PersonScript>(s => GameStartScript.GD.GetPersonData(s)).ToList<PersonScript>();
       try
       {
-        if (!((UnityEngine.Object) list[0] != (UnityEngine.Object) null) || !((UnityEngine.Object) list[1] != (UnityEngine.Object) null))
+        if (list[0] == null || list[1] == null)
           return;
         Mas arroundEmptyMas = CommonFunctions.GetArroundEmptyMas(list[1].MasData, list[0], false, true);
         list[0].SetMoveTarget2(arroundEmptyMas);
@@ -1671,7 +1671,7 @@ namespace AssemblyCSharp
       List<string> list2 = list1[1].Split(',').ToList<string>();
       try
       {
-        if ((UnityEngine.Object) personData != (UnityEngine.Object) null)
+        if (personData != null)
         {
           // MV3 moves by an offset from the unit's current square. An offset that leaves the map
           // keeps the unit where it is.
@@ -1701,7 +1701,7 @@ namespace AssemblyCSharp
     {
       List<string> list = args.Split(' ').ToList<string>();
       PersonScript person = GameStartScript.GD.GetPersonData(list[0]);
-      if ((UnityEngine.Object) person != (UnityEngine.Object) null)
+      if (person != null)
       {
         Mas masDirectly = (Mas) null;
         // MV4 places the unit at once without animation. The target can be "x,y" or the name of
@@ -1713,7 +1713,7 @@ namespace AssemblyCSharp
         else
         {
           PersonScript targetPerson = GameStartScript.GD.GetPersonData(list[1]);
-          if ((UnityEngine.Object) targetPerson != (UnityEngine.Object) null)
+          if (targetPerson != null)
             masDirectly = targetPerson.MasData;
         }
         if (!(masDirectly != (Mas) null))
@@ -1725,8 +1725,8 @@ namespace AssemblyCSharp
 
     protected void SetDouble(string args)
     {
-      List<PersonScript> list = args.Split(' ').ToList<string>().Select<string, PersonScript>((Func<string, PersonScript>) (s => GameStartScript.GD.GetPersonData(s))).ToList<PersonScript>();
-      if (list.Count < 2 || !((UnityEngine.Object) list[0] != (UnityEngine.Object) null) || !((UnityEngine.Object) list[1] != (UnityEngine.Object) null))
+      List<PersonScript> list = args.Split(' ').ToList<string>().Select<string, PersonScript>(s => GameStartScript.GD.GetPersonData(s)).ToList<PersonScript>();
+      if (list.Count < 2 || list[0] == null || list[1] == null)
         return;
       // The second unit joins the first as its pair and moves onto the first unit's square.
       list[0].SetDoubleOn(list[1], false);
@@ -1737,7 +1737,7 @@ namespace AssemblyCSharp
     protected void SetDoubleOff(string args)
     {
       PersonScript personData = GameStartScript.GD.GetPersonData(args.Trim());
-      if ((UnityEngine.Object) personData == (UnityEngine.Object) null)
+      if (personData == null)
         return;
       // A pair is always split from its parent, and the named unit then steps to a free adjacent
       // square.
@@ -1750,8 +1750,8 @@ namespace AssemblyCSharp
 
     protected void SetTriple(string args)
     {
-      List<PersonScript> list = args.Split(' ').ToList<string>().Select<string, PersonScript>((Func<string, PersonScript>) (s => GameStartScript.GD.GetPersonData(s))).ToList<PersonScript>();
-      if (list.Count < 3 || !((UnityEngine.Object) list[0] != (UnityEngine.Object) null) || (!((UnityEngine.Object) list[1] != (UnityEngine.Object) null) || !((UnityEngine.Object) list[2] != (UnityEngine.Object) null)))
+      List<PersonScript> list = args.Split(' ').ToList<string>().Select<string, PersonScript>(s => GameStartScript.GD.GetPersonData(s)).ToList<PersonScript>();
+      if (list.Count < 3 || list[0] == null || (list[1] == null || list[2] == null))
         return;
       list[0].SetDoubleOn(list[1], false);
       list[0].SetTripleOn(list[2], false, false, 0);
@@ -1763,7 +1763,7 @@ namespace AssemblyCSharp
     protected void SetTripleOff(string args)
     {
       PersonScript personData = GameStartScript.GD.GetPersonData(args.Trim());
-      if ((UnityEngine.Object) personData == (UnityEngine.Object) null)
+      if (personData == null)
         return;
       if (personData.PersonData.IsChild)
         personData.PersonData.ParentPerson.SetTripleOff();
@@ -1780,7 +1780,7 @@ namespace AssemblyCSharp
     protected void SetBoss(string args)
     {
       PersonScript personData = GameStartScript.GD.GetPersonData(args);
-      if ((UnityEngine.Object) personData != (UnityEngine.Object) null)
+      if (personData != null)
         personData.PersonData.IsBoss = true;
       else
         Debug.Log((object) args);
@@ -1820,7 +1820,7 @@ namespace AssemblyCSharp
     {
       List<string> list = args.Split(' ').ToList<string>();
       PersonScript personData = GameStartScript.GD.GetPersonData(list[0]);
-      if (!((UnityEngine.Object) personData != (UnityEngine.Object) null))
+      if (personData == null)
         return;
       Item fromString = personData.AddItemFromString(list[1], false);
       fromString.Kaisuu = int.Parse(list[2]);
@@ -1832,7 +1832,7 @@ namespace AssemblyCSharp
       List<string> list1 = args.Split(' ').ToList<string>();
       PersonScript personData = GameStartScript.GD.GetPersonData(list1[0]);
       List<string> list2 = list1.GetRange(1, list1.Count - 1);
-      if (!((UnityEngine.Object) personData != (UnityEngine.Object) null))
+      if (personData == null)
         return;
       foreach (string sItemString in list2)
       {
@@ -1851,18 +1851,18 @@ namespace AssemblyCSharp
     {
       List<string> vsStr = args.Split(' ').ToList<string>();
       PersonScript p = GameStartScript.GD.GetPersonData(vsStr[0]);
-      if (!((UnityEngine.Object) p != (UnityEngine.Object) null) || !p.PersonData.ItemBukiList.Any<Item>((Func<Item, bool>) (it => it.BaseName == vsStr[1] && p.IsEquipable(it))))
+      if (p == null || !p.PersonData.ItemBukiList.Any<Item>(it => it.BaseName == vsStr[1] && p.IsEquipable(it)))
         return;
-      p.Equip(p.PersonData.ItemBukiList.First<Item>((Func<Item, bool>) (it => it.BaseName == vsStr[1] && p.IsEquipable(it))));
+      p.Equip(p.PersonData.ItemBukiList.First<Item>(it => it.BaseName == vsStr[1] && p.IsEquipable(it)));
     }
 
     protected void RemoveItem(string args)
     {
       List<string> list = args.Split(' ').ToList<string>();
       PersonScript personData = GameStartScript.GD.GetPersonData(list[0]);
-      if (!((UnityEngine.Object) personData != (UnityEngine.Object) null))
+      if (personData == null)
         return;
-      personData.PersonData.ItemList.RemoveAll((Predicate<Item>) (i => i.DispName == list[1]));
+      personData.PersonData.ItemList.RemoveAll(i => i.DispName == list[1]);
       // If the removed item was the one equipped, the unit falls back to its default equipment.
       if (personData.PersonData.ItemList.Contains(personData.PersonData.EquipItem))
         return;
@@ -1877,7 +1877,7 @@ namespace AssemblyCSharp
       PersonScript personData = GameStartScript.GD.GetPersonData(sName, true, isIncludeDead);
       // Nothing happens when the unit already has the requested side. Before switching sides, the
       // unit leaves any pair and steps off onto a free square.
-      if (!((UnityEngine.Object) personData != (UnityEngine.Object) null) || personData.PersonData.IsMikata == isMikata)
+      if (personData == null || personData.PersonData.IsMikata == isMikata)
         return;
       if (personData.PersonData.IsChild)
         personData.PersonData.ParentPerson.SetDoubleOff();
@@ -1893,14 +1893,14 @@ namespace AssemblyCSharp
 
     protected void ReviveGroup(string groupID)
     {
-      List<PersonScript> list = GameStartScript.GD.AllPeopleMaster(true).Where<PersonScript>((Func<PersonScript, bool>) (p => p.PersonData.TekiGroupID == groupID)).ToList<PersonScript>();
-      list.ForEach((Action<PersonScript>) (pTarget =>
+      List<PersonScript> list = GameStartScript.GD.AllPeopleMaster(true).Where<PersonScript>(p => p.PersonData.TekiGroupID == groupID).ToList<PersonScript>();
+      list.ForEach(pTarget =>
       {
-        if ((UnityEngine.Object) pTarget == (UnityEngine.Object) null)
+        if (pTarget == null)
           return;
         MessageDisp.Fukkatsu(pTarget);
         pTarget.Taiki();
-      }));
+      });
     }
 
     protected void Revive(string sArgs, bool isTekiID)
@@ -1911,14 +1911,14 @@ namespace AssemblyCSharp
       {
         // LV2 takes the first unit with this enemy ID, dead or alive. If there is no such unit,
         // First throws.
-        pTarget = GameStartScript.GD.AllPeopleMaster(true).First<PersonScript>((Func<PersonScript, bool>) (p => p.PersonData.TekiID == sName));
+        pTarget = GameStartScript.GD.AllPeopleMaster(true).First<PersonScript>(p => p.PersonData.TekiID == sName);
       }
       else
       {
-        if (GameStartScript.GD.AllPeopleMaster(true).Any<PersonScript>((Func<PersonScript, bool>) (p => p.ShortName == sName || p.PersonData.TekiID == sName)))
-          pTarget = GameStartScript.GD.AllPeopleMaster(true).First<PersonScript>((Func<PersonScript, bool>) (p => p.ShortName == sName || p.PersonData.TekiID == sName));
+        if (GameStartScript.GD.AllPeopleMaster(true).Any<PersonScript>(p => p.ShortName == sName || p.PersonData.TekiID == sName))
+          pTarget = GameStartScript.GD.AllPeopleMaster(true).First<PersonScript>(p => p.ShortName == sName || p.PersonData.TekiID == sName);
       }
-      if ((UnityEngine.Object) pTarget != (UnityEngine.Object) null)
+      if (pTarget != null)
       {
         MessageDisp.Fukkatsu(pTarget);
         pTarget.Taiki();
@@ -1940,7 +1940,7 @@ namespace AssemblyCSharp
       // unit only if it is currently an ally, and otherwise makes a new one.
       if (dwMikata == 1 || dwMikata == 2)
       {
-        if (GameStartScript.GD.MasterAllMikataPeople.Any<PersonScript>((Func<PersonScript, bool>) (p2 => p2.ShortName == argList[0])))
+        if (GameStartScript.GD.MasterAllMikataPeople.Any<PersonScript>(p2 => p2.ShortName == argList[0]))
         {
           personScript1 = GameStartScript.GD.GetPersonData(argList[0], true);
           if (personScript1.PersonData.IsMikata == 1 || dwMikata == 1)
@@ -1958,13 +1958,13 @@ namespace AssemblyCSharp
         result1 = 0;
         result2 = 0;
         PersonScript personData = GameStartScript.GD.GetPersonData(argList[1]);
-        if ((UnityEngine.Object) personData != (UnityEngine.Object) null)
+        if (personData != null)
         {
           result1 = personData.MasData.m_x;
           result2 = personData.MasData.m_y;
         }
       }
-      if ((UnityEngine.Object) personScript1 == (UnityEngine.Object) null)
+      if (personScript1 == null)
       {
         personScript1 = CommonFunctions.MakePerson(argList[0], new Mas(result1, result2), dwMikata);
       }
@@ -1990,7 +1990,7 @@ namespace AssemblyCSharp
     protected void SetMoveGamen(string args)
     {
       PersonScript personData = GameStartScript.GD.GetPersonData(args, true);
-      if (!((UnityEngine.Object) personData != (UnityEngine.Object) null))
+      if (personData == null)
         return;
       GameStartScript.GCameraScript.SetCameraTarget(personData.MasData);
       this.m_eState = ScriptState.E_SCRIPT_MVG;
@@ -1999,7 +1999,7 @@ namespace AssemblyCSharp
     protected void SetCursor(string args)
     {
       PersonScript personData = GameStartScript.GD.GetPersonData(args);
-      if (!((UnityEngine.Object) personData != (UnityEngine.Object) null))
+      if (personData == null)
         return;
       CursorScript.SetTargetCursorMas(personData.MasData);
     }
@@ -2014,7 +2014,7 @@ namespace AssemblyCSharp
       string str1 = ";" + args;
       for (int index = 0; index < this.m_vtMessage.Count; ++index)
       {
-        if (((IEnumerable<string>) this.m_vtMessage[index].Split(' ')).First<string>().Trim() == str1.Trim())
+        if (this.m_vtMessage[index].Split(' ').First<string>().Trim() == str1.Trim())
         {
           this.Line = index;
           break;
@@ -2027,7 +2027,7 @@ namespace AssemblyCSharp
       string str = ";" + args;
       for (int index = isFromCurrentLine ? this.Line : 0; index < this.m_vtMessage.Count; ++index)
       {
-        if (((IEnumerable<string>) this.m_vtMessage[index].Split(' ')).First<string>().Trim() == str.Trim())
+        if (this.m_vtMessage[index].Split(' ').First<string>().Trim() == str.Trim())
         {
           this.Line = index;
           break;
@@ -2037,15 +2037,15 @@ namespace AssemblyCSharp
 
     protected void SetSkill(PersonScript p, List<string> argList)
     {
-      if (!((UnityEngine.Object) p != (UnityEngine.Object) null))
+      if (p == null)
         return;
       List<string> list = argList.GetRange(1, argList.Count - 1);
-      list.ForEach((Action<string>) (skl =>
+      list.ForEach(skl =>
       {
         if (p.PersonData.SkillList.Contains(skl))
           return;
         p.PersonData.SkillList.Add(skl);
-      }));
+      });
     }
 
     protected void SetSkill(List<string> argList)
@@ -2055,22 +2055,22 @@ namespace AssemblyCSharp
 
     protected void SetSkill2(List<string> argList)
     {
-      List<PersonScript> list = GameStartScript.GD.AllTekiPeople(false).Where<PersonScript>((Func<PersonScript, bool>) (p => p.PersonData.TekiGroupID == argList[0])).ToList<PersonScript>();
-      list.ForEach((Action<PersonScript>) (p => this.SetSkill(p, argList)));
+      List<PersonScript> list = GameStartScript.GD.AllTekiPeople(false).Where<PersonScript>(p => p.PersonData.TekiGroupID == argList[0]).ToList<PersonScript>();
+      list.ForEach(p => this.SetSkill(p, argList));
     }
 
     protected void RemoveSkill(List<string> argList)
     {
       PersonScript p = GameStartScript.GD.GetPersonData(argList[0], false);
-      if (!((UnityEngine.Object) p != (UnityEngine.Object) null))
+      if (p == null)
         return;
       List<string> list = argList.GetRange(1, argList.Count - 1);
-      list.ForEach((Action<string>) (skl =>
+      list.ForEach(skl =>
       {
         if (!p.PersonData.SkillList.Contains(skl))
           return;
         p.PersonData.SkillList.Remove(skl);
-      }));
+      });
     }
 
     protected void StopSound() => GameStartScript.GD.AudioSound.StopBGM();
@@ -2100,7 +2100,7 @@ namespace AssemblyCSharp
         return;
       // Only one background is drawn. A full still image comes first, then the main background,
       // then the small background.
-      if ((UnityEngine.Object) this.m_texture != (UnityEngine.Object) null)
+      if (this.m_texture != null)
         GUI.DrawTexture(new Rect(0.0f, 0.0f, 800f, 600f), (Texture) this.m_texture);
       else if (!string.IsNullOrEmpty(this.m_backImage))
       {
@@ -2295,7 +2295,7 @@ namespace AssemblyCSharp
       bool isReverse,
       int layer)
     {
-      if (!((UnityEngine.Object) p != (UnityEngine.Object) null))
+      if (p == null)
         return;
       int num1 = 0;
       // The vertical position follows the slide counter. At 0 it is screen height plus 225, and at
