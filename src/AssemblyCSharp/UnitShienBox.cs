@@ -89,7 +89,7 @@ namespace AssemblyCSharp
             base.Draw(isTmpDisp);
 
             int drawCnt = 0;
-            // The loop stops at GamenMaxLine rows counted from index 0, not from the scroll start.
+            // GamenMaxLine already counts from the scroll start, so the loop stops at the last visible row.
             for (int i = m_dwStartLine * m_dwXNum; i < m_tCommandList.Count && i < GamenMaxLine * m_dwXNum; ++i)
             {
                 int nXPanel = drawCnt % m_dwXNum;
