@@ -357,15 +357,12 @@ public class BattleTests
 		Game.Press(KeyCode.UpArrow);
 		Game.Press(KeyCode.UpArrow);
 		Game.Press(KeyCode.Z);
-		Game.Press(KeyCode.DownArrow);
-		Game.Press(KeyCode.DownArrow);
-		Game.Press(KeyCode.Z);
+		Pick(2);
 		Assert.Equal(new[] { 35, 10 }, new[] { spent.Kaisuu, stored.Kaisuu });
 		// 交換 with R turned to 追, which holds nothing: confirming swaps nothing
 		Game.Press(KeyCode.X);
 		Game.Press(KeyCode.Z);
-		Game.Press(KeyCode.DownArrow);
-		Game.Press(KeyCode.Z);
+		Pick(1);
 		Game.Press(KeyCode.S);
 		Game.Press(KeyCode.S);
 		Game.Press(KeyCode.Z);
