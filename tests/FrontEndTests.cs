@@ -148,7 +148,7 @@ public class FrontEndTests
 		Assert.Equal("", Game.Exceptions);
 	}
 
-	// an empty slot and a save of the other game title are not loaded
+	// an empty slot, a save of the other game title and a damaged file (slot 4) are not loaded
 	[Fact]
 	public void LoadRefusesAnEmptySlotAndTheOtherTitlesSave()
 	{
@@ -160,6 +160,7 @@ public class FrontEndTests
 		using (FileStream fs = File.OpenRead(Game.SavePath(1))) sd = (SaveData)bf.Deserialize(fs);
 		sd.GlobalData.setting1.GameTitle = 0;
 		using (FileStream fs = File.Create(Game.SavePath(1))) bf.Serialize(fs, sd);
+		File.WriteAllBytes(Game.SavePath(4), File.ReadAllBytes(Game.SavePath(1)).Take(2000).ToArray());
 		Restart();
 		TitleChoose(0);
 		Assert.True(Game.Shows("使用不可データ"), Screen());
@@ -170,6 +171,9 @@ public class FrontEndTests
 		Game.Press(KeyCode.Z, 40);
 		Assert.Equal(E_Status.E_LOAD, GameStartScript.GD.EStatus);
 		Assert.True(Game.Shows("ロード"), Screen());
+		Game.Press(KeyCode.DownArrow, 4);
+		Game.Press(KeyCode.Z, 40);
+		Assert.Equal(E_Status.E_LOAD, GameStartScript.GD.EStatus);
 		Assert.Equal("", Game.Exceptions);
 	}
 

@@ -208,9 +208,15 @@ namespace AssemblyCSharp
 			SaveData tCD = null;
 			string filePath = SavePath( num );
 			if ( File.Exists( filePath ) ) {
-				using ( FileStream fs = new FileStream( filePath, FileMode.Open, FileAccess.Read ) ) {
-					BinaryFormatter bf = new BinaryFormatter();
-					tCD = ( SaveData )bf.Deserialize(fs);
+				try {
+					using ( FileStream fs = new FileStream( filePath, FileMode.Open, FileAccess.Read ) ) {
+						BinaryFormatter bf = new BinaryFormatter();
+						bf.Binder = new SaveBinder();
+						tCD = ( SaveData )bf.Deserialize(fs);
+					}
+				} catch ( Exception e ) {
+					// 壊れたファイルや、セーブデータ以外の型が書かれたファイルは空きとして扱う
+					Debug.Log( e.Message + "(" + filePath + ")" );
 				}
 			}
 			return tCD;

@@ -22,6 +22,7 @@ namespace AssemblyCSharp
 			try {
 				using (FileStream fs = new FileStream(FilePath, FileMode.Open, FileAccess.Read)) {
 					BinaryFormatter bf = new BinaryFormatter();
+					bf.Binder = new SaveBinder();
 					Global.setting3 = (Setting3)bf.Deserialize(fs);
 				}
 			} catch (Exception e) {
