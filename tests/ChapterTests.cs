@@ -191,6 +191,11 @@ public class ChapterTests
 		Keys(KeyCode.Z, KeyCode.DownArrow, KeyCode.Z, KeyCode.Z);
 		Assert.Equal(new[] { "傷薬" }, Items("チルノ"));
 		Assert.Null(Unit("チルノ").PersonData.EquipItem);
+		// with the last item gone the screen is back on the commands, where アイテム finds nothing
+		Keys(KeyCode.Z, KeyCode.DownArrow, KeyCode.Z, KeyCode.Z, KeyCode.Z);
+		Assert.Empty(Items("チルノ"));
+		Assert.True(Game.Shows("アイテムがありません"), string.Join("\n", Game.Text()));
+		Assert.Equal("", Game.Exceptions);
 	}
 
 	// 統合 moves 大妖精's uses of 傷薬 into チルノ's, and the emptied copy is removed

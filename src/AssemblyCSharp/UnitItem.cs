@@ -268,7 +268,8 @@ namespace AssemblyCSharp
 		}
         /// <summary>
         /// IsNo == 0 means the player confirmed; only then is the item removed and the item list
-        /// rebuilt so it no longer shows the removed entry.
+        /// rebuilt so it no longer shows the removed entry; an emptied list goes back to the command
+        /// menu, as アイテム does for a unit with nothing.
         /// </summary>
         protected void UItemItemDispose() {
             m_tDisposeConfirm.Move();
@@ -284,6 +285,11 @@ namespace AssemblyCSharp
                 }
                 m_tDisposeConfirm = null;
                 m_eUItemStatus = E_UNITITEM_STATUS.E_UITEM_ITEM;
+                if (m_tItemCommand.GetMaxCnt() < 0)
+                {
+                    m_tItemCommand = null;
+                    m_eUItemStatus = E_UNITITEM_STATUS.E_UITEM_COMMAND;
+                }
             }
         }
 		protected void UItemCommandMove()//キャラクター動作選択
