@@ -175,6 +175,9 @@ public class ChapterTests
 		Keys(KeyCode.Z);
 		Assert.Equal(new[] { "傷薬" }, Items("チルノ"));
 		Assert.Equal(new[] { "高速蒼弾", "回復札", "傷薬", "追尾蒼弾" }, Items("大妖精"));
+		// back on the partners, チルノ's item panel no longer shows what she gave away
+		Keys(KeyCode.X);
+		Assert.False(Game.Shows("追尾蒼弾  30/30"), string.Join("\n", Game.Text()));
 		Assert.Equal("", Game.Exceptions);
 	}
 
@@ -191,6 +194,7 @@ public class ChapterTests
 		Keys(KeyCode.Z, KeyCode.DownArrow, KeyCode.Z, KeyCode.Z);
 		Assert.Equal(new[] { "傷薬" }, Items("チルノ"));
 		Assert.Null(Unit("チルノ").PersonData.EquipItem);
+		Assert.False(Game.Shows("追尾蒼弾  30/30"), string.Join("\n", Game.Text()));
 		// with the last item gone the screen is back on the commands, where アイテム finds nothing
 		Keys(KeyCode.Z, KeyCode.DownArrow, KeyCode.Z, KeyCode.Z, KeyCode.Z);
 		Assert.Empty(Items("チルノ"));
@@ -225,6 +229,10 @@ public class ChapterTests
 		Assert.Equal(25, Money);
 		Assert.Equal(new[] { "特効薬" }, Items("レティ"));
 		Assert.Equal(1, ShopData.GetItemsList("他").Count(i => i.BaseName == "特効薬"));
+		// out of the shop, レティ's item panel no longer shows what she sold
+		Keys(KeyCode.X, KeyCode.X);
+		Assert.True(Game.Shows("統合"), string.Join("\n", Game.Text()));
+		Assert.False(Game.Shows("大型蒼弾  25/25"), string.Join("\n", Game.Text()));
 		Assert.Equal("", Game.Exceptions);
 	}
 

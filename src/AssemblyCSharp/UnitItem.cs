@@ -231,6 +231,7 @@ namespace AssemblyCSharp
                             if (m_pShop.IsEnd)
                             {
                                 m_pShop = null;                 
+                                m_peopleBox.ResetPersonItem();
                                 m_eUItemStatus = E_UNITITEM_STATUS.E_UITEM_COMMAND;
                             }
                         }
@@ -279,6 +280,7 @@ namespace AssemblyCSharp
                 {
                     m_pSelectedPerson.PersonData.ItemList.Remove(m_tItemCommand.SelectedItem);
                     m_pSelectedPerson.EquipDefault();
+                    m_peopleBox.ResetPersonItem();
                     m_tCommand2 = null;
 
                     m_tItemCommand = new ItemCommandBox(m_pSelectedPerson, "junbi_item");
@@ -472,6 +474,7 @@ namespace AssemblyCSharp
 			m_tYusoutai.Move();
 			if(m_tYusoutai.IsEnd())
 			{
+				m_peopleBox.ResetPersonItem();
 				m_eUItemStatus = E_UNITITEM_STATUS.E_UITEM_COMMAND;
 				NGUI2D.UpdateDrawOff();
 			}
@@ -512,6 +515,7 @@ namespace AssemblyCSharp
 			{
                 m_eUItemStatus = E_UNITITEM_STATUS.E_UITEM_EXCHANGETARGET;
                 NGUI2D.UpdateDrawOff();
+                m_peopleBox.ResetPersonItem();
 
 				m_itemChange = null ;
 			}
